@@ -1,0 +1,29 @@
+using System;
+
+using System.Collections.Generic;
+
+namespace SeltaVel.Core.CSharp
+{
+    public static class Enumerables
+    {
+        [Obsolete("Use linq's Cast<>() for an identical result")]
+        public static IEnumerable<I> ForAll<T, I>(IList<T> lst) where T : I
+        {
+            foreach (var thing in lst)
+            {
+                I thingy = thing;
+                yield return thingy;
+            }
+        }
+
+        [Obsolete("Use linq's Cast<>() for an identical result")]
+        public static IEnumerable<I> ForAll<T, I>(T[] array) where T : I
+        {
+            foreach (var thing in array)
+            {
+                I thingy = thing;
+                yield return thingy;
+            }
+        }
+    }
+}

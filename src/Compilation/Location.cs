@@ -1,0 +1,11 @@
+namespace SeltaVel.Core.Compilation
+{
+    /// <summary>
+    /// Where compilation output is kept.
+    /// </summary>
+    public enum Location
+    {
+        Disk,
+        Memory
+    }
+}

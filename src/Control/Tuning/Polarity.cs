@@ -1,0 +1,12 @@
+namespace SeltaVel.Core.Control.Tuning
+{
+    /// <summary>
+    /// Direction of response.
+    /// </summary>
+    public enum Polarity
+    {
+        Undetermined,
+        Positive,
+        Negative
+    }
+}

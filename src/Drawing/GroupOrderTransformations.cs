@@ -1,0 +1,68 @@
+using System.Collections.Generic;
+using SeltaVel.Core.Help;
+using UnityEngine;
+
+namespace SeltaVel.Core.Drawing
+{
+  /// <summary>
+  /// Moves a group as one: PRsIn keeps the start poses, and PRsOut holds copies that DoTransform
+  /// changes.
+  /// </summary>
+  public class GroupOrderTransformations
+  {
+    private Vector3 _totalStartingPosition;
+    private Vector3 _totalForwardsDirection;
+    public List<IPositionAndRotation> PRsIn = new List<IPositionAndRotation>();
+    public List<IPositionAndRotation> PRsOut = new List<IPositionAndRotation>();
+
+    public int Count => this.PRsIn.Count;
+
+    /// <summary>
+    /// Mean of the start positions; zero for an empty group.
+    /// </summary>
+    public Vector3 StartCOM => this.Count <= 0 ? Vector3.zero : this._totalStartingPosition / (float) this.Count;
+
+    public Quaternion StartRotation => this.Count <= 0 ? Quaternion.identity : Quaternion.LookRotation(this._totalForwardsDirection.normalized, Vector3.zero);
+
+    public void Reset()
+    {
+      this.PRsIn.Clear();
+      this.PRsOut.Clear();
+      this._totalStartingPosition = Vector3.zero;
+      this._totalForwardsDirection = Vector3.zero;
+    }
+
+    /// <summary>
+    /// Copies are stored in PRsOut so that transforming them does not change the inputs.
+    /// </summary>
+    public void Add(IPositionAndRotation newPR)
+    {
+      this.PRsIn.Add(newPR);
+      this.PRsOut.Add(newPR.DeepCopy());
+      this._totalStartingPosition += newPR.Position;
+      this._totalForwardsDirection += newPR.Rotation * Vector3.forward;
+    }
+
+    /// <summary>
+    /// Translates the group so its start centre lands on orderP, then rotates each offset by the
+    /// change from the average start heading to orderR. Every member ends facing orderR.
+    /// </summary>
+    public void DoTransform(Vector3 orderP, Quaternion orderR)
+    {
+      Vector3 startCom = this.StartCOM;
+      Quaternion startRotation = this.StartRotation;
+      Vector3 vector3_1 = orderP - startCom;
+      // Each call adds to PRsOut, so calling it again compounds the move unless the group is Reset
+      // and rebuilt.
+      foreach (IPositionAndRotation prOut in this.PRsOut)
+        prOut.Position = prOut.Position + vector3_1;
+      Quaternion quaternion = Quaternion.Inverse(startRotation) * orderR;
+      for (int index = 0; index < this.Count; ++index)
+      {
+        Vector3 vector3_2 = this.PRsIn[index].Position - startCom;
+        this.PRsOut[index].Position = this.PRsOut[index].Position - vector3_2 + quaternion * vector3_2;
+        this.PRsOut[index].Rotation = orderR;
+      }
+    }
+  }
+}

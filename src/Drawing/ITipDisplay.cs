@@ -1,0 +1,10 @@
+namespace SeltaVel.Core.Drawing
+{
+    /// <summary>
+    /// Shows a tooltip.
+    /// </summary>
+    public interface ITipDisplay
+    {
+        void SetTip(IToolTip tip);
+    }
+}

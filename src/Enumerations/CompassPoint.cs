@@ -1,0 +1,17 @@
+using Garvavik.ModSaveState;
+using Newtonsoft.Json;
+
+namespace SeltaVel.Core.Enumerations
+{
+    /// <summary>
+    /// Directions, plus the centre.
+    /// </summary>
+    public enum CompassPoint
+    {
+        North,
+        East,
+        South,
+        West,
+        Origin
+    }
+}

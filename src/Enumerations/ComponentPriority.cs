@@ -1,0 +1,10 @@
+namespace SeltaVel.Core.Enumerations
+{
+    /// <summary>
+    /// Component priority.
+    /// </summary>
+    public enum ComponentPriority
+    {
+        PrimarySecondaryPlate
+    }
+}

@@ -1,0 +1,16 @@
+using Garvavik.ModSaveState;
+using Newtonsoft.Json;
+
+namespace SeltaVel.Core.Enumerations
+{
+    /// <summary>
+    /// Rules for automatic cleanup.
+    /// </summary>
+    public enum ConstructableCleanUp
+    {
+        Off,
+        Ai,
+        All,
+        AllHeartStone
+    }
+}

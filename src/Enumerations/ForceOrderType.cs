@@ -1,0 +1,12 @@
+namespace SeltaVel.Core.Enumerations
+{
+    /// <summary>
+    /// Movement order type.
+    /// </summary>
+    public enum ForceOrderType
+    {
+        Constant,
+        Follow,
+        Formation
+    }
+}

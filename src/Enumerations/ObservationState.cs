@@ -1,0 +1,12 @@
+namespace SeltaVel.Core.Enumerations
+{
+    /// <summary>
+    /// Unknown until observed.
+    /// </summary>
+    public enum ObservationState
+    {
+        Unknown,
+        Background,
+        Foreground,
+    }
+}

@@ -1,0 +1,11 @@
+namespace SeltaVel.Core.Enumerations;
+
+/// <summary>
+/// none is zero and the default.
+/// </summary>
+public enum enumAimType
+{
+	none,
+	point,
+	direction
+}

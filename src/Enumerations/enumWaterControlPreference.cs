@@ -1,0 +1,11 @@
+namespace SeltaVel.Core.Enumerations;
+
+/// <summary>
+/// Values start at 1, so zero names no member.
+/// </summary>
+public enum enumWaterControlPreference
+{
+	enginesTGWinchesUJ = 1,
+	enginesTGHyrofoilsUJ,
+	winchesTGHydrofoilsUJ
+}

@@ -1,0 +1,14 @@
+namespace SeltaVel.Core.Geometry.Formations;
+
+/// <summary>
+/// Column is zero and the default formation.
+/// </summary>
+public enum enumFormation
+{
+	Column,
+	Circle,
+	VerticalColumn,
+	Row,
+	SingleCentred,
+	DefensiveCircle
+}

@@ -1,0 +1,107 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using SeltaVel.Core.JsonPlus;
+using Newtonsoft.Json;
+using UnityEngine;
+
+namespace SeltaVel.Core.Gifs.Creator
+{
+    /// <summary>
+    /// Builds a "Gif" subfolder holding one copy of each distinct frame, renumbered from 0, plus a
+    /// gif.txt index of those frames.
+    /// </summary>
+    public static class GifCreator
+    {
+        public static DirectoryInfo Create(DirectoryInfo directory, string ext = "jpg")
+        {
+            FileInfo[] files = directory.GetFiles("*." + ext);
+
+            //get all the unique frames and keyframe them
+
+            Dictionary<string, KeyFrame> hash = new Dictionary<string, KeyFrame>();
+
+            // Next output number; it only advances when a frame is first seen, so output names
+            // stay contiguous (0, 1, 2, ...).
+            int newFrame = 0;
+            for (int frame = 0; frame < files.Length; frame++)
+            {
+                using (FileStream fs = files[frame].OpenRead())
+                {
+                    // Frames are told apart only by their byte length, so two different images of
+                    // equal size count as one frame.
+                    string ls = fs.Length.ToString();
+
+                    KeyFrame kf;
+
+                    if (hash.TryGetValue(ls, out kf))
+                    {
+                        // A repeat adds to the use count of the first frame with that length; it
+                        // gets no file of its own.
+                        kf.TimesUsed++;
+                    }
+                    else
+                    {
+                        // Keeps the index of the first file with this length, which is the file
+                        // that gets copied.
+                        hash[ls] = new KeyFrame(newFrame++, frame);
+                    }
+                }
+            }
+
+            // Only NewFrame and TimesUsed reach the JSON, because Frame and Texture are marked
+            // JsonIgnore.
+            List<KeyFrame> list = hash.Values.ToList();
+
+            string json = list.Write(TypeNameHandling.Auto, Formatting.Indented, PreserveReferencesHandling.None, DefaultValueHandling.Include, ReferenceLoopHandling.Error);
+
+            string dest = Path.Combine(directory.FullName, "Gif");
+
+            Directory.CreateDirectory(dest);
+
+            foreach (KeyFrame keyFrame in list)
+            {
+                string newName = keyFrame.NewFrame + "." + ext;
+
+                string output = Path.Combine(dest, newName);
+
+                string input = Path.Combine(directory.FullName, files[keyFrame.Frame].Name);
+
+                // Overwrite is on, so running again over the same folder replaces earlier output.
+                File.Copy(input, output, true);
+            }
+
+
+            string jsonPath = Path.Combine(dest, "gif.txt");
+            File.WriteAllText(jsonPath, json);
+
+            return new DirectoryInfo(dest);
+        }
+    }
+
+
+    /// <summary>
+    /// One distinct frame: its output number, its source file index and how many captured files
+    /// share it.
+    /// </summary>
+    public class KeyFrame
+    {
+        public int NewFrame;
+
+        [JsonIgnore]
+        public int Frame;
+
+        public int TimesUsed;
+
+        [JsonIgnore]
+        public Texture2D Texture;
+
+        public KeyFrame(int newFrame, int frame)
+        {
+            Frame = frame;
+            NewFrame = newFrame;
+            // Starts at 1 because the frame that creates the entry is its first use.
+            TimesUsed = 1;
+        }
+    }
+}

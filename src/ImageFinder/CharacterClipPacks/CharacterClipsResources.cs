@@ -1,0 +1,30 @@
+using System.Collections.Generic;
+using SeltaVel.Core.ResourceAccess;
+
+namespace SeltaVel.Core.ImageFinder.CharacterClipPacks
+{
+	public abstract class CharacterClipsResources : CharacterClips
+	{
+		protected string[] Stuff { get; set; }
+
+		public override void Add(SourceCommon<ISound> dictionary)
+		{
+			// Stuff holds pairs of resource path then clip name; an odd trailing entry is ignored.
+			for (int i = 0; i < Stuff.Length / 2; i++)
+			{
+				string path = Stuff[i * 2];
+				string text = Stuff[i * 2 + 1];
+				string text2 = HashName + "_" + text;
+				dictionary.AddItem(text2, new SoundResources(new AudioClipLoader(path)));
+			}
+		}
+
+		public override IEnumerable<string> EnumerateClipnames()
+		{
+			for (int j = 0; j < Stuff.Length / 2; j++)
+			{
+				yield return Stuff[j * 2 + 1];
+			}
+		}
+	}
+}

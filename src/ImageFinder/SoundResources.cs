@@ -1,0 +1,51 @@
+using SeltaVel.Core.ResourceAccess;
+using UnityEngine;
+
+namespace SeltaVel.Core.ImageFinder
+{
+    /// <summary>
+    /// Sound taken from an AudioClip loader, holding the loaded clip once fetched.
+    /// </summary>
+    public class SoundResources : SoundBase
+    {
+        public SoundResources(ILoader<AudioClip> audioClipLoader)
+        {
+            Clip = audioClipLoader;
+        }
+
+        public ILoader<AudioClip> Clip { get; }
+
+        private AudioClip _audioClip = null;
+        
+        public override bool GetBaseType(out AudioClip clip)
+        {
+            if (_audioClip == null)
+            {
+                _audioClip = Clip.Get();
+            }
+
+            if (_audioClip != null)
+            {
+                // Duration is recorded before trimming, so it reflects the full source clip.
+                ClipDuration = _audioClip.length;
+                // After the first trim the cached clip is the cut copy, and ResampleClip returns
+                // it unchanged afterwards.
+                _audioClip = ResampleClip(_audioClip);
+
+                clip = _audioClip;
+                // Clips of 0.01 seconds or less are returned but reported as unusable.
+                return _audioClip.length > 0.01f;
+            }
+
+            clip = null;
+            return false;
+        }
+
+        public override bool StartASyncLoad()
+        {
+            return Clip.GetIfASyncLoaded(out AudioClip _);
+        }
+
+        public override string Name => Clip.ToString();
+    }
+}

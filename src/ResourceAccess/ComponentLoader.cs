@@ -1,0 +1,96 @@
+using System;
+using SeltaVel.Core.CSharp;
+using SeltaVel.Core.Help;
+using UnityEngine;
+
+namespace SeltaVel.Core.ResourceAccess
+{
+	/// <summary>
+	/// Instantiates a cached prefab and makes sure the result has component T.
+	/// </summary>
+	public class ComponentLoader<T> where T : Component
+	{
+		private readonly string _name;
+		private GameObject _cache = null;
+
+		public ComponentLoader(string name)
+		{
+			_name = name;
+		}
+
+		public T InstantiateACopy(Vector3 position, Quaternion rotation)
+		{
+			if (_cache == null)
+			{
+				_cache = Resources.Load(_name) as GameObject;
+			}
+			if (_cache == null)
+			{
+				// Thrown when the path does not resolve to a GameObject.
+				throw new Exception($"Could not find resource {_name}");
+			}
+
+			var go = UnityEngine.Object.Instantiate(_cache, position, rotation);
+
+			return go.EnsureComponent<T>();
+		}
+
+		public T InstantiateACopy(Transform parent)
+		{
+			if (parent != null)
+			{
+				var T = InstantiateACopy(parent.position, parent.rotation);
+				// Assigned after instantiation, so the world pose copied from the parent is kept.
+				T.transform.parent = parent;
+				return T;
+			}
+
+			return InstantiateACopy();
+		}
+
+		public T InstantiateACopyUi(Transform parent)
+		{
+			if (parent != null)
+			{
+				var T = InstantiateACopy(parent.position, parent.rotation);
+				// False keeps the parent pose given at spawn as local values, as UI layout needs.
+				T.transform.SetParent(parent, false);
+				return T;
+			}
+
+			return InstantiateACopy();
+		}
+
+		public T InstantiateACopy(Transform parent, Vector3 localPosition, Quaternion localRotation)
+		{
+			// A null parent throws here, unlike the overload with a single parent.
+			var T = InstantiateACopy(parent.TransformPoint(localPosition), localRotation.LocalRotationToGlobalRotation(parent.rotation));
+			T.transform.parent = parent;
+			return T;
+		}
+
+		public T InstantiateACopy(Vector3 parentWorldPosition, Quaternion parentWorldRotation, Vector3 localPosition, Quaternion localRotation)
+		{
+			// Only places the copy; it is not parented.
+			var T = InstantiateACopy(Transforms.LocalToGlobal(localPosition, parentWorldPosition, parentWorldRotation), localRotation.LocalRotationToGlobalRotation(parentWorldRotation));
+			return T;
+		}
+
+		public T InstantiateACopy()
+		{
+			var T = InstantiateACopy(Vector3.zero, Quaternion.identity);
+
+			return T;
+		}
+
+		public GameObject Get()
+		{
+			// Unity's implicit bool check, so a destroyed cache is loaded again.
+			if (!_cache)
+			{
+				_cache = Resources.Load(_name) as GameObject;
+			}
+			return _cache;
+		}
+	}
+}

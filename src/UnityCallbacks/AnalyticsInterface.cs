@@ -1,0 +1,26 @@
+using SeltaVel.Core.Enumerations;
+
+namespace SeltaVel.Core.UnityCallbacks
+{
+    public class AnalyticsInterface
+    {
+        /// <summary>
+        /// Until Internal is set, the calls below do nothing and UsingAnalytics reports Undefined.
+        /// </summary>
+        public static IAnalyticsInterface Internal;
+
+
+        public static YesNo UsingAnalytics => Internal?.UsingAnalytics ?? YesNo.Undefined;
+        
+
+        public static void OpenPrivacyPage()
+        {
+            Internal?.OpenPrivacyPage();
+        }
+
+        public static void CheckOptOutStatus(bool silent)
+        {
+            Internal?.CheckOptOutStatus( silent);
+        }
+    }
+}

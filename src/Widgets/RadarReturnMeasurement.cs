@@ -1,0 +1,94 @@
+using System.Collections.Generic;
+using SeltaVel.Core.Logger;
+using UnityEngine;
+namespace SeltaVel.Core.Widgets
+{
+    /// <summary>
+    /// Estimates how strongly a mesh reflects back towards the viewer, sampled at every whole
+    /// degree: 360 azimuths by 180 elevations.
+    /// </summary>
+    public class RadarReturnMeasurement
+    {
+        private Mesh _mesh;
+        private float[] _azimuths;
+        private float[] _elevations;
+        private float[,] _results;
+        
+        public RadarReturnMeasurement(Mesh meshToMeasure) {
+            _mesh = meshToMeasure;
+            _azimuths = new float[360];
+            _elevations = new float[180];
+            for (int i = 0; i < 360; i++) {
+                _azimuths[i] = i;
+            }
+            for (int j = 0; j < 180; j++) {
+                _elevations[j] = j;
+            }
+            _results = new float[360, 180];
+        }
+        
+        /// <summary>
+        /// Fills the result grid and logs the sum over all 64,800 directions.
+        /// </summary>
+        public void MeasureAverageReturn() {
+            float num = 0f;
+            for (int i = 0; i < _azimuths.Length; i++) {
+                for (int j = 0; j < _elevations.Length; j++) {
+                    float num2 = MeasureReturnFromAzEl(_azimuths[i], _elevations[j]);
+                    _results[i, j] = num2;
+                    num += num2;
+                }
+            }
+            AdvLogger.LogInfo(string.Format("Total return is {0}", num), LogOptions.OnlyInDeveloperLog);
+        }
+        
+        /// <summary>
+        /// Per triangle, the reflected ray is compared with the direction back to the source; area
+        /// is divided by the squared angle in degrees, floored at 1, so faces within 1 degree count
+        /// at full area and a 10 degree miss gives area/100.
+        /// </summary>
+        private float MeasureReturnFromAzEl(float az, float el) {
+            Vector3 lhs = Quaternion.Euler(el, az, 0f) * Vector3.forward;
+            // The mesh is reread for every direction; the lists are reused to avoid new
+            // allocations per call.
+            _mesh.GetNormals(normals);
+            _mesh.GetTriangles(triangles, 0);
+            _mesh.GetVertices(verts);
+            float num = 0f;
+            // Only submesh 0 is measured; triangles come in index triples.
+            int num2 = Mathf.RoundToInt((float)(triangles.Count / 3));
+            for (int i = 0; i < num2; i++) {
+                Vector3 vector = normals[triangles[i * 3]];
+                Vector3 vector2 = normals[triangles[i * 3 + 1]];
+                Vector3 vector3 = normals[triangles[i * 3 + 2]];
+                // Face normal is approximated by the averaged vertex normals.
+                Vector3 normalized = (vector + vector2 + vector3).normalized;
+                Vector3 vector4 = Vector3.Reflect(lhs, normalized);
+                float b = Vector3.Angle(vector4, -lhs);
+                Vector3 v = verts[triangles[i * 3]];
+                Vector3 v2 = verts[triangles[i * 3 + 1]];
+                Vector3 v3 = verts[triangles[i * 3 + 2]];
+                float num3 = AreaOfTriangle(v, v2, v3);
+                float num4 = num3 / Mathf.Max(1f, b * b);
+                num += num4;
+            }
+            return num;
+        }
+        
+        /// <summary>
+        /// Area = half of |v1v2| * |v1v3| * sin(angle); 0.017453292 converts degrees to radians.
+        /// </summary>
+        private float AreaOfTriangle(Vector3 v1, Vector3 v2, Vector3 v3) {
+            float num = Vector3.Distance(v1, v2);
+            float f = Vector3.Distance(v1, v3);
+            float num2 = Vector3.Angle(v2 - v1, v3 - v1);
+            return num * f * 0.5f * Mathf.Sin(num2 * 0.017453292f);
+        }
+        
+        private List<Vector3> normals = new List<Vector3>();
+        
+        private List<int> triangles = new List<int>();
+        
+        private List<Vector3> verts = new List<Vector3>();
+    }
+}

@@ -1,0 +1,23 @@
+namespace SeltaVel.Core.Widgets
+{
+    /// <summary>
+    /// Done returns how much InThreadCounter grew since the last Done; Start resets the counter but
+    /// not ToUse.
+    /// </summary>
+    public class SimpleThreadedAccumulator
+    {
+        public float Done() {
+            float num = this.InThreadCounter - this.ToUse;
+            this.ToUse = this.InThreadCounter;
+            return num;
+        }
+        
+        public void Start() {
+            this.InThreadCounter = 0f;
+        }
+        
+        public float InThreadCounter = 0f;
+        
+        public float ToUse = 0f;
+    }
+}

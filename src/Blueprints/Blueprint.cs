@@ -45,17 +45,17 @@ namespace SeltaVel.Core.Blueprints
             //my subparts
             for (int subPart = 0; subPart < SubObjectCount; subPart++)
             {
-                count += type == BlockCountType.AliveBlocksOnly ? SubObjects[subPart].BlockInfo.AliveBlockCount : SubObjects[subPart].BlockInfo.BlockCount;
+                count += type == BlockCountType.AliveOnly ? SubObjects[subPart].BlockInfo.AliveBlockCount : SubObjects[subPart].BlockInfo.BlockCount;
             }
 
             //subvehicles
             for (int subVehicle = 0; subVehicle < SubVehicleCount; subVehicle++)
             {
-                count += type == BlockCountType.AliveBlocksOnly ? SubVehicles[subVehicle].BlockInfo.AliveBlockCount : SubVehicles[subVehicle].BlockInfo.BlockCount;
+                count += type == BlockCountType.AliveOnly ? SubVehicles[subVehicle].BlockInfo.AliveBlockCount : SubVehicles[subVehicle].BlockInfo.BlockCount;
 
                 for (int subPart = 0; subPart < SubVehicles[subVehicle].SubObjectCount; subPart++)
                 {
-                    count += type == BlockCountType.AliveBlocksOnly ? SubVehicles[subVehicle].SubObjects[subPart].BlockInfo.AliveBlockCount : SubVehicles[subVehicle].SubObjects[subPart].BlockInfo.BlockCount;
+                    count += type == BlockCountType.AliveOnly ? SubVehicles[subVehicle].SubObjects[subPart].BlockInfo.AliveBlockCount : SubVehicles[subVehicle].SubObjects[subPart].BlockInfo.BlockCount;
 
                 }
             }

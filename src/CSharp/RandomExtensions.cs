@@ -37,6 +37,11 @@ namespace SeltaVel.Core.CSharp
             return rnd.NextDouble() * (max - min) + min;
         }
 
+        /// <summary>
+        /// Picks uniformly with the calling thread's Aux.Rnd; an empty list gives default(T).
+        /// </summary>
+        public static T RandomItem<T>(this List<T> list) => Help.Aux.GetRandomFromList(list);
+
         public static Vector2 UnitVector2(this System.Random rnd)
         {
             // A uniform angle gives a uniform direction on the unit circle.

@@ -113,5 +113,21 @@ namespace SeltaVel.Core.Collections
         {
             _list.Clear();
         }
+
+        /// <summary>
+        /// The last item takes the removed item's slot, then moves up or down into place.
+        /// </summary>
+        public override bool Remove(T item)
+        {
+            var i = _list.IndexOf(item);
+            if (i < 0)
+                return false;
+
+            Swap(i, Count - 1);
+            _list.RemoveAt(Count - 1);
+            if (i < Count)
+                PercolateDown(PercolateUp(i));
+            return true;
+        }
     }
 }

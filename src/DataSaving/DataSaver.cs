@@ -9,15 +9,24 @@ namespace SeltaVel.Core.DataSaving
     {
         public string FullPath { get; private set; }
         public string Filename { get; private set; }
+
         /// <summary>
-        /// The cleaned name is kept as Filename, while FullPath places it under a fixed plotting
-        /// folder.
+        /// Folder the data files go to: C:\Plotting\ on Windows, a "Plotting" folder in the temp
+        /// folder elsewhere.
+        /// </summary>
+        public static string PlottingFolder { get; set; } = Path.DirectorySeparatorChar == '\\'
+            ? "C:\\Plotting\\"
+            : Path.Combine(Path.GetTempPath(), "Plotting");
+
+        /// <summary>
+        /// The cleaned name is kept as Filename, while FullPath places it under
+        /// PlottingFolder.
         /// </summary>
         public DataSaver(string filename)
         {
             filename = Strings.CleanStringFilename(filename);
             Filename = filename;
-            filename = Path.Combine("C:\\Plotting\\", filename);
+            filename = Path.Combine(PlottingFolder, filename);
 
             // Any folder inside the name is created first so the writer can open the file.
             var directory = Path.GetDirectoryName(filename);

@@ -1,7 +1,5 @@
 using SeltaVel.Core.AssetReadWrite.Obj;
-using SeltaVel.Core.Editor.ImplementInterfaces;
 using SeltaVel.Core.Geometry;
-using SeltaVel.GUI.ToolTips;
 using JetBrains.Annotations;
 using UnityEngine;
 

@@ -1,5 +1,3 @@
-using SeltaVel.Core.Localisation;
-using SeltaVel.Core.Localisation.Language;
 
 namespace SeltaVel.Core.Enumerations
 {

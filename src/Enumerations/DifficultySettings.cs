@@ -1,4 +1,3 @@
-using Garvavik.ModSaveState;
 using Newtonsoft.Json;
 
 namespace SeltaVel.Core.Enumerations

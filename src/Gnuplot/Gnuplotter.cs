@@ -38,12 +38,10 @@ namespace SeltaVel.Core.Gnuplot
             _zLabel = "";
 
             Handles = new List<T>();
-            // The Windows-style path is resolved under the solution root, and the process start
+            // GnuplotExecutable picks the program for this platform, and the process start
             // throws if the executable is not there.
-            var rootPath = Path.Combine(SolutionPaths.Root, @"External\gnuplot\bin\gnuplot.exe");
-
             var process = new Process();
-            process.StartInfo.FileName = rootPath;
+            process.StartInfo.FileName = GnuplotExecutable.FilePath;
             process.StartInfo.UseShellExecute = false;
             process.StartInfo.RedirectStandardInput = true;
             process.Start();

@@ -1,5 +1,3 @@
-using SeltaVel.Core.Testing;
-using SeltaVel.Core.Testing.TearDown;
 
 namespace SeltaVel.Core.HandyFlags
 {

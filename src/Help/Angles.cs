@@ -1,15 +1,11 @@
 using System;
-using SeltaVel.Core.Consoles;
-using SeltaVel.Core.Debugging;
 using SeltaVel.Core.Logger;
 using SeltaVel.Core.Maths;
 using SeltaVel.Core.Serialisation.Parameters.Prototypes;
-using SeltaVel.Core.Threading.Synchronous.MainThread;
 using SeltaVel.Core.Timing;
 using SeltaVel.Core.Types;
 using JetBrains.Annotations;
 using UnityEngine;
-using Random = SeltaVel.Core.Randomness.Random;
 
 namespace SeltaVel.Core.Help
 {

@@ -11,6 +11,7 @@ using SeltaVel.Core.Logger;
 using SeltaVel.Core.Types;
 using UnityEngine;
 using Object = UnityEngine.Object;
+using Random = System.Random;
 
 namespace SeltaVel.Core.Help
 {

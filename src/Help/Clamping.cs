@@ -32,7 +32,7 @@ namespace SeltaVel.Core.Help
 
     public static int FloorToInt(double x) => (int) Math.Floor(x);
 
-    public static int Clamp(int x, int m, int M)
+    public static int Clamp(this int x, int m, int M)
     {
       if (x > M)
         x = M;
@@ -85,7 +85,7 @@ namespace SeltaVel.Core.Help
       return d;
     }
 
-    public static float Clamp01(float d)
+    public static float Clamp01(this float d)
     {
       if ((double) d > 1.0)
         d = 1f;

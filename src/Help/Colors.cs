@@ -1,7 +1,5 @@
 using System;
 using System.Runtime.CompilerServices;
-using SeltaVel.Core.Entry;
-using SeltaVel.Core.Loading;
 using SeltaVel.Core.Logger;
 using UnityEngine;
 using Object = UnityEngine.Object;

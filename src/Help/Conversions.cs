@@ -57,7 +57,7 @@ namespace SeltaVel.Core.Help
     /// <summary>
     /// Packs each four bytes big-end first. Example: bytes 01 02 03 04 become 0x01020304.
     /// </summary>
-    public static int[] GuidToInts(Guid guid)
+    public static int[] GuidToInts(this Guid guid)
     {
       byte[] b = guid.ToByteArray();
       int[] i = new int[b.Length / 4];
@@ -71,7 +71,7 @@ namespace SeltaVel.Core.Help
       return IntsToGuid(new int[] { i1, i2, i3, i4 });
     }
 
-    public static Guid IntsToGuid(int[] ints)
+    public static Guid IntsToGuid(this int[] ints)
     {
       byte[] b = new byte[ints.Length * 4];
       for (int j = 0; j < b.Length; j++)

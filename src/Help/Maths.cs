@@ -77,7 +77,7 @@ namespace SeltaVel.Core.Help
                 q[j] = q[j - 1] + p[j];
             }
 
-            var nextFloat = Core.Aux.Rnd.NextFloat(0f, 1f);
+            var nextFloat = Aux.Rnd.NextFloat(0f, 1f);
 
             // A positive factor pushes the draw upwards, favouring later entries.
             nextFloat = Mathf.Clamp01(nextFloat * (1 + factor));

@@ -17,16 +17,12 @@ namespace SeltaVel.Core.Help
             type = CaseCheckReturn.Done;
 
             var path = Path.GetDirectoryName(pathName);
-            var file = Path.GetFileName(pathName);
+            // Files are tried before directories; if both match, the file wins. The name is
+            // matched ignoring case, so Mono on Linux finds it as Windows does.
+            var file = StoredName(pathName);
 
-            // Files are tried before directories; if both match, the file wins.
-            var files = Directory.GetFiles(path, file).FirstOrDefault();
-            if (files == null)
-            {
-                files = Directory.GetDirectories(path, file).FirstOrDefault();
-            }
-
-            return files;
+            // A bare name has no folder part (Directory.GetFiles("") throws), so it comes back bare.
+            return file == null || path == "" ? file : Path.Combine(path, file);
         }
     }
 }

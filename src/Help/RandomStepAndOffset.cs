@@ -60,7 +60,7 @@ namespace SeltaVel.Core.Help
 
         private static int RndInt(int minPossible, int maxPossible)
         {
-            return Core.Aux.Rnd.Next(minPossible, maxPossible + 1);
+            return Aux.Rnd.Next(minPossible, maxPossible + 1);
         }
 
         /// <summary>

@@ -66,7 +66,7 @@ namespace SeltaVel.Core.Help
             return Mathf.Round(f);
         }
 
-        public static double R0(double f)
+        public static double R0(this double f)
         {
             return System.Math.Round(f);
         }
@@ -76,7 +76,7 @@ namespace SeltaVel.Core.Help
             return Mathf.Round(f * 10f) / 10f;
         }
 
-        public static double R1(double f)
+        public static double R1(this double f)
         {
             return System.Math.Round(f * 10f) / 10f;
         }

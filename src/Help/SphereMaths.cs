@@ -1,5 +1,4 @@
 using SeltaVel.Core.Serialisation.Parameters.Prototypes;
-using SeltaVel.Core.Cameras.Metrics;
 using SeltaVel.Core.Help;
 
 using UnityEngine;

@@ -30,7 +30,7 @@ namespace SeltaVel.Core.Help
             {
                 step = Mathf.FloorToInt(number/(float)numberToRun);
                 // The upper bound of Next is exclusive, so the offset lies in 0 to step-1.
-                offset = Core.Aux.Rnd.Next(0, step);
+                offset = Aux.Rnd.Next(0, step);
             }
             else
             {

@@ -408,7 +408,7 @@ namespace SeltaVel.Core.Help
             return Convert.ToBase64String(b, start, number);
         }
 
-        public static byte[] EncodeFunction(string str) {
+        public static byte[] EncodeFunction(this string str) {
             if (string.IsNullOrEmpty (str)) {
                 return new byte[0];
             }

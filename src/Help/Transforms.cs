@@ -29,7 +29,7 @@ namespace SeltaVel.Core.Help
 
             return Quaternion.Inverse(parentRotation) * (global - parentPosition).ToSingle();
         }
-        public static Vector3 LocalToGlobal(Vector3 local, Vector3 parentPosition, Quaternion parentRotation)
+        public static Vector3 LocalToGlobal(this Vector3 local, Vector3 parentPosition, Quaternion parentRotation)
         {
             return parentPosition + parentRotation * local;
         }
@@ -67,7 +67,7 @@ namespace SeltaVel.Core.Help
             return parentRotation * local;
         }
 
-        public static Quaternion LocalRotationToGlobalRotation(Quaternion local, Quaternion parentRotation)
+        public static Quaternion LocalRotationToGlobalRotation(this Quaternion local, Quaternion parentRotation)
         {
             Quaternion r = parentRotation * local;
             return r;

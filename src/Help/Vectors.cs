@@ -2,10 +2,8 @@ using System;
 using System.Text;
 using SeltaVel.Core.CSharp;
 using SeltaVel.Core.Maths;
-using SeltaVel.Core.Sanity;
 using SeltaVel.Core.Types;
 using UnityEngine;
-using Random = SeltaVel.Core.Randomness.Random;
 
 
 namespace SeltaVel.Core.Help

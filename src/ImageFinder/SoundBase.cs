@@ -49,8 +49,8 @@ namespace SeltaVel.Core.ImageFinder
                 // counts every channel.
                 clip.GetData(nSamples, (int) (srcFrequency * StartTime));
 
-                // Length argument is the all-channel sample count.
-                AudioClip newClip = AudioClip.Create("Copy", totalNumSamples, clip.channels, clip.frequency, false);
+                // Length argument counts frames per channel.
+                AudioClip newClip = AudioClip.Create("Copy", totalNumSamples / clip.channels, clip.channels, clip.frequency, false);
             
                 newClip.SetData(nSamples, 0);
 

@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using SeltaVel.Core.Help.Aux;
+using static SeltaVel.Core.Help.Aux;
 using UnityEngine;
 
 namespace SeltaVel.Core.ImageFinder

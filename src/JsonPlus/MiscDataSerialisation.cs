@@ -64,7 +64,7 @@ namespace SeltaVel.Core.JsonPlus
         public void DumpByteSaver(string key, SuperSaverBytesWithId s)
         {
             uint counter = 0;
-            s.Serialise(ByteStore.MegaBytes, ref counter);
+            s.Serialise(ByteStore.MegaBytes, ref counter, 0, 1);
             JsonDictionary[key] = ByteStore.TruncateAsBase64(counter);
         }
 
@@ -85,19 +85,19 @@ namespace SeltaVel.Core.JsonPlus
                 {
                     byte[] ser = bytes.EncodeFunction();
                     uint counter = 0;
-                    ss.Deserialise(ser, ref counter);
+                    ss.Deserialise(ser, ref counter, 1);
                     return true;
                 }
                 catch (FormatException fe)
                 {
                     ss = null;
-                    AdvLogger.LogException("Caught FormatException which probably relates to the utf8 conversion. Was data historically stored in this key (" + key + ") as a JSON text?", fe);
+                    AdvLogger.LogException("Caught FormatException which probably relates to the utf8 conversion. Was data historically stored in this key (" + key + ") as a JSON text?", fe, LogOptions._AlertDevInGame);
                     return false;
                 }
                 catch (Exception e)
                 {
                     ss = null;
-                    AdvLogger.LogException("Caught exception. INVESTIGATE THIS.", e);
+                    AdvLogger.LogException("Caught exception. INVESTIGATE THIS.", e, LogOptions._AlertDevInGame);
                     return false;
                 }
                 
@@ -157,7 +157,7 @@ namespace SeltaVel.Core.JsonPlus
                 _settings.Error = (sender, args) =>
                 {
                     error = true;
-                    AdvLogger.LogException("Handling an error in GetInfo.", args.ErrorContext.Error);
+                    AdvLogger.LogException("Handling an error in GetInfo.", args.ErrorContext.Error, LogOptions._AlertDevInGame);
                     args.ErrorContext.Handled = true;
                 };
 

@@ -1,5 +1,4 @@
 using SeltaVel.Core.CSharp;
-using SeltaVel.Core.DataMassaging;
 using SeltaVel.Core.Logger;
 
 namespace SeltaVel.Core.LearningFrameworks

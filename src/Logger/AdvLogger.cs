@@ -144,7 +144,7 @@ namespace SeltaVel.Core.Logger
             }
         }
 
-        public static Log LogWarning(string logMessage, LogOptions options)
+        public static Log LogWarning(string logMessage, LogOptions options = LogOptions._AlertDevInGame)
         {
             lock (LOCK)
             {
@@ -153,7 +153,7 @@ namespace SeltaVel.Core.Logger
         }
 
 
-        public static Log LogError(string logMessage, LogOptions options)
+        public static Log LogError(string logMessage, LogOptions options = LogOptions._AlertDevInGame)
         {
             lock (LOCK)
             {

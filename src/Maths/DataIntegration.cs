@@ -1,5 +1,4 @@
 using System;
-using SeltaVel.Core.ListPool;
 
 namespace SeltaVel.Core.Maths
 {

@@ -46,7 +46,7 @@ namespace SeltaVel.Core.Maths
             return new Quaternion(axis.x, axis.y, axis.z,Mathf.Cos(a));
         }
 
-        public static Quaternion Inverse(Quaternion rotation)
+        public static Quaternion Inverse(this Quaternion rotation)
         {
             // Dividing the conjugate by the squared length inverts non-unit quaternions too. For a
             // unit quaternion, (0,0,0.7071,0.7071) becomes (0,0,-0.7071,0.7071).

@@ -3,6 +3,7 @@ using SeltaVel.Core.DataSaving;
 using SeltaVel.Core.DataSources;
 using SeltaVel.Core.DataSources.Scales;
 using SeltaVel.Core.Gnuplot;
+using SeltaVel.Core.Help;
 using SeltaVel.Core.Maths;
 using SeltaVel.Core.Units;
 

@@ -105,6 +105,7 @@ namespace SeltaVel.Core.Misc
                         ll[sp] = m + 1;
                         uu[sp] = u;
                         call[sp] = CallType.Original;
+                        continue;
                     }
                 }
 
@@ -193,6 +194,8 @@ namespace SeltaVel.Core.Misc
             LinScale linScale = new LinScale(rangeinter1, rangeinter2, range);
             LinScale transformScale = new LinScale(p, p + q - k0 - 1, range);
 
+            // Once the left half is used up (k0 == q) everything is already in place.
+            if (k0 < q)
             for (int k = 0; k < range; k++)
             {
                 X[(int)linScale.Xs[k]] = x1[(int)transformScale.Xs[k]];

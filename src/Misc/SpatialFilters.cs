@@ -11,6 +11,7 @@ namespace SeltaVel.Core.Misc
         bool HeightOdd{ get; }
         int ElementsLeftOfCentre { get; }
         int ElementsAboveCentre { get; }
+        void ScaleVarianceToProvideUnityRandomNoiseGain();
     }
 
 

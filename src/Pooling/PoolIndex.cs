@@ -10,7 +10,7 @@ namespace SeltaVel.Core.Pooling
         /// When the game is networked, only the first MultiplayerPoolCap slots are cycled. For
         /// example, with a cap of 50 and a pool size of 200, only slots 0 to 49 are used.
         /// </summary>
-        public int UsablePoolSize => Net.NetworkType != NetWorkType.NotNetworked
+        public int UsablePoolSize => Net.NetworkType != NetworkType.Disconnected
             ? Mathf.Min(MultiplayerPoolCap, PoolSize)
             : PoolSize;
 

@@ -23,7 +23,7 @@ namespace SeltaVel.Core.Pooling
             {
                 // Under networking the pool also gets a view ID and an RPC, so peers create the
                 // same pool under the same ID.
-                if (Net.NetworkType == NetWorkType.NotNetworked)
+                if (Net.NetworkType == NetworkType.Disconnected)
                 {
                     pool = UnnetworkedPoolGeneration<T>();
                 }

@@ -4,7 +4,6 @@ using SeltaVel.Core.Enumerations;
 using SeltaVel.Core.Logger;
 using SeltaVel.Core.Timing;
 using SeltaVel.Core.UniverseRepresentation;
-using SeltaVel.Ftd.Utils.Values;
 using UnityEngine;
 
 namespace SeltaVel.Core.SeaSurface

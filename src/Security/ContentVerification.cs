@@ -1,6 +1,6 @@
 using System.IO;
 using SeltaVel.Core.FilePermissions;
-using Debug = SeltaVel.Core.Logger.Debug;
+using Debug = UnityEngine.Debug;
 
 
 namespace SeltaVel.Core.Security

@@ -4,13 +4,6 @@ using Random = System.Random;
 
 namespace SeltaVel.Core.Tests
 {
-    public enum TestType
-    {
-        VelocityChange,
-        Impulse,
-        Newton
-    }
-
     public class AddForceTest : MonoBehaviour
     {
 

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using SeltaVel.Core.Enumerations;
 using SeltaVel.Core.Help;
 using SeltaVel.Core.Logger;
-using SeltaVel.Core.Statics;
 using SeltaVel.Core.Threading;
 using SeltaVel.Core.Threading.Pools;
 using SeltaVel.Core.Types;

@@ -176,7 +176,7 @@ namespace SeltaVel.Core.Timing
 
         /// <summary>
         /// Reads made between ticks see these values from the last Update or FixedUpdate. The role
-        /// is Server if serving, else Client, else Host.
+        /// is Server if serving, else Client, else Disconnected.
         /// </summary>
         private void CacheCommon()
 	    {
@@ -187,7 +187,7 @@ namespace SeltaVel.Core.Timing
             DeltaTimeCache = UnityEngine.Time.deltaTime;
 
 
-	        Net.Update(UnityEngine.Network.isServer ? NetworkType.Server : (UnityEngine.Network.isClient ? NetworkType.Client : NetworkType.Host),
+	        Net.Update(UnityEngine.Network.isServer ? NetworkType.Server : (UnityEngine.Network.isClient ? NetworkType.Client : NetworkType.Disconnected),
 	                   UnityEngine.Network.player);
             
             _realTimeSinceStartUpCache = UnityEngine.Time.realtimeSinceStartup;

@@ -48,7 +48,7 @@ namespace SeltaVel.Core.UiSounds
         public static ISoundManager GetSingleton()
         {
             // A new mock is created on every call while no instance exists.
-            return _me ?? new MockSoundManager();
+            return (ISoundManager)_me ?? new MockSoundManager();
         }
 
         public void PlayBeep()

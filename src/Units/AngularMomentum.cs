@@ -1,6 +1,5 @@
 using System;
 using SeltaVel.Core.JsonPlus.Converters;
-using SeltaVel.Core.Units.Prototypes;
 using Newtonsoft.Json;
 using UnityEngine;
 

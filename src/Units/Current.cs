@@ -12,7 +12,7 @@ namespace SeltaVel.Core.Units
         {
             switch (units)
             {
-                case CurrentUnit.A:
+                case CurrentUnit.Amp:
                     Amp = a;
                     break;
             }

@@ -1,4 +1,3 @@
-using SeltaVel.Core.Units.Prototypes;
 
 namespace SeltaVel.Core.Units
 {

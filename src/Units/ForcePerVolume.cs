@@ -1,5 +1,4 @@
 using SeltaVel.Core.JsonPlus.Converters;
-using SeltaVel.Core.Units.Prototypes;
 using Newtonsoft.Json;
 using UnityEngine;
 

@@ -13,7 +13,7 @@ namespace SeltaVel.Core.Units
         {
             switch (units)
             {
-                case MotorTorqueConstantUnits.NmPerA:
+                case MotorTorqueConstantUnits.NmPerAmp:
                     NmPerAmp = a;
                     break;
             }

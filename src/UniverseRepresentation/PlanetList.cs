@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using SeltaVel.Core.Logger;
-using SeltaVel.Core.Testing;
 using SeltaVel.Core.Types;
 using SeltaVel.Core.UniverseRepresentation.Positioning.Frames;
 using SeltaVel.Core.UniverseRepresentation.Positioning.Frames.Points;

@@ -34,6 +34,11 @@ namespace SeltaVel.Core.UniverseRepresentation
             Pos = Vector3.zero;
         }
 
+        /// <summary>
+        /// The frame origin with no rotation.
+        /// </summary>
+        public static PosRot zero => new PosRot(Vector3.zero, Quaternion.identity);
+
         public static implicit operator Vector3(PosRot pr)
         {
             return pr.Pos;

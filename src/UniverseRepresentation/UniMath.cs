@@ -2,7 +2,6 @@ using System.Collections.Concurrent;
 using SeltaVel.Core.UniverseRepresentation.Positioning;
 using SeltaVel.Core.UniverseRepresentation.Positioning.Frames;
 using SeltaVel.Core.UniverseRepresentation.Positioning.Frames.Points;
-using SeltaVel.Core.UniverseRepresentation.Positioning.Frames.Points.SuperPoints;
 
 namespace SeltaVel.Core.UniverseRepresentation
 {

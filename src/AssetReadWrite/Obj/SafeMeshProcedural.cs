@@ -60,6 +60,7 @@ namespace SeltaVel.Core.AssetReadWrite.Obj
             }
 
             new TangentSolver(this);
+            OurMesh.SetTangents(tangents);
             HasMesh = true;
         }
     }

@@ -1,5 +1,4 @@
 using System;
-using SeltaVel.Core.Extensions;
 using SeltaVel.Core.Types;
 
 namespace SeltaVel.Core.Collections.Arrays

@@ -53,7 +53,7 @@ namespace SeltaVel.Core.Gifs.Creator
             // JsonIgnore.
             List<KeyFrame> list = hash.Values.ToList();
 
-            string json = list.Write(TypeNameHandling.Auto, Formatting.Indented, PreserveReferencesHandling.None, DefaultValueHandling.Include, ReferenceLoopHandling.Error);
+            string json = Helper.Write(list, TypeNameHandling.Auto, Formatting.Indented, PreserveReferencesHandling.None, DefaultValueHandling.Include, ReferenceLoopHandling.Error);
 
             string dest = Path.Combine(directory.FullName, "Gif");
 

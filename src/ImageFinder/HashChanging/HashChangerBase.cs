@@ -17,6 +17,7 @@ namespace SeltaVel.Core.ImageFinder.HashChanging
         protected HashChangerBase(string replacementHash)
         {
             _replacementHash = replacementHash;
+            _timeOfCheck.Now();
         }
 
         protected abstract bool InternalCheck();

@@ -247,8 +247,7 @@ namespace SeltaVel.Core.JsonPlus.Converters
             // Count of significant digits taken so far. It is capped at 7, roughly float
             // precision.
             int consecutive = 0;
-            // Set when the integer part has more than 7 digits. The value is then stored as
-            // ±1E+25.
+            // Set when the integer part passes 1E+25. The value is then stored as ±1E+25.
             bool valueTooLong = false;
             bool canNumber = true;
             // Progress through "NaN": how many of its characters have matched. Zero means not in
@@ -327,7 +326,7 @@ namespace SeltaVel.Core.JsonPlus.Converters
 
                             case ',':
                                 // The sign comes from a '+' or '-' read before the word. With no
-                                // sign, strictlyPositive is false here.
+                                // sign, strictlyPositive is true here.
                                 SubValues[comCount] = strictlyPositive ? float.PositiveInfinity : float.NegativeInfinity;
 
                                 wordChecking2 = 0;
@@ -419,6 +418,7 @@ namespace SeltaVel.Core.JsonPlus.Converters
 
                             ++comCount;
                             eParsing = false;
+                            valueParsing = false;
                             value = -1;
                             afterComma = 0;
                             // A space means the next character must be a comma before another
@@ -462,11 +462,17 @@ namespace SeltaVel.Core.JsonPlus.Converters
                                 {
                                     break;
                                 }
-                                valueTooLong = true;
+                                // Integer digits past the cap still shift the value; only a
+                                // magnitude past 1E+25 is clamped.
+                                valSum = 10 * valSum + (c - '0');
+                                valueTooLong = valSum > 1E+25;
                             }
                             else
                             {
-                                consecutive++;
+                                // Leading zeros are not significant, so they do not count toward
+                                // the cap.
+                                if (valSum != 0 || c != '0')
+                                    consecutive++;
                                 if (value > 0)
                                 {
                                     ++afterComma;
@@ -533,9 +539,9 @@ namespace SeltaVel.Core.JsonPlus.Converters
                         case '7':
                         case '8':
                         case '9':
-                            // The first digit counts toward the 7-digit cap. A sign alone does
-                            // not.
-                            consecutive = 1;
+                            // The first digit counts toward the 7-digit cap, unless it is a
+                            // leading zero. A sign alone does not.
+                            consecutive = c == '0' ? 0 : 1;
                             valueTooLong = false;
                             strictlyPositive = true;
                             if (!canNumber)
@@ -588,8 +594,10 @@ namespace SeltaVel.Core.JsonPlus.Converters
                             wordChecking = 1;
                             break;
 
+                        // An unsigned "Infinity", as float.PositiveInfinity is written, is positive.
                         case 'I':
                             wordChecking2 = 1;
+                            strictlyPositive = true;
                             break;
 
                         default:
@@ -600,7 +608,7 @@ namespace SeltaVel.Core.JsonPlus.Converters
 
             // Stores the value still open at end of input. Input ending in a separator leaves
             // nothing to store here.
-            if (valueParsing)
+            if (valueParsing || wordChecking > 0 || wordChecking2 > 0)
             {
 
                 if (wordChecking > 0)
@@ -613,7 +621,7 @@ namespace SeltaVel.Core.JsonPlus.Converters
                 }
                 else if (wordChecking2 > 0)
                 {
-                    if (wordChecking < NOT_A_NUMBER.Length)
+                    if (wordChecking2 < INFINITY.Length)
                     {
                         throw new FormatException("Wrong format for '" + RawValue + "'");
                     }
@@ -834,6 +842,7 @@ namespace SeltaVel.Core.JsonPlus.Converters
 
                             ++comCount;
                             eParsing = false;
+                            valueParsing = false;
                             value = new decimal(10, 0, 0, true, 1);
                             afterComma = 0;
                             canNumber = ',' == c;
@@ -871,11 +880,18 @@ namespace SeltaVel.Core.JsonPlus.Converters
                                 {
                                     break;
                                 }
-                                valueTooLong = true;
+                                // Integer digits past the cap still shift the value; only a
+                                // magnitude past 1E+25 is clamped, before decimal could overflow.
+                                if (!valueTooLong)
+                                    valSum = new decimal(100, 0, 0, false, 1) * valSum + (c - '0');
+                                valueTooLong = valSum > 1E+25m;
                             }
                             else
                             {
-                                consecutive++;
+                                // Leading zeros are not significant, so they do not count toward
+                                // the cap.
+                                if (valSum != 0 || c != '0')
+                                    consecutive++;
                                 if (value > new decimal(0, 0, 0, false, 0))
                                 {
                                     ++afterComma;
@@ -932,7 +948,7 @@ namespace SeltaVel.Core.JsonPlus.Converters
                         case '7':
                         case '8':
                         case '9':
-                            consecutive = 1;
+                            consecutive = c == '0' ? 0 : 1;
                             valueTooLong = false;
                             strictlyPositive = true;
                             if (!canNumber)
@@ -982,8 +998,10 @@ namespace SeltaVel.Core.JsonPlus.Converters
                             wordChecking = 1;
                             break;
 
+                        // An unsigned "Infinity", as float.PositiveInfinity is written, is positive.
                         case 'I':
                             wordChecking2 = 1;
+                            strictlyPositive = true;
                             break;
 
                         default:
@@ -992,7 +1010,7 @@ namespace SeltaVel.Core.JsonPlus.Converters
                 }
             }
 
-            if (valueParsing)
+            if (valueParsing || wordChecking > 0 || wordChecking2 > 0)
             {
 
                 if (wordChecking > 0)
@@ -1005,7 +1023,7 @@ namespace SeltaVel.Core.JsonPlus.Converters
                 }
                 else if (wordChecking2 > 0)
                 {
-                    if (wordChecking < NOT_A_NUMBER.Length)
+                    if (wordChecking2 < INFINITY.Length)
                     {
                         throw new FormatException("Wrong format for '" + RawValue + "'");
                     }

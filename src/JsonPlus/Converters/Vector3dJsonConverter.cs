@@ -1,7 +1,6 @@
 using System;
 using System.Globalization;
 using Newtonsoft.Json;
-using SeltaVel.Core.Serialisation.Parameters.Prototypes.Generic.Prototypes;
 using SeltaVel.Core.Types;
 
 namespace SeltaVel.Core.JsonPlus.Converters

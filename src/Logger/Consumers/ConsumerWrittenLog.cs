@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Text;
 using SeltaVel.Core.Help;
-using SeltaVel.Core.Serialisation.Parameters.Interfaces;
 using SeltaVel.Core.Timing;
 
 

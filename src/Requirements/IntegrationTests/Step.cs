@@ -1,5 +1,4 @@
 using System;
-using SeltaVel.Core.IntegrationTests.Context;
 using SeltaVel.Core.IntegrationTests.Data;
 using SeltaVel.Core.IntegrationTests.Manager;
 using SeltaVel.Core.IntegrationTests.Steps.Context;

@@ -1,4 +1,3 @@
-using SeltaVel.Core.Returns.IReturn;
 
 using UnityEngine;
 

@@ -1,7 +1,6 @@
 #define TRACE
 
 using SeltaVel.Core.Id;
-using SeltaVel.Core.Id.UniqueKeys;
 using SeltaVel.Core.Serialisation.Bytes;
 using SeltaVel.Core.Serialisation.Parameters.Prototypes;
 using SeltaVel.Core.Types;
@@ -11,7 +10,6 @@ using UnityEngine;
 using System.Diagnostics;
 using System.Linq;
 using SeltaVel.Core.Logger;
-using SeltaVel.Core.CustomCollections;
 using System.Collections.Concurrent;
 
 namespace SeltaVel.Core.Serialisation.AsDouble

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using SeltaVel.Common.ChunkCreators.Chunks.Interfaces;
 using SeltaVel.Common.ChunkCreators.Chunks.Utilities;
 using SeltaVel.Core.AssetReadWrite.Obj;
 using SeltaVel.Core.Logger;

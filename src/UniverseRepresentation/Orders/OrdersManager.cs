@@ -4,6 +4,7 @@ using SeltaVel.Core.Returns.UnviersalTransforms;
 using SeltaVel.Core.UniverseRepresentation.Orders;
 using SeltaVel.Core.UniverseRepresentation.Positioning.Frames;
 using SeltaVel.Core.UniverseRepresentation.Positioning.Frames.Points;
+using SeltaVel.Core.Types;
 using JetBrains.Annotations;
 using Newtonsoft.Json;
 using UnityEngine;

@@ -1,5 +1,4 @@
 using System;
-using SeltaVel.Core.Exceptions;
 using SeltaVel.Core.Help;
 using SeltaVel.Core.Types;
 using SeltaVel.Core.UniverseRepresentation.Positioning.Frames;

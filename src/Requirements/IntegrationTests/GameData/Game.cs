@@ -1,4 +1,3 @@
-using Requirements.IntegrationTests.Requirements;
 
 namespace Requirements.IntegrationTests.GameData
 {

@@ -1,10 +1,9 @@
-using SeltaVel.Core.Constants.Get;
+using static SeltaVel.Core.Constants.Get;
 using SeltaVel.Core.Help;
 using SeltaVel.Core.IntegrationTests.Verifiables;
 using SeltaVel.Core.JsonPlus;
 using Newtonsoft.Json;
 using Requirements.IntegrationTests.Manager;
-using Requirements.IntegrationTests.Requirements;
 using System;
 using System.IO;
 using UnityEngine;

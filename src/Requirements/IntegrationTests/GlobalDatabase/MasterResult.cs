@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Newtonsoft.Json;
 
 namespace Requirements.IntegrationTests.GlobalDatabase
 {
@@ -52,6 +53,8 @@ namespace Requirements.IntegrationTests.GlobalDatabase
 
         }
 
+        // Private, so Json.NET saves it only when marked.
+        [JsonProperty]
         private Dictionary<Version, VersionResult> ResultsByVersion = new Dictionary<Version, VersionResult>();
         public VersionResult GetVersionResult(Version version)
         {

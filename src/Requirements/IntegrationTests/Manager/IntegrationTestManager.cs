@@ -211,6 +211,12 @@ namespace Requirements.IntegrationTests.Manager
                 // it.
                 bool resume = true;
 
+                // StopTest (from OnExecuteTestStep) clears CurrentRun: the run ends here.
+                if (CurrentRun == null)
+                {
+                    break;
+                }
+
                 //Stay at this step if we're paused.
                 if (!CurrentRun.IsPaused)
                 {

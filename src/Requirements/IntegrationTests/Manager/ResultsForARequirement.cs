@@ -1,7 +1,5 @@
-using Requirements.IntegrationTests.Requirements;
 using System.Collections.Generic;
 using System.Linq;
-using Requirements.IntegrationTests.DatabaseAndManager;
 using Requirements.IntegrationTests.GlobalDatabase;
 
 namespace Requirements.IntegrationTests.Manager

@@ -7,7 +7,7 @@ namespace Requirements.IntegrationTests.Manager
         public ICoroutineController Controller { get; }
         public IIntegrationTest CurrentTest = null;
 
-        public RunData(IIntegrationTest test, CoroutineController controller)
+        public RunData(IIntegrationTest test, ICoroutineController controller)
         {
             CurrentTest = test;
             Controller = controller;

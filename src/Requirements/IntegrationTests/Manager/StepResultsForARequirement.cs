@@ -1,6 +1,4 @@
 using Requirements.IntegrationTests.GlobalDatabase;
-using Requirements.IntegrationTests.DatabaseAndManager;
-using Requirements.IntegrationTests.Requirements;
 using SeltaVel.Core.IntegrationTests.Verifiables;
 using System;
 

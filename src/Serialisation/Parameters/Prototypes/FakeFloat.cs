@@ -1,3 +1,5 @@
+using SeltaVel.Core.Serialisation.Bytes;
+
 namespace SeltaVel.Core.Serialisation.Parameters.Prototypes
 {
     public class FakeFloat : IProp<float>

@@ -1,3 +1,5 @@
+using SeltaVel.Core.Serialisation.Bytes;
+
 namespace SeltaVel.Core.Serialisation.Parameters.Prototypes
 {
     public abstract class Prop<T> : IProp<T>

@@ -480,7 +480,7 @@ namespace SeltaVel.Core.Serialisation.Parameters.Prototypes
 				}
 				else
 				{
-					float currentValue;
+					float currentValue = 0f;
 					// A slider is a float, so this test must come before the plain float test, or
 					// it would be saved as a plain float.
 					bool flag11 = attrib.Attribute is SliderAttribute && attrib.Is(obj, out currentValue);
@@ -676,7 +676,7 @@ namespace SeltaVel.Core.Serialisation.Parameters.Prototypes
 				}
 				else
 				{
-					float defaultValue;
+					float defaultValue = 0f;
 					SliderAttribute sliderData;
 					bool flag2 = (sliderData = (attrib.Attribute as SliderAttribute)) != null && attrib.Is(obj, out defaultValue);
 					if (flag2)

@@ -7,6 +7,11 @@ namespace SeltaVel.Core.Serialisation.Parameters.Prototypes
         /// </summary>
         CopyPastingOfEverything,
         MultiplayerSyncOfChanges,
-        SavingOfNonDefaultValues
+        SavingOfNonDefaultValues,
+        /// <summary>
+        /// Only PackageManager tests for it, alongside SavingOfNonDefaultValues. Var.SyncedChange
+        /// throws on it, and PrototypeSystem.Load does not reset to defaults first.
+        /// </summary>
+        Saving
     }
 }

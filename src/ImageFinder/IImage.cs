@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace SeltaVel.Core.ImageFinder
+{
+    public interface IImage : IAsset<Texture2D>
+    {
+    }
+}

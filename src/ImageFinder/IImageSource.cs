@@ -1,0 +1,6 @@
+namespace SeltaVel.Core.ImageFinder
+{
+    public interface IImageSource : ISource<IImage>
+    {
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace SeltaVel.Ftd.LearningMaterial.LearningHelp
+{
+    public interface IHighlight
+    {
+        void ThisRect(Rect r);
+    }
+}

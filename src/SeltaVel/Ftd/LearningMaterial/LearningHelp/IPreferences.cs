@@ -1,0 +1,7 @@
+namespace SeltaVel.Ftd.LearningMaterial.LearningHelp
+{
+    public interface IPreferences
+    {
+        float WaterHeight { get; set; }
+    }
+}

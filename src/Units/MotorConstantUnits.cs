@@ -1,0 +1,10 @@
+namespace SeltaVel.Core.Units
+{
+    /// <summary>
+    /// Single member, so also the default.
+    /// </summary>
+    public enum MotorConstantUnits
+    {
+        NmPerSqrtWatts
+    }
+}

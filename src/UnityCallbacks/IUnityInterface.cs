@@ -1,0 +1,7 @@
+namespace SeltaVel.Core.UnityCallbacks
+{
+    public interface IUnityInterface
+    {
+        void RestartGame();
+    }
+}

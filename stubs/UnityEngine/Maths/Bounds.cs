@@ -1,0 +1,24 @@
+// Stand-in for UnityEngine (not Unity's code): plain data and real maths for what SeltaVel.Core calls.
+namespace UnityEngine
+{
+    /// <summary>Axis-aligned box given by its centre and half-size (extents).</summary>
+    public partial struct Bounds
+    {
+        private Vector3 m_Center;
+        private Vector3 m_Extents;
+
+        public Bounds(Vector3 center, Vector3 size)
+        {
+            m_Center = center;
+            m_Extents = size * 0.5f;
+        }
+
+        public Vector3 center { get => m_Center; set => m_Center = value; }
+        public Vector3 extents { get => m_Extents; set => m_Extents = value; }
+        public Vector3 size { get => m_Extents * 2f; set => m_Extents = value * 0.5f; }
+        public Vector3 min => m_Center - m_Extents;
+        public Vector3 max => m_Center + m_Extents;
+
+        public override string ToString() => "Center: " + m_Center + ", Extents: " + m_Extents;
+    }
+}

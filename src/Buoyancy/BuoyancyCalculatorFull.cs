@@ -25,10 +25,12 @@ namespace SeltaVel.Core.Buoyancy
 
 
         /// <summary>
-        /// Always reports started, so KickOffIfNeccessary launches one coroutine per calculator.
+        /// Reports not started while there is no coroutine runner, so a later KickOffIfNeccessary
+        /// tries again; once started, one coroutine runs per calculator.
         /// </summary>
         protected override bool KickOff()
         {
+            if (Timing.Internal.CoroutineRunner.i == null) return false;
             CoroutineLaunch.StartThisCoroutine(BuoyancyRecalc());
             return true;
         }

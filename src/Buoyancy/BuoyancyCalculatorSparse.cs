@@ -31,6 +31,7 @@ namespace SeltaVel.Core.Buoyancy
         /// <returns></returns>
         protected override bool KickOff()
         {
+            if (Timing.Internal.CoroutineRunner.i == null) return false;
             CoroutineLaunch.StartThisCoroutine(BuoyancyRecalc());
 
             return true;

@@ -55,12 +55,11 @@ namespace SeltaVel.Core.Collections
 			if (index >= 0 && ((index + count) <= Count)) { }
 			else throw new IndexOutOfRangeException();
 
-			// Shifts survivors down over the removed slots. The removed items are not stored
-			// anywhere, so the tail calls below see the shifted entries.
-			for (var j = index; j < (Count - count); j++)
-			{
-				_elements[j] = _elements[j + count];
-			}
+			// Rotates the removed items behind the survivors, so the tail calls below see them and
+			// later Adds hand them out again.
+			_elements.Reverse(index, count);
+			_elements.Reverse(index + count, Count - index - count);
+			_elements.Reverse(index, Count - index);
 
 			if (OnRemove != null)
 			{

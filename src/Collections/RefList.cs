@@ -187,8 +187,8 @@ namespace SeltaVel.Core.Collections
         }
 
         /// <summary>
-        /// Order matters: survivors shift down first, then OnRemove and the clearing act on the
-        /// tail slots after the shift.
+        /// Survivors shift down and the removed items rotate to the tail slots, where OnRemove and
+        /// the clearing act on them.
         /// </summary>
         public void RemoveRange(int index, int count)
         {
@@ -197,10 +197,9 @@ namespace SeltaVel.Core.Collections
                 throw new IndexOutOfRangeException();
             }
 
-            for (var j = index; j < (Count - count); j++)
-            {
-                _elements[j] = _elements[j + count];
-            }
+            Array.Reverse(_elements, index, count);
+            Array.Reverse(_elements, index + count, Count - index - count);
+            Array.Reverse(_elements, index, Count - index);
 
             if (OnRemove != null)
             {

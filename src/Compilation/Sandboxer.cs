@@ -20,7 +20,7 @@ namespace SeltaVel.Core.Compilation
 
         public void LoadDodgyAssembly(string path)
         {
-            _assembly = Assembly.Load(path);
+            _assembly = Assembly.LoadFrom(path);
         }
 
         public void MakeClassGetMethod(string className, string methodName)
@@ -51,8 +51,6 @@ namespace SeltaVel.Core.Compilation
             // Grants only Execution, so code in the domain can run but receives no other
             // permission.
             permssionSet.AddPermission( new System.Security.Permissions.SecurityPermission(SecurityPermissionFlag.Execution));
-
-            StrongName fullTrustAssembly = typeof(Sandboxer).Assembly.Evidence.GetHostEvidence<StrongName>();
 
             AppDomainSetup domainSetup = new AppDomainSetup
             {

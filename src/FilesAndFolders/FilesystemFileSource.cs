@@ -73,7 +73,7 @@ namespace SeltaVel.Core.FilesAndFolders
                         using (StreamReader reader = new StreamReader(stream))
                         {
                             var text = reader.ReadToEnd();
-                            var model = JsonConvert.DeserializeObject<T>(text);
+                            var model = JsonConvert.DeserializeObject<T>(text, settings);
                             return model;
                         }
                     }

@@ -127,11 +127,11 @@ namespace SeltaVel.Core.Geometry
         }
 
         /// <summary>
-        /// Passing m and M back through the constructor pads them by another 0.5, so each copy is
-        /// one unit larger per axis.
+        /// The constructor pads by 0.5, so the half unit is taken off first and the copy keeps
+        /// this box's size.
         /// </summary>
-        public AABB Duplicate() => new AABB(this.m, this.M);
+        public AABB Duplicate() => (AABB)this.Duplicate(Vector3.zero);
 
-        public IAABB Duplicate(Vector3 offset) => new AABB(this.m + offset, this.M + offset);
+        public IAABB Duplicate(Vector3 offset) => new AABB(this.m + offset + new Vector3(0.5f, 0.5f, 0.5f), this.M + offset - new Vector3(0.5f, 0.5f, 0.5f));
     }
 }

@@ -121,7 +121,7 @@ namespace SeltaVel.Core.Gnuplot
                 Process.Start(filename);
             }
 
-            return Directory.GetCurrentDirectory() + "/" + filename;           
+            return Path.GetFullPath(filename + ".eps");           
         }
 
         /// <summary>

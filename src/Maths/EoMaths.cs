@@ -25,7 +25,7 @@ namespace SeltaVel.Core.Maths
 			double[] Xs = new LinScale(startingPoint - maximumDrift, startingPoint + maximumDrift, numberOfBins).Xs;
 			// The weights are normalised to sum to 1. The loop then returns the first bin whose
 			// running sum reaches the uniform draw.
-			double[] Ys = Xs.Select(t => EoMaths.NormalLikelihood(t,0,stdOfDistribution)).ToArray();
+			double[] Ys = Xs.Select(t => EoMaths.NormalLikelihood(t,startingPoint,stdOfDistribution)).ToArray();
 			double totalProbability = Ys.Sum();
 			Ys = Ys.Select(t => t / totalProbability).ToArray();
 

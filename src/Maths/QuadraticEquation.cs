@@ -271,11 +271,11 @@ namespace SeltaVel.Core.Maths
             }
 
             // Positive discriminant: four real roots when k1 and k6 are negative, none otherwise.
-            // Also takes the zero-discriminant case with k1 and k6 negative and k3 nonzero, where
-            // two of the four coincide.
-            if (k5 < 0 || (k1 < 0 && k6 < 0 && k3 != 0))
+            // Also takes the zero-discriminant case with k1 negative, k6 negative or zero and k3
+            // nonzero, where two of the four coincide (k6 zero: two double roots).
+            if (k5 < 0 || (k1 < 0 && k6 <= 0 && k3 != 0))
             {
-                if (k1 < 0 && k6 < 0)
+                if (k1 < 0 && k6 <= 0)
                 {
                     var p = Math.Sqrt(k3);
                     // Trigonometric form of S squared, with phi = acos(k4 / (2 k3^1.5)).

@@ -244,12 +244,12 @@ namespace SeltaVel.Core.Maths
                 euler.z = Math.Atan2(2.0 * q.w * q.z + 2.0 * q.x * q.y, 1.0 - 2.0 * (q.z * q.z + q.x * q.x));
             }
             euler *= 57.295780181884766;
-            // C# % keeps the sign of the dividend, so results lie in (-360, 360). For example, -30
-            // stays -30.
+            // C# % keeps the sign of the dividend, so results lie in (-360, 360); NormalizeAngles
+            // then moves them into [0, 360] as the engine reports them, e.g. -30 becomes 330.
             euler.x %= 360.0;
             euler.y %= 360.0;
             euler.z %= 360.0;
-            return euler.ToSingle();
+            return NormalizeAngles(euler.ToSingle());
         }
 
         private static Vector3 NormalizeAngles(Vector3 angles)

@@ -238,7 +238,7 @@ namespace SeltaVel.Core.Control.Tuning
         public AccelerationCurveMeasurement(int steps) : base(steps)
         {
             // Evenly spaced levels from -1 to 1, run in ascending order.
-            var scale = new LinScale(-1, 1, steps);
+            var scale = new LinScale(-1, 1, Steps);
 
             for (int i = 0; i < scale.Xs.Length; i++)
             {

@@ -22,7 +22,7 @@ namespace SeltaVel.Core.Handy.Collisions
             float dv2 = Vector3.Dot(dv, dv);
 
             // With no relative velocity the gap never changes, so now is as close as they get.
-            ClosestApproachTime = dv2 > 0 ? Vector3.Dot(dp, dv) / dv2 : 0;
+            ClosestApproachTime = dv2 > 0 ? -Vector3.Dot(dp, dv) / dv2 : 0;
 
             ClosestApproachPointTrk1 = trk1.Position + trk1.Velocity * ClosestApproachTime;
             ClosestApproachPointTrk2 = trk2.Position + trk2.Velocity * ClosestApproachTime;

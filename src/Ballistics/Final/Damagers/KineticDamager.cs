@@ -61,7 +61,7 @@ namespace SeltaVel.Core.Ballistics.Final.Damagers
         /*angle only has an effect if allowRicochet is true*/
         public override DamageOutcome CalculateDamage(IPiercingDepthCalc materialPierceCalc, IComponentHealth health, Vector3 position)
         {
-            if (PenetrationDepthOverrideDistance.IsPositive)
+            if (!PenetrationDepthOverrideDistance.IsPositive)
             {
                 if (AllowRicochet)
                 {

@@ -1,0 +1,56 @@
+using System;
+using System.IO;
+using System.Threading;
+using SeltaVel.Core.Constants;
+using UnityEngine;
+
+namespace SeltaVel.Core.Tests.Small
+{
+    /// <summary>
+    /// A fresh engine for one test: this thread is the main thread, the scene and clock are reset,
+    /// the library knows it is under test, and Dir is a new temporary folder deleted afterwards.
+    /// </summary>
+    public abstract class SmallWorld : IDisposable
+    {
+        protected readonly string Dir;
+
+        protected SmallWorld()
+        {
+            UnityThread.MainThread = Thread.CurrentThread;
+            FrameDriver.Reset();
+            Get.IsUnitTesting = true;
+            Dir = Path.Combine(Path.GetTempPath(), "seltavel_small_" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(Dir);
+        }
+
+        public virtual void Dispose()
+        {
+            FrameDriver.Reset();
+            try
+            {
+                Directory.Delete(Dir, true);
+            }
+            catch (IOException)
+            {
+            }
+        }
+
+        protected string WriteFile(string relative, string text)
+        {
+            string full = Path.Combine(Dir, relative);
+            Directory.CreateDirectory(Path.GetDirectoryName(full));
+            File.WriteAllText(full, text);
+            return full;
+        }
+
+        protected static void Near(Vector3 expected, Vector3 actual, float tolerance = 1e-4f)
+        {
+            Assert(Vector3.Distance(expected, actual) <= tolerance, "expected " + expected.ToString("F5") + ", got " + actual.ToString("F5"));
+        }
+
+        private static void Assert(bool ok, string message)
+        {
+            Xunit.Assert.True(ok, message);
+        }
+    }
+}

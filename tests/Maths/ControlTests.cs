@@ -47,7 +47,18 @@ namespace SeltaVel.Core.Tests.Maths
             Assert.Equal(0.5f, master.NewMeasurement(100, 4, 1), 5);
             Assert.Equal(9f, master.LastSetPoint, 5);
 
-            Assert.Equal(0f, master.NewMeasurement(float.NaN, 4, 2));
+            bool wasUnitTesting = SeltaVel.Core.Constants.Get.IsUnitTesting;
+            SeltaVel.Core.Constants.Get.IsUnitTesting = true;
+            try
+            {
+                SeltaVel.Core.Logger.AdvLogger.TestingModule.ThisErrorIsExpected("NaN found in control module measurement", 1);
+                Assert.Equal(0f, master.NewMeasurement(float.NaN, 4, 2));
+                SeltaVel.Core.Logger.AdvLogger.TestingModule.CheckExpectedErrorsHappened();
+            }
+            finally
+            {
+                SeltaVel.Core.Constants.Get.IsUnitTesting = wasUnitTesting;
+            }
         }
 
         [Fact]

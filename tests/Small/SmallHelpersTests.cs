@@ -87,6 +87,7 @@ namespace SeltaVel.Core.Tests.Small
             TestTearDown.PerformTeardown();
             Assert.Equal(4, seen.Count);
             Assert.True(HandyFlag.CareAboutTerrainHeight);
+            Get.IsUnitTesting = false;
         }
 
         [Fact]

@@ -30,8 +30,8 @@ namespace SeltaVel.Core.Drawing
 
         private readonly List<IUiInstruction> _instructions = new List<IUiInstruction>();
         private readonly List<IUiInstructionForShape> _shapes = new List<IUiInstructionForShape>();
-        private List<IUiInstruction> _shownInstructions = new List<IUiInstruction>();
-        private List<IUiInstructionForShape> _shownShapes = new List<IUiInstructionForShape>();
+        private readonly List<IUiInstruction> _shownInstructions = new List<IUiInstruction>();
+        private readonly List<IUiInstructionForShape> _shownShapes = new List<IUiInstructionForShape>();
 
         public VectorLineWrapper(ICamTrans camTrans, VectorLine line, bool screenSpace2D)
         {
@@ -234,7 +234,7 @@ namespace SeltaVel.Core.Drawing
         }
 
         /// <summary>
-        /// An open fan of 60 degrees about r's forward, radius size, with its arc in 4 pieces.
+        /// A 60-degree wedge about r's forward, radius size, its arc in 4 pieces.
         /// </summary>
         public void SectorMarker(Vector3 gp, Quaternion r, float size, Color color, int width)
         {
@@ -332,14 +332,15 @@ namespace SeltaVel.Core.Drawing
         {
             Begin();
             Vector3[] bottom = Bottom(box), top = Top(box);
+            void Brackets(Vector3[] own, Vector3[] other, int i)
+            {
+                foreach (Vector3 next in new[] { own[(i + 1) % 4], own[(i + 3) % 4], other[i] })
+                    Seg(own[i], own[i] + (next - own[i]).normalized * Mathf.Min(cornerSize, (next - own[i]).magnitude / 2f), color, width);
+            }
             for (int i = 0; i < 4; i++)
             {
-                foreach (var face in new[] { new { Own = bottom, Other = top }, new { Own = top, Other = bottom } })
-                {
-                    Vector3 corner = face.Own[i];
-                    foreach (Vector3 next in new[] { face.Own[(i + 1) % 4], face.Own[(i + 3) % 4], face.Other[i] })
-                        Seg(corner, corner + (next - corner).normalized * Mathf.Min(cornerSize, (next - corner).magnitude / 2f), color, width);
-                }
+                Brackets(bottom, top, i);
+                Brackets(top, bottom, i);
             }
         }
 
@@ -608,8 +609,10 @@ namespace SeltaVel.Core.Drawing
                 _line.Draw3D();
             else
                 _line.Draw();
-            _shownInstructions = new List<IUiInstruction>(_instructions);
-            _shownShapes = new List<IUiInstructionForShape>(_shapes);
+            _shownInstructions.Clear();
+            _shownInstructions.AddRange(_instructions);
+            _shownShapes.Clear();
+            _shownShapes.AddRange(_shapes);
         }
 
         public void Reset(bool deactivateLine = false)

@@ -6,8 +6,8 @@ namespace SeltaVel.Core.UniverseRepresentation.Positioning.Frames
 {
     /// <summary>
     /// The frame's planet, with UniversalTransform's altitude and gravity maths done for points
-    /// given in the frame. The frame is read live, so a point is placed by the frame's current
-    /// coords even after InvisiblyMoveFrame.
+    /// given in the frame. The frame is read live rather than the coords it was made at, so a
+    /// point is placed by the frame's current coords even after InvisiblyMoveFrame.
     /// </summary>
     public class FramePlanetInfo
     {

@@ -1,0 +1,46 @@
+using System.IO;
+using SeltaVel.Core.AssetReadWrite.Wav;
+using UnityEngine;
+using Xunit;
+
+namespace SeltaVel.Core.Tests.Assets
+{
+    /// <summary>
+    /// Job 3: WAV export of a clip's samples.
+    /// </summary>
+    public class WavExporterTests : AssetsWorld
+    {
+        /// <summary>
+        /// The exporter writes 16-bit mono at 44.1 kHz and scales by 32000: 0.5 becomes 16000, -0.25
+        /// becomes -8000 (bytes 0xC0 0xE0), 1 becomes 32000. A 16-bit reader divides by 32768.
+        /// </summary>
+        [Fact]
+        public void ExportedClipReadsBackAsItsSamples()
+        {
+            AudioClip clip = AudioClip.Create("tone", 4, 1, 44100, false);
+            clip.SetData(new[] { 0.5f, -0.25f, 0f, 1f }, 0);
+            string file = PathIn("tone.wav");
+
+            WavExporter.WavToFile(clip, "tone", file);
+
+            AudioClip back = new WWW("file://" + file).GetAudioClip(false, false, AudioType.WAV);
+            Assert.Equal(44100, back.frequency);
+            Assert.Equal(1, back.channels);
+            Assert.Equal(4, back.samples);
+            var samples = new float[4];
+            back.GetData(samples, 0);
+            Assert.Equal(new[] { 16000 / 32768f, -8000 / 32768f, 0f, 32000 / 32768f }, samples);
+        }
+
+        [Fact]
+        public void AClipUnityNeverMadeWritesNoFile()
+        {
+            string file = PathIn("none.wav");
+
+            WavExporter.WavToFile(new AudioClip(), "none", file);
+            WavExporter.WavToFile(null, "none", file);
+
+            Assert.False(File.Exists(file));
+        }
+    }
+}

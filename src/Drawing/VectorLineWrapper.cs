@@ -9,8 +9,8 @@ using UnityEngine;
 namespace SeltaVel.Core.Drawing
 {
     /// <summary>
-    /// Collects discrete segments (two points, one colour and one width each) for one Vectrosity
-    /// line. Render hands them to the line and draws it; Reset empties the collection. A screen-space
+    /// Collects discrete segments (two points, one colour and one width each) for one VectorLine.
+    /// Render hands them to the line and draws it; Reset empties the collection. A screen-space
     /// wrapper keeps 2D screen points (y up) and projects game points through the camera; a 3D
     /// wrapper keeps game points. A "plot" is everything drawn since the last call that registered
     /// a new request; the UI feedback calls turn the last plot into a clickable area, which the
@@ -52,7 +52,7 @@ namespace SeltaVel.Core.Drawing
         {
             if (_screenSpace2D)
             {
-                // Game points go onto the screen line as Vectrosity screen points (y up); a
+                // Game points go onto the screen line as screen points (y up); a
                 // segment with an end behind the camera is left out.
                 Vector2 sp1 = _camTrans.GameToScreen(gp1, out bool okay1, false);
                 Vector2 sp2 = _camTrans.GameToScreen(gp2, out bool okay2, false);

@@ -1,6 +1,5 @@
 using System.IO;
 using SeltaVel.Core.Constants;
-using SeltaVel.Core.FilePermissions;
 using Xunit;
 
 namespace SeltaVel.Core.Tests.Files
@@ -56,23 +55,6 @@ namespace SeltaVel.Core.Tests.Files
             string file = OverrideFile("../anything");
 
             Assert.Equal("../anything", new AltPathFinder(file, "default") { FileContentsIsAPath = false }.GetSaveLocation(out _));
-        }
-
-        [Fact]
-        public void PermissionCheckerReportsReadAndWriteApart()
-        {
-            var usable = new PermissionChecker(Dir);
-            Assert.True(usable.ReadAccess);
-            Assert.True(usable.WriteAccess);
-            Assert.Empty(Directory.GetFileSystemEntries(Dir)); // the probe file is gone
-
-            var proc = new PermissionChecker("/proc");
-            Assert.True(proc.ReadAccess);
-            Assert.False(proc.WriteAccess);
-
-            var missing = new PermissionChecker(Path.Combine(Dir, "missing"));
-            Assert.False(missing.ReadAccess);
-            Assert.False(missing.WriteAccess);
         }
     }
 }

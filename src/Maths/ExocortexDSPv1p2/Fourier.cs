@@ -3,9 +3,8 @@ using System;
 namespace SeltaVel.Core.Maths.ExocortexDSPv1p2
 {
     /// <summary>
-    /// Discrete Fourier transforms in place, with Matlab's conventions: Forward uses exp(-2πi·jk/n)
-    /// and Backward uses exp(+2πi·jk/n) divided by n, so a Forward then Backward pair returns the
-    /// input.
+    /// Discrete Fourier transforms in place: Forward uses exp(-2πi·jk/n) and Backward uses
+    /// exp(+2πi·jk/n) divided by n, so a Forward then Backward pair returns the input.
     /// </summary>
     public static class Fourier
     {

@@ -4,21 +4,21 @@ namespace UnityEngine
     /// <summary>Axis-aligned box given by its centre and half-size (extents).</summary>
     public partial struct Bounds
     {
-        private Vector3 m_Center;
-        private Vector3 m_Extents;
+        private Vector3 m_center;
+        private Vector3 m_extents;
 
         public Bounds(Vector3 center, Vector3 size)
         {
-            m_Center = center;
-            m_Extents = size * 0.5f;
+            m_center = center;
+            m_extents = size * 0.5f;
         }
 
-        public Vector3 center { get => m_Center; set => m_Center = value; }
-        public Vector3 extents { get => m_Extents; set => m_Extents = value; }
-        public Vector3 size { get => m_Extents * 2f; set => m_Extents = value * 0.5f; }
-        public Vector3 min => m_Center - m_Extents;
-        public Vector3 max => m_Center + m_Extents;
+        public Vector3 center { get => m_center; set => m_center = value; }
+        public Vector3 extents { get => m_extents; set => m_extents = value; }
+        public Vector3 size { get => m_extents * 2f; set => m_extents = value * 0.5f; }
+        public Vector3 min => m_center - m_extents;
+        public Vector3 max => m_center + m_extents;
 
-        public override string ToString() => "Center: " + m_Center + ", Extents: " + m_Extents;
+        public override string ToString() => "Center: " + m_center + ", Extents: " + m_extents;
     }
 }

@@ -4,20 +4,20 @@ namespace UnityEngine
     /// <summary>Half-line from origin; the direction is kept normalised.</summary>
     public partial struct Ray
     {
-        private Vector3 m_Origin;
-        private Vector3 m_Direction;
+        private Vector3 m_origin;
+        private Vector3 m_direction;
 
         public Ray(Vector3 origin, Vector3 direction)
         {
-            m_Origin = origin;
-            m_Direction = direction.normalized;
+            m_origin = origin;
+            m_direction = direction.normalized;
         }
 
-        public Vector3 origin { get => m_Origin; set => m_Origin = value; }
-        public Vector3 direction { get => m_Direction; set => m_Direction = value.normalized; }
+        public Vector3 origin { get => m_origin; set => m_origin = value; }
+        public Vector3 direction { get => m_direction; set => m_direction = value.normalized; }
 
-        public Vector3 GetPoint(float distance) => m_Origin + m_Direction * distance;
+        public Vector3 GetPoint(float distance) => m_origin + m_direction * distance;
 
-        public override string ToString() => "Origin: " + m_Origin + ", Dir: " + m_Direction;
+        public override string ToString() => "Origin: " + m_origin + ", Dir: " + m_direction;
     }
 }

@@ -78,7 +78,7 @@ namespace UnityEngine
 
         public bool Equals(Vector2 other) => x.Equals(other.x) && y.Equals(other.y);
         public override bool Equals(object other) => other is Vector2 v && Equals(v);
-        public override int GetHashCode() => x.GetHashCode() ^ (y.GetHashCode() << 2);
+        public override int GetHashCode() => unchecked(x.GetHashCode() * 397 ^ y.GetHashCode());
 
         public override string ToString() => ToString("F1");
 

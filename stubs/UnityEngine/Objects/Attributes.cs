@@ -42,27 +42,15 @@ namespace UnityEngine
         public string componentMenu { get; }
     }
 
-    /// <summary>GameObject.AddComponent adds these types first when the object lacks them.</summary>
+    /// <summary>GameObject.AddComponent adds this type first when the object lacks it.</summary>
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true, Inherited = true)]
     public sealed partial class RequireComponent : Attribute
     {
-        public Type m_Type0;
-        public Type m_Type1;
-        public Type m_Type2;
+        internal readonly Type m_required;
 
         public RequireComponent(Type requiredComponent)
         {
-            m_Type0 = requiredComponent;
-        }
-
-        public RequireComponent(Type requiredComponent, Type requiredComponent2) : this(requiredComponent)
-        {
-            m_Type1 = requiredComponent2;
-        }
-
-        public RequireComponent(Type requiredComponent, Type requiredComponent2, Type requiredComponent3) : this(requiredComponent, requiredComponent2)
-        {
-            m_Type2 = requiredComponent3;
+            m_required = requiredComponent;
         }
     }
 

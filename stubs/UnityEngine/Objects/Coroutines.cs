@@ -107,7 +107,7 @@ namespace UnityEngine
                 m_wait = yielded;
                 m_yieldFrame = Time.frameCount;
                 if (yielded is WaitForSeconds wait)
-                    m_resumeAt = Time.timeAsDouble + wait.m_Seconds;
+                    m_resumeAt = Time.timeAsDouble + wait.m_seconds;
                 return;
             }
         }
@@ -128,11 +128,11 @@ namespace UnityEngine
 
     public sealed partial class WaitForSeconds : YieldInstruction
     {
-        internal float m_Seconds;
+        internal float m_seconds;
 
         public WaitForSeconds(float seconds)
         {
-            m_Seconds = seconds;
+            m_seconds = seconds;
         }
     }
 

@@ -115,9 +115,8 @@ namespace UnityEngine
             if (componentType == null || !typeof(Component).IsAssignableFrom(componentType) || componentType.IsAbstract)
                 throw new ArgumentException("AddComponent: " + componentType + " is not a component type that can be added");
             foreach (RequireComponent req in componentType.GetCustomAttributes(typeof(RequireComponent), true))
-                foreach (Type needed in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
-                    if (needed != null && GetComponent(needed) == null)
-                        AddComponent(needed);
+                if (req.m_required != null && GetComponent(req.m_required) == null)
+                    AddComponent(req.m_required);
 
             var c = (Component)Activate(componentType);
             Attach(c);

@@ -17,9 +17,9 @@ namespace UnityEngine
     /// </summary>
     public partial class Transform : Component, IEnumerable
     {
-        private Vector3 m_LocalPosition = Vector3.zero;
-        private Quaternion m_LocalRotation = Quaternion.identity;
-        private Vector3 m_LocalScale = Vector3.one;
+        private Vector3 m_localPosition = Vector3.zero;
+        private Quaternion m_localRotation = Quaternion.identity;
+        private Vector3 m_localScale = Vector3.one;
         [NonSerialized] private Transform m_parent;
         [NonSerialized] private readonly List<Transform> m_children = new List<Transform>();
 
@@ -113,37 +113,37 @@ namespace UnityEngine
 
         public Vector3 localPosition
         {
-            get => m_LocalPosition;
+            get => m_localPosition;
             set
             {
-                m_LocalPosition = value;
+                m_localPosition = value;
                 hasChanged = true;
             }
         }
 
         public Quaternion localRotation
         {
-            get => m_LocalRotation;
+            get => m_localRotation;
             set
             {
-                m_LocalRotation = value;
+                m_localRotation = value;
                 hasChanged = true;
             }
         }
 
         public Vector3 localScale
         {
-            get => m_LocalScale;
+            get => m_localScale;
             set
             {
-                m_LocalScale = value;
+                m_localScale = value;
                 hasChanged = true;
             }
         }
 
         public Vector3 localEulerAngles
         {
-            get => m_LocalRotation.eulerAngles;
+            get => m_localRotation.eulerAngles;
             set => localRotation = Quaternion.Euler(value);
         }
 
@@ -151,13 +151,13 @@ namespace UnityEngine
 
         public Vector3 position
         {
-            get => m_parent != null ? m_parent.TransformPoint(m_LocalPosition) : m_LocalPosition;
+            get => m_parent != null ? m_parent.TransformPoint(m_localPosition) : m_localPosition;
             set => localPosition = m_parent != null ? m_parent.InverseTransformPoint(value) : value;
         }
 
         public Quaternion rotation
         {
-            get => m_parent != null ? m_parent.rotation * m_LocalRotation : m_LocalRotation;
+            get => m_parent != null ? m_parent.rotation * m_localRotation : m_localRotation;
             set => localRotation = m_parent != null ? Quaternion.Inverse(m_parent.rotation) * value : value;
         }
 
@@ -168,7 +168,7 @@ namespace UnityEngine
         }
 
         /// <summary>The world scale when no rotated parent skews it, as in Unity.</summary>
-        public Vector3 lossyScale => m_parent != null ? Vector3.Scale(m_parent.lossyScale, m_LocalScale) : m_LocalScale;
+        public Vector3 lossyScale => m_parent != null ? Vector3.Scale(m_parent.lossyScale, m_localScale) : m_localScale;
 
         public Vector3 forward
         {
@@ -184,7 +184,7 @@ namespace UnityEngine
         {
             get
             {
-                Matrix4x4 local = Matrix4x4.TRS(m_LocalPosition, m_LocalRotation, m_LocalScale);
+                Matrix4x4 local = Matrix4x4.TRS(m_localPosition, m_localRotation, m_localScale);
                 return m_parent != null ? m_parent.localToWorldMatrix * local : local;
             }
         }
@@ -201,15 +201,15 @@ namespace UnityEngine
 
         public Vector3 TransformPoint(Vector3 p)
         {
-            Vector3 inParent = m_LocalPosition + m_LocalRotation * Vector3.Scale(m_LocalScale, p);
+            Vector3 inParent = m_localPosition + m_localRotation * Vector3.Scale(m_localScale, p);
             return m_parent != null ? m_parent.TransformPoint(inParent) : inParent;
         }
 
         public Vector3 InverseTransformPoint(Vector3 p)
         {
             Vector3 inParent = m_parent != null ? m_parent.InverseTransformPoint(p) : p;
-            Vector3 v = Quaternion.Inverse(m_LocalRotation) * (inParent - m_LocalPosition);
-            return new Vector3(Divide(v.x, m_LocalScale.x), Divide(v.y, m_LocalScale.y), Divide(v.z, m_LocalScale.z));
+            Vector3 v = Quaternion.Inverse(m_localRotation) * (inParent - m_localPosition);
+            return new Vector3(Divide(v.x, m_localScale.x), Divide(v.y, m_localScale.y), Divide(v.z, m_localScale.z));
         }
 
         /// <summary>Rotation only: the length is kept.</summary>
@@ -220,7 +220,7 @@ namespace UnityEngine
         /// <summary>Rotation and scale, no position.</summary>
         public Vector3 TransformVector(Vector3 vector)
         {
-            Vector3 inParent = m_LocalRotation * Vector3.Scale(m_LocalScale, vector);
+            Vector3 inParent = m_localRotation * Vector3.Scale(m_localScale, vector);
             return m_parent != null ? m_parent.TransformVector(inParent) : inParent;
         }
 
@@ -237,7 +237,7 @@ namespace UnityEngine
         {
             Quaternion turn = Quaternion.Euler(eulers);
             if (relativeTo == Space.Self)
-                localRotation = m_LocalRotation * turn;
+                localRotation = m_localRotation * turn;
             else
                 rotation = turn * rotation;
         }
@@ -246,7 +246,7 @@ namespace UnityEngine
         {
             Quaternion turn = Quaternion.AngleAxis(angle, axis);
             if (relativeTo == Space.Self)
-                localRotation = m_LocalRotation * turn;
+                localRotation = m_localRotation * turn;
             else
                 rotation = turn * rotation;
         }

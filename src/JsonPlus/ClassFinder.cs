@@ -90,7 +90,7 @@ namespace SeltaVel.Core.JsonPlus
 
                 Handle(ref jsonText, qualifiedName, start, end - start + 1);
 
-                search = end;
+                search = jsonText.IndexOf("\"", start); // The name may have been replaced by one of another length.
             }
 
             return jsonText;

@@ -100,6 +100,7 @@ namespace SeltaVel.Core.JsonPlus
                 }
                 else
                 {
+                    if (retry == -1 && progress > 0) i--; // This character may start the match itself.
                     progress = 0;
 
                     if (retry != -1)

@@ -20,6 +20,7 @@ namespace SeltaVel.Core.JsonPlus.Converters
         public override object ReadJson(JsonReader reader, Type objectType, object existingValue, JsonSerializer serializer)
         {
             var str = (string)reader.Value;
+            if (str == null) return null;
 
             // At least four parts are required, unless an earlier part is -1; otherwise indexing
             // throws.

@@ -107,7 +107,7 @@ namespace SeltaVel.Core.Serialisation.AsDouble
                 Data[_datasWritten++] = d;
                 return d;
             }
-            return (float) Data[_datasWritten++];
+            return Data[_datasWritten++];
         }
 
         public bool HandleImportant(int id, bool b) => HandleImportant(id, b ? 1d : 0d) >= 0.5;
@@ -209,6 +209,7 @@ namespace SeltaVel.Core.Serialisation.AsDouble
 
             for (var i = 0; i < headersWritten; i++)
                 Header[i] = fullPacket[startFrom++];
+            System.Array.Clear(Header, headersWritten, Header.Length - headersWritten); // No header of an earlier packet stays findable.
             for (var i = 0; i < datasWritten; i++)
                 Data[i] = fullPacket[startFrom++];
 

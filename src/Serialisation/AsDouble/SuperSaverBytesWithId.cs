@@ -204,6 +204,7 @@ namespace SeltaVel.Core.Serialisation.AsDouble
             uint length = ByteConversion.ConvertOut(fullPacket, startFrom, 2);
             startFrom += 2;
             _headersWritten = length / 7;
+            _datasWrittenSorted = 0; // A reader reused for the next record starts at its first record again.
 
             ByteConversion.ConvertOut(fullPacket, startFrom, 2); // Legacy that is no longer used
             startFrom += 2;
@@ -694,7 +695,8 @@ namespace SeltaVel.Core.Serialisation.AsDouble
 
         private void WriteInChunksOf255(uint id, byte[] bytes)
         {
-            for (int i = 0; i < bytes.Length; i += 255)
+            // An empty value still writes one record of length 0, so it reads back as empty.
+            for (int i = 0; i < bytes.Length || i == 0; i += 255)
             {
                 ByIdHelpWrite(id, (uint)System.Math.Min(255, bytes.Length - i));
 
@@ -756,10 +758,9 @@ namespace SeltaVel.Core.Serialisation.AsDouble
                 if (ByIdHelpRead(id, out var length, out var cursor))
                 {
                     g = ByteConversion.ConvertOutGuid(DataSorted, ref cursor);
-                    theId.Guid = g;
 
                     s = ByteConversion.ConvertOutString(DataSorted, ref cursor, length - 16);
-                    theId.Name = s;
+                    return new ComponentId(g, s);
                 }
 
                 completed = false;

@@ -9,10 +9,10 @@ namespace SeltaVel.Core.Serialisation.Bytes
         private static ulong b2 = 256,
             b3 = 256*256,
             b4 = 256*256*256,
-            b5 = 1,
-            b6 = 256,
-            b7 = 256*256,
-            b8 = 256*256*256;
+            b5 = 256UL*256*256*256,
+            b6 = 256UL*256*256*256*256,
+            b7 = 256UL*256*256*256*256*256,
+            b8 = 256UL*256*256*256*256*256*256;
 
         public static int ElementsNeeded(ulong integer)
         {

@@ -77,8 +77,7 @@ namespace SeltaVel.Core.Serialisation.Parameters.Prototypes
             foreach (Prop current in allPackages.OurModuleProperties)
             {
                 PrototypeSystem system = current.GetSystem(obj);
-                // Always loads as a paste, whatever criteria was passed in.
-                system.Load(superSaverBytesWithId, SaveCriteria.CopyPastingOfEverything, Get.Game.GetAsVersionObject());
+                system.Load(superSaverBytesWithId, criteria, Get.Game.GetAsVersionObject());
             }
         }
 

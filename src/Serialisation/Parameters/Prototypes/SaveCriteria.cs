@@ -9,8 +9,8 @@ namespace SeltaVel.Core.Serialisation.Parameters.Prototypes
         MultiplayerSyncOfChanges,
         SavingOfNonDefaultValues,
         /// <summary>
-        /// Only PackageManager tests for it, alongside SavingOfNonDefaultValues. Var.SyncedChange
-        /// throws on it, and PrototypeSystem.Load does not reset to defaults first.
+        /// A full save: every setting is written. Var.SyncedChange loads it as it loads
+        /// SavingOfNonDefaultValues, but PrototypeSystem.Load does not reset to defaults first.
         /// </summary>
         Saving
     }

@@ -137,7 +137,7 @@ namespace SeltaVel.Core.Serialisation.Parameters.Prototypes
 				}
 				ValueJustSet(ChangeFunctionCallType.Sync);
 			}
-			else if (criteria == SaveCriteria.SavingOfNonDefaultValues)
+			else if (criteria == SaveCriteria.SavingOfNonDefaultValues || criteria == SaveCriteria.Saving)
 			{
 				if (!EqualityComparer<T>.Default.Equals(loadedValue, _us.TheValue))
 				{

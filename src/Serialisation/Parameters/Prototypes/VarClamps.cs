@@ -158,6 +158,14 @@ namespace SeltaVel.Core.Serialisation.Parameters.Prototypes
 		}
 
 		/// <summary>
+		/// Empty is the default, so resetting clears the entries.
+		/// </summary>
+		public override void Reset()
+		{
+			if (Us.Count != 0) Clear();
+		}
+
+		/// <summary>
 		/// Clears without firing change callbacks, so that loaded entries can be added with
 		/// ByteToEntry.
 		/// </summary>
@@ -680,6 +688,14 @@ namespace SeltaVel.Core.Serialisation.Parameters.Prototypes
 			
 			ChangeDetected(ChangeResponseType.All, null, ChangeFunctionCallType.VariableUpdate);
 			ValueJustSet(ChangeFunctionCallType.VariableUpdate);
+		}
+
+		/// <summary>
+		/// Empty is the default, so resetting clears the entries.
+		/// </summary>
+		public override void Reset()
+		{
+			if (Us.Count != 0) Clear();
 		}
 			
 		public IEnumerator<TType> GetEnumerator()

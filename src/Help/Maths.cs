@@ -82,8 +82,8 @@ namespace SeltaVel.Core.Help
             // A positive factor pushes the draw upwards, favouring later entries.
             nextFloat = Mathf.Clamp01(nextFloat * (1 + factor));
 
-            // If the draw is not below any running total, index 0 is returned.
-            var ans = 0;
+            // A draw not below any running total (one pushed up to 1) takes the last index.
+            var ans = q.Length - 1;
             for (int j = 0; j < q.Length; j++)
             {
                 if (nextFloat < q[j])

@@ -138,7 +138,7 @@ namespace SeltaVel.Core.Help
         public static DirectoryInfo StreamingFolderInfo(StreamingFolderLocations locations = StreamingFolderLocations.All)
         {
             var option1 = locations.HasFlag(StreamingFolderLocations.Adjacent) ? new DirectoryInfo(Path.Combine(Repos, "StreamingAssets")) : null;
-            var option2 = locations.HasFlag(StreamingFolderLocations.Adjacent) ? new DirectoryInfo(Path.Combine(Repos, "FTD/Assets/StreamingAssets")) : null;
+            var option2 = locations.HasFlag(StreamingFolderLocations.FtdProject) ? new DirectoryInfo(Path.Combine(Repos, "FTD/Assets/StreamingAssets")) : null;
             var option3 = locations.HasFlag(StreamingFolderLocations.CustomDeveloperPaths) ? new DirectoryInfo("U:/Dev/FtD/New project/FtD/Assets/StreamingAssets/") : null;
 
             var sds = MultiUserDir.FindBestDirectory(new[] { option1, option2, option3 });

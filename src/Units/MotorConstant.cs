@@ -19,7 +19,7 @@ namespace SeltaVel.Core.Units
 
         public override string ToString()
         {
-            return $"{NmPerSqrtWatts} Nm/Sqrt(Hz)";
+            return $"{NmPerSqrtWatts} Nm/Sqrt(W)";
         }
     }
 }

@@ -65,7 +65,7 @@ namespace SeltaVel.Core.Units
             var Num1 = -7.90298 * (373.16 / T - 1);
             var Num2 = 5.02808 * Math.Log10(373.16 / T);
             var Num3 = -1.3816e-7 * (Math.Pow(10, 11.344 * (1 - T / 373.15)) - 1);
-            var Num4 = 0.0081328 * Math.Pow(10, -3.49149 * (373.15 / T - 1) - 1);
+            var Num4 = 0.0081328 * (Math.Pow(10, -3.49149 * (373.15 / T - 1)) - 1);
             // The log of standard pressure in mbar anchors the sum, so the result comes out in
             // mbar.
             var Num5 = Math.Log10(1013.246);

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Threading;
+using SeltaVel.Core.Timing;
 
 namespace SeltaVel.Core.Threading
 {
@@ -23,6 +24,7 @@ namespace SeltaVel.Core.Threading
         /// </summary>
         private Dispatcher() {
             _mainThread = Thread.CurrentThread;
+            GameEvents.LateUpdate.RegWithEvent(Update, true);
         }
         public static Dispatcher Instance {
             get {

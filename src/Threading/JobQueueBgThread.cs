@@ -29,8 +29,7 @@ namespace SeltaVel.Core.Threading
         }
 
         /// <summary>
-        /// Must be called before the next batch: while _threadDone is set, a dequeued task is
-        /// treated like the end marker and not run.
+        /// Must be called before the next batch, so that its Finish waits for its own end marker.
         /// </summary>
         public override void Start()
         {
@@ -53,7 +52,7 @@ namespace SeltaVel.Core.Threading
                 {
                     // A null task marks the end of a batch. The worker flags done, wakes Finish,
                     // then sleeps until the next enqueue.
-                    if (action == null || _threadDone)
+                    if (action == null)
                     {
                         _threadDone = true;
                         _mainWh.Set();

@@ -8,7 +8,7 @@ using System;
 namespace SeltaVel.Core.Timing
 {
     /// <summary>
-    /// Accumulates delta time and calls the delegate whenever the total exceeds Period. Each call
+    /// Accumulates delta time and calls the delegate whenever the total reaches Period. Each call
     /// receives a timer built for one whole period.
     /// </summary>
     public class DelayedFunction<T> where T : ITimer
@@ -86,7 +86,7 @@ namespace SeltaVel.Core.Timing
             {
                 // This early call does not count toward TimesCalled. Because it resets the timer,
                 // the regular check below cannot also fire in the same tick for a positive Period.
-                if (_timer > FirstCallPeriod)
+                if (_timer >= FirstCallPeriod)
                 {
                     FirstCallPeriod = 0;
                     _timer = 0;
@@ -97,9 +97,9 @@ namespace SeltaVel.Core.Timing
                 }
             }
 
-            // The test is strictly greater, so with Period 1 and deltas of 0.5 the call comes on
-            // the third tick, not the second.
-            if (_timer > Period)
+            // The call comes as soon as Period has passed: with Period 1 and deltas of 0.5, on the
+            // second tick.
+            if (_timer >= Period)
             {
                 TimesCalled++;
 

@@ -25,8 +25,8 @@ namespace SeltaVel.Core.Timing
 
         public float GetGameTimeHours()
         {
-            // Divides GameTime by 60; for example a GameTime of 120 returns 2.
-            return GameTime / 60;
+            // GameTime is in seconds; for example a GameTime of 7200 returns 2.
+            return GameTime / 3600;
         }
 
         public void Reset()

@@ -81,8 +81,8 @@ namespace SeltaVel.Core.Timing
             ProfileChange.ClearInvocations(ref count);
             SceneChange.ClearInvocations(ref count);
             PrePreFixedUpdateEvent.ClearInvocations(ref count);
+            PreFixedUpdateEvent.ClearInvocations(ref count);
             FixedUpdateEvent.ClearInvocations(ref count);
-            FixedUpdateEventTwo.ClearInvocations(ref count);
             FixedUpdateEventTwo.ClearInvocations(ref count);
             FixedUpdateEventThree.ClearInvocations(ref count);
             FixedUpdateEventFour.ClearInvocations(ref count);

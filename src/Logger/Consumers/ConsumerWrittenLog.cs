@@ -34,8 +34,8 @@ namespace SeltaVel.Core.Logger.Consumers
             // they wait in the stack while not initiated.
             if (_initiated || Constants.Get.IsUnitTesting)
             {
-                // OnlyInDeveloperLog entries are left out of developer logs.
-                if (!_isDeveloper || !log.Options.HasAFlagNoGarbage(LogOptions.OnlyInDeveloperLog))
+                // OnlyInDeveloperLog entries are left out of players' logs.
+                if (_isDeveloper || !log.Options.HasAFlagNoGarbage(LogOptions.OnlyInDeveloperLog))
                 {
                     Log(log.Priority, log.Message, log.StackTrace, log.E, log.time, log.Options);
                 }
@@ -53,6 +53,7 @@ namespace SeltaVel.Core.Logger.Consumers
         {
             _initiated = true;
             _useConsole = useConsole;
+            _isDeveloper = isDeveloper;
 
             if (logFile != null)
             {

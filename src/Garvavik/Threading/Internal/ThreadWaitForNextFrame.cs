@@ -23,9 +23,9 @@ namespace Garvavik.Threading.Internal
 
             Thread.Sleep(sleepTime);
 
-            // Strictly greater than start + waitFrames. With waitFrames 1 starting on frame 10,
-            // this exits only at frame 12, and never while Unity is inactive.
-            while (!UnityActivityWatchdog.CheckUnityActive() || !(startFrame + waitFrames < MainThreadDispatcher.currentFrame))
+            // Waits until waitFrames more frames have begun: with waitFrames 1 starting on frame 10,
+            // this exits at frame 11, and never while Unity is inactive.
+            while (!UnityActivityWatchdog.CheckUnityActive() || !(startFrame + waitFrames <= MainThreadDispatcher.currentFrame))
                 Thread.Sleep(sleepTime);
         }
     }

@@ -11,8 +11,8 @@ public static class EmailDeveloper
 {
 	public static string SmtpHost = "localhost";
 	public static int SmtpPort = 25;
-	public static string FromAddress = "game@localhost";
-	public static string ToAddress = "developer@localhost";
+	private const string FromAddress = "game@localhost";
+	private const string ToAddress = "developer@localhost";
 
 	public static EmailResult SendEmail(string msg, Exception e)
 	{

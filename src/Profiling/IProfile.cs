@@ -26,6 +26,5 @@ namespace SeltaVel.Profiling
 
         int Count { get; }
         double TotalMilliseconds { get; }
-        double LastMilliseconds { get; }
     }
 }

@@ -7,7 +7,7 @@ namespace SeltaVel.Core.Units
         public double NmPerAmp { get; }
 
         /// <summary>
-        /// Any unit other than NmPerA leaves NmPerAmp at 0.
+        /// Any unit other than NmPerAmp leaves NmPerAmp at 0.
         /// </summary>
         public MotorTorqueConstant(double a, MotorTorqueConstantUnits units) : this()
         {

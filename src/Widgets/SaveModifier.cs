@@ -6,10 +6,6 @@ namespace SeltaVel.Core.Widgets
         /// A disk save skips the setting while it holds its default.
         /// </summary>
         SaveNonDefault,
-        DontSave,
-        /// <summary>
-        /// A disk save writes the setting even when it holds its default.
-        /// </summary>
-        SaveAlways
+        DontSave
     }
 }

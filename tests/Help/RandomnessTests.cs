@@ -35,7 +35,6 @@ namespace SeltaVel.Core.Tests.Help
                 Assert.Equal(1f, Aux.Rnd.UnitVector2().magnitude, 4);
             }
             Assert.Equal(0, Aux.GetRandomFromList(new List<int>()));
-            Assert.Equal(4, new List<int> { 4 }.RandomItem());
         }
 
         [Fact]

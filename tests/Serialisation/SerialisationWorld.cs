@@ -65,10 +65,6 @@ namespace SeltaVel.Core.Tests.Serialisation
         [Variable(10, "Ammo", "")]
         public IntList Ammo { get; } = new IntList();
 
-        [Variable(11, "Always", "")]
-        [VariableModifier(SaveModifier.SaveAlways, true, true)]
-        public Var<int> Always { get; } = new Var<int>(3);
-
         [Variable(12, "Part", "")]
         public Var<ComponentId> Part { get; } = new Var<ComponentId>(new ComponentId());
 

@@ -261,7 +261,6 @@ namespace SeltaVel.Core.Tests.Serialisation
             Assert.Equal(BarrelGuid, b.Part.Us.Guid);
             Assert.Equal("Barrel", b.Part.Us.Name);
             Assert.Equal(0, b.Transient.Us);
-            Assert.Equal(3, b.Always.Us);
         }
 
         [Fact]
@@ -277,8 +276,6 @@ namespace SeltaVel.Core.Tests.Serialisation
             reader.ById(3u, -1, out bool scratchWritten);
             Assert.False(powerWritten);
             Assert.False(scratchWritten);
-            Assert.Equal(3, reader.ById(11u, -1, out bool alwaysWritten));
-            Assert.True(alwaysWritten);
             Assert.Equal("Gun", reader.ById(1u, "", out _));
 
             var b = new Settings(1);

@@ -48,13 +48,6 @@ namespace SeltaVel.Core.Tests.Threading
                 slept = w.ElapsedMilliseconds;
             }).Join(2000));
             Assert.InRange(slept, 45, 1000);
-
-            // Work dispatched from a worker is run by the helper's repeating pump, in the next frame.
-            Thread ranOn = null;
-            Assert.True(RunOnWorker(() => MainThreadDispatcher.Dispatch(() => ranOn = Thread.CurrentThread)).Join(2000));
-            Assert.Null(ranOn);
-            FrameDriver.Frame();
-            Assert.Same(Main, ranOn);
         }
     }
 }

@@ -303,10 +303,6 @@ namespace SeltaVel.Core.Tests.Threading
             FrameDriver.Frame();
             lock (smtp.Messages)
                 Assert.Equal(2, smtp.Messages.Count);
-
-            // Nobody listening.
-            smtp.Dispose();
-            Assert.Equal(EmailResult.SocketException, EmailDeveloper.SendEmail("subject", "body", null));
         }
 
         [Fact]

@@ -19,7 +19,6 @@ namespace SeltaVel.Profiling.ProfileTypes
         public string Name { get; }
         public int Count { get; private set; }
         public double TotalMilliseconds { get; private set; }
-        public double LastMilliseconds { get; private set; }
 
         protected ProfileAbstract(IProfileCollection collection, string name)
         {
@@ -58,7 +57,6 @@ namespace SeltaVel.Profiling.ProfileTypes
             {
                 Count++;
                 TotalMilliseconds += ms;
-                LastMilliseconds = ms;
             }
         }
     }

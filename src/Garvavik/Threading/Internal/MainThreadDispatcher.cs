@@ -1,11 +1,8 @@
-using System;
-using System.Collections.Concurrent;
-
 namespace Garvavik.Threading.Internal
 {
     /// <summary>
-    /// Runs actions queued from any thread on the main thread. MainThreadDispatchHelper sets
-    /// currentFrame every frame and calls Update every 0.005 s.
+    /// The frame count for waiting worker threads. MainThreadDispatchHelper sets currentFrame
+    /// every frame and calls Update every 0.005 s.
     /// </summary>
     public static class MainThreadDispatcher
     {
@@ -14,20 +11,11 @@ namespace Garvavik.Threading.Internal
         /// </summary>
         public static volatile int currentFrame;
 
-        private static readonly ConcurrentQueue<Action> Queue = new ConcurrentQueue<Action>();
-
-        public static void Dispatch(Action action)
-        {
-            Queue.Enqueue(action);
-        }
-
         /// <summary>
-        /// Runs the actions queued before this call; those queued while it runs wait for the next.
+        /// Nothing in SeltaVel.Core queues work for the main thread here, so there is nothing to run.
         /// </summary>
         public static void Update()
         {
-            for (int n = Queue.Count; n > 0 && Queue.TryDequeue(out Action action); n--)
-                action();
         }
     }
 }

@@ -53,7 +53,7 @@ namespace Requirements.IntegrationTests.GlobalDatabase
 
         }
 
-        // Private, so Json.NET saves it only when marked.
+        // Private, so the JSON serialiser saves it only when marked.
         [JsonProperty]
         private Dictionary<Version, VersionResult> ResultsByVersion = new Dictionary<Version, VersionResult>();
         public VersionResult GetVersionResult(Version version)

@@ -21,7 +21,7 @@ namespace SeltaVel.Core.Tests.Assets
         private static readonly Color32 Blue = new Color32(0, 0, 255, 255);
 
         [Fact]
-        public void LoadersReadResourcesOnceAndKeepAMissingOneMissing()
+        public void LoadersReadResourcesOnceAndKeepWhatTheyFirstLoaded()
         {
             File.WriteAllBytes(PathIn("Tex/red.png"), Png(3, 2, Red));
             File.WriteAllBytes(PathIn("Sfx/beep.wav"), Wav(100, new short[] { 1, 2, 3 }));
@@ -34,14 +34,15 @@ namespace SeltaVel.Core.Tests.Assets
             Assert.Same(red, texture.Get());
             Assert.Equal(3, new AudioClipLoader("Sfx/beep").Get().samples);
 
+            // Missing art loads as a blank placeholder, which the loaders keep after the file appears.
             var later = new LoaderSimple<Texture2D>("Tex/later");
             var laterTex = new TexLoader("Tex/later");
-            Assert.Null(later.Get());
-            Assert.Null(laterTex.Get());
+            Texture2D blank = later.Get();
+            Assert.Same(blank, laterTex.Get());
             File.WriteAllBytes(PathIn("Tex/later.png"), Png(1, 1, Blue));
-            Assert.Null(later.Get());
-            Assert.Null(laterTex.Get());
-            Assert.NotNull(new LoaderSimple<Texture2D>("Tex/later").Get());
+            Assert.Same(blank, later.Get());
+            Assert.Same(blank, laterTex.Get());
+            Assert.Equal(Blue, new LoaderSimple<Texture2D>("Tex/later").Get().GetPixels32()[0]);
         }
 
         [Fact]
@@ -62,8 +63,8 @@ namespace SeltaVel.Core.Tests.Assets
             var missing = new LoaderSimple<Texture2D>("Tex/none");
             missing.GetIfASyncLoaded(out _);
             FrameDriver.Frame();
-            Assert.True(missing.GetIfASyncLoaded(out Texture2D nothing));
-            Assert.Null(nothing);
+            Assert.True(missing.GetIfASyncLoaded(out Texture2D blank));
+            Assert.Equal(1, blank.width);
         }
 
         private class Settings : ScriptableObject, IScriptableObject

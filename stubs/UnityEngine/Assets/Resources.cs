@@ -62,8 +62,9 @@ namespace UnityEngine
     /// <summary>
     /// Loads files from the folders in Roots (default ./Resources). A path names a file without
     /// its extension ("Blocks/steel" finds Blocks/steel.png). Textures come from .png/.jpg, TextAssets
-    /// from text files, AudioClips from .wav/.ogg; anything else, or a missing file, gives null.
-    /// A loaded asset is kept and returned again until it is destroyed.
+    /// from text files, AudioClips from .wav/.ogg. Missing art (a Texture2D, AudioClip or Material with
+    /// no file) comes back as a blank placeholder of that type; anything else missing gives null.
+    /// A loaded asset or placeholder is kept and returned again until it is destroyed.
     /// </summary>
     public static partial class Resources
     {
@@ -94,7 +95,21 @@ namespace UnityEngine
                     if (asset != null && systemTypeInstance.IsInstanceOfType(asset)) return asset;
                 }
             }
-            return null;
+            return BlankArt(path, systemTypeInstance);
+        }
+
+        private static Object BlankArt(string path, Type type)
+        {
+            string key = "blank:" + type.Name + ":" + path;
+            if (Loaded.TryGetValue(key, out var blank) && blank != null) return blank;
+            string name = Path.GetFileName(path);
+            if (type == typeof(Texture2D) || type == typeof(Texture)) blank = new Texture2D(1, 1);
+            else if (type == typeof(AudioClip)) blank = AudioClip.Create(name, 1, 1, 44100, false);
+            else if (type == typeof(Material)) blank = new Material(Shader.Find(name));
+            else return null;
+            blank.name = name;
+            Loaded[key] = blank;
+            return blank;
         }
 
         /// <summary>Loads at once; the request is already done.</summary>

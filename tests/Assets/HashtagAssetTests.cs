@@ -65,10 +65,11 @@ namespace SeltaVel.Core.Tests.Assets
             public override string Name => "Pack";
             public override string Description => "";
 
+            // Packs stay locked: nothing unlocks a paid pack here, and the lookup never asks.
             public override bool IsUnlocked(out string dlcName)
             {
-                dlcName = "";
-                return true;
+                dlcName = HashName;
+                return false;
             }
         }
 
@@ -80,10 +81,11 @@ namespace SeltaVel.Core.Tests.Assets
             public override string Name => "Anna";
             public override string Description => "";
 
+            // Packs stay locked: nothing unlocks a paid pack here, and the lookup never asks.
             public override bool IsUnlocked(out string dlcName)
             {
-                dlcName = "";
-                return true;
+                dlcName = HashName;
+                return false;
             }
         }
 
@@ -100,10 +102,11 @@ namespace SeltaVel.Core.Tests.Assets
             public override string Name => "Anime";
             public override string Description => "";
 
+            // Packs stay locked: nothing unlocks a paid pack here, and the lookup never asks.
             public override bool IsUnlocked(out string dlcName)
             {
-                dlcName = "";
-                return true;
+                dlcName = HashName;
+                return false;
             }
 
             protected override void HashBeingAdded(string hash) => Added.Add(hash);

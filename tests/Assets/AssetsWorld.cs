@@ -6,7 +6,6 @@ using System.Text;
 using System.Threading;
 using SeltaVel.Core.Constants;
 using SeltaVel.Core.Logger;
-using SeltaVel.Core.Timing;
 using SeltaVel.Core.Timing.Internal;
 using UnityEngine;
 using Xunit;
@@ -19,57 +18,34 @@ namespace SeltaVel.Core.Tests.Assets
     /// timer (Timer) is in place, and Resources reads from a new temporary folder (Dir) that is
     /// deleted afterwards. Errors the test logs must be announced with Expect.
     /// </summary>
-    public abstract class AssetsWorld : IDisposable
+    public abstract class AssetsWorld : TestWorld
     {
-        protected readonly string Dir;
-        protected readonly FakeTimer Timer;
-        private readonly bool _wasUnitTesting = Get.IsUnitTesting;
-
         protected AssetsWorld()
         {
-            UnityThread.MainThread = Thread.CurrentThread;
+            MakeThisTheUnityMainThread();
             // Aux takes the first thread that touches it as the main thread; it must not be a
             // worker thread started by a test.
             Assert.NotNull(SeltaVel.Core.Help.Aux.Rnd);
             FrameDriver.Reset();
-            AdvLogger.RegenLogManager(10000ul);
+            FreshLog();
             TestTearDown.PerformTeardown();
-            Timer = GameTimer.MakeAFakeTimer();
+            UseFakeTimer();
             Get.IsUnitTesting = false;
-            Dir = Path.Combine(Path.GetTempPath(), "seltavel_assets_" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(Dir);
+            MakeTempDir("assets");
             Resources.Roots = new List<string> { Dir };
             CoroutineRunner.i = null;
             new GameObject("coroutine runner").AddComponent<CoroutineRunner>();
         }
 
-        public void Dispose()
+        public sealed override void Dispose()
         {
             FrameDriver.Reset();
             CoroutineRunner.i = null;
             Resources.Roots = new List<string> { "Resources" };
-            Get.IsUnitTesting = _wasUnitTesting;
-            try
-            {
-                Directory.Delete(Dir, true);
-            }
-            catch (IOException)
-            {
-            }
-            AdvLogger.TestingModule.CheckExpectedErrorsHappened();
+            RestoreUnitTesting();
+            DeleteTempDir();
+            CheckExpectedErrors();
             AdvLogger.TearDown();
-        }
-
-        protected static void Expect(string errorContents, int occurrences = 1)
-        {
-            AdvLogger.TestingModule.ThisErrorIsExpected(errorContents, occurrences);
-        }
-
-        protected string PathIn(string relative)
-        {
-            string full = Path.Combine(Dir, relative);
-            Directory.CreateDirectory(Path.GetDirectoryName(full));
-            return full;
         }
 
         protected static void Near(Vector3 expected, Vector3 actual, float tolerance = 1e-5f)

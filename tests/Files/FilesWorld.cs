@@ -1,5 +1,3 @@
-using System;
-using System.IO;
 using SeltaVel.Core.Constants;
 
 namespace SeltaVel.Core.Tests.Files
@@ -8,33 +6,17 @@ namespace SeltaVel.Core.Tests.Files
     /// A fresh temporary folder (Dir) for one test, deleted afterwards. The library runs as in the
     /// game (not in unit-testing mode), so failed saves report rather than throw.
     /// </summary>
-    public abstract class FilesWorld : IDisposable
+    public abstract class FilesWorld : TestWorld
     {
-        protected readonly string Dir;
-
         protected FilesWorld()
         {
             Get.IsUnitTesting = false;
-            Dir = Path.Combine(Path.GetTempPath(), "seltavel_files_" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(Dir);
+            MakeTempDir("files");
         }
 
-        public virtual void Dispose()
+        public override void Dispose()
         {
-            try
-            {
-                Directory.Delete(Dir, true);
-            }
-            catch (IOException)
-            {
-            }
-        }
-
-        protected string PathIn(string relative)
-        {
-            string full = Path.Combine(Dir, relative);
-            Directory.CreateDirectory(Path.GetDirectoryName(full));
-            return full;
+            DeleteTempDir();
         }
     }
 }

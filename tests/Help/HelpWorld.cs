@@ -1,10 +1,4 @@
-using System;
-using System.Reflection;
-using System.Threading;
 using SeltaVel.Core.Constants;
-using SeltaVel.Core.Help;
-using SeltaVel.Core.Logger;
-using SeltaVel.Core.Timing;
 using SeltaVel.Core.Timing.Internal;
 using UnityEngine;
 
@@ -16,34 +10,24 @@ namespace SeltaVel.Core.Tests.Help
     /// it is under test and the log starts empty. Errors the test logs must be announced with Expect;
     /// the log is checked when the test ends.
     /// </summary>
-    public abstract class HelpWorld : IDisposable
+    public abstract class HelpWorld : TestWorld
     {
-        protected readonly FakeTimer Timer;
-        private readonly bool _wasUnitTesting = Get.IsUnitTesting;
-
         protected HelpWorld()
         {
-            UnityThread.MainThread = Thread.CurrentThread;
-            bool unused = Aux.IsMainThread;
-            typeof(Aux).GetField("_mainThread", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, Thread.CurrentThread);
+            MakeThisTheMainThread();
             FrameDriver.Reset();
             CoroutineRunner.i = null;
             Get.IsUnitTesting = true;
-            AdvLogger.RegenLogManager(10000ul);
-            Timer = GameTimer.MakeAFakeTimer();
+            FreshLog();
+            UseFakeTimer();
         }
 
-        public virtual void Dispose()
+        public override void Dispose()
         {
             CoroutineRunner.i = null;
             FrameDriver.Reset();
-            Get.IsUnitTesting = _wasUnitTesting;
-            AdvLogger.TestingModule.CheckExpectedErrorsHappened();
-        }
-
-        protected static void Expect(string errorContents, int occurrences = 1)
-        {
-            AdvLogger.TestingModule.ThisErrorIsExpected(errorContents, occurrences);
+            RestoreUnitTesting();
+            CheckExpectedErrors();
         }
 
         protected static void Near(Vector3 expected, Vector3 actual, float tolerance = 1e-4f)

@@ -1,6 +1,4 @@
-using System;
 using System.IO;
-using System.Threading;
 using SeltaVel.Core.Constants;
 using UnityEngine;
 
@@ -10,29 +8,20 @@ namespace SeltaVel.Core.Tests.Small
     /// A fresh engine for one test: this thread is the main thread, the scene and clock are reset,
     /// the library knows it is under test, and Dir is a new temporary folder deleted afterwards.
     /// </summary>
-    public abstract class SmallWorld : IDisposable
+    public abstract class SmallWorld : TestWorld
     {
-        protected readonly string Dir;
-
         protected SmallWorld()
         {
-            UnityThread.MainThread = Thread.CurrentThread;
+            MakeThisTheUnityMainThread();
             FrameDriver.Reset();
             Get.IsUnitTesting = true;
-            Dir = Path.Combine(Path.GetTempPath(), "seltavel_small_" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(Dir);
+            MakeTempDir("small");
         }
 
-        public virtual void Dispose()
+        public override void Dispose()
         {
             FrameDriver.Reset();
-            try
-            {
-                Directory.Delete(Dir, true);
-            }
-            catch (IOException)
-            {
-            }
+            DeleteTempDir();
         }
 
         protected string WriteFile(string relative, string text)

@@ -1,11 +1,8 @@
 using System;
 using System.Collections.Generic;
-using System.Reflection;
 using System.Threading;
 using SeltaVel.Core.Constants;
 using SeltaVel.Core.Help;
-using SeltaVel.Core.Logger;
-using SeltaVel.Core.Timing;
 using SeltaVel.Core.Timing.Internal;
 using UnityEngine;
 
@@ -18,38 +15,35 @@ namespace SeltaVel.Core.Tests.Threading
     /// the log starts empty. Handlers added with On are removed when the test ends; errors the test
     /// logs must be announced with Expect, and the log is checked when the test ends.
     /// </summary>
-    public abstract class ThreadingWorld : IDisposable
+    public abstract class ThreadingWorld : TestWorld
     {
-        protected readonly FakeTimer Timer;
         protected readonly Thread Main = Thread.CurrentThread;
         private readonly List<Action> _undo = new List<Action>();
 
         protected ThreadingWorld()
         {
-            UnityThread.MainThread = Main;
-            bool unused = Aux.IsMainThread;
-            typeof(Aux).GetField("_mainThread", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, Main);
+            MakeThisTheMainThread();
             FrameDriver.Reset();
-            AdvLogger.RegenLogManager(10000ul);
+            FreshLog();
             // Whatever earlier tests left on the frame events is cleared (with a warning each).
             Expect("unexpected invocations", -1);
             TestTearDown.PerformTeardown();
             Get.IsUnitTesting = false;
-            Timer = (FakeTimer)GameTimer.Instance;
+            UseTheTimerInPlace();
         }
 
-        public virtual void Dispose()
+        public override void Dispose()
         {
             for (int i = _undo.Count - 1; i >= 0; i--)
                 _undo[i]();
             FrameDriver.Reset();
             try
             {
-                AdvLogger.TestingModule.CheckExpectedErrorsHappened();
+                CheckExpectedErrors();
             }
             finally
             {
-                AdvLogger.RegenLogManager(10000ul);
+                FreshLog();
                 TestTearDown.PerformTeardown();
                 Get.IsUnitTesting = false;
             }
@@ -71,11 +65,6 @@ namespace SeltaVel.Core.Tests.Threading
         }
 
         protected void Finally(Action undo) => _undo.Add(undo);
-
-        protected static void Expect(string errorContents, int occurrences = 1)
-        {
-            AdvLogger.TestingModule.ThisErrorIsExpected(errorContents, occurrences);
-        }
 
         /// <summary>Runs frames of deltaTime until the condition holds, for at most maxFrames.</summary>
         protected static bool FramesUntil(Func<bool> condition, int maxFrames = 200, float deltaTime = 0.02f)

@@ -1,11 +1,4 @@
-using System;
-using System.IO;
-using System.Reflection;
-using System.Threading;
 using SeltaVel.Core.Constants;
-using SeltaVel.Core.Help;
-using SeltaVel.Core.Logger;
-using SeltaVel.Core.Timing;
 using SeltaVel.Core.Types;
 using SeltaVel.Core.Units;
 using SeltaVel.Core.UniverseRepresentation;
@@ -45,40 +38,25 @@ namespace SeltaVel.Core.Tests.Universe
     /// main thread, the library under test with a fresh log, a fake game timer at time 0 and an
     /// empty scene. Dir is a new temporary folder deleted afterwards.
     /// </summary>
-    public abstract class UniverseWorld : IDisposable
+    public abstract class UniverseWorld : TestWorld
     {
-        protected readonly string Dir;
-        protected readonly FakeTimer Timer;
-
         protected UniverseWorld()
         {
-            UnityThread.MainThread = Thread.CurrentThread;
-            // The library takes the first thread to touch Aux as its main thread; tests may run on
-            // another, so this one is made the main thread.
-            bool unused = Aux.IsMainThread;
-            typeof(Aux).GetField("_mainThread", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, Thread.CurrentThread);
+            MakeThisTheMainThread();
             FrameDriver.Reset();
             Get.IsUnitTesting = true;
-            // A fresh log, so errors left by earlier tests are not counted against this one.
-            AdvLogger.RegenLogManager(10000);
-            Timer = GameTimer.MakeAFakeTimer();
+            FreshLog();
+            UseFakeTimer();
             PlanetList.WipePlanets();
             PlanetList.MainFrame = new UniversalFrame(new UniversalTransform(Vector3d.Zero, Quaternion.identity));
-            Dir = Path.Combine(Path.GetTempPath(), "seltavel_universe_" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(Dir);
+            MakeTempDir("universe");
         }
 
-        public virtual void Dispose()
+        public override void Dispose()
         {
             PlanetList.WipePlanets();
             FrameDriver.Reset();
-            try
-            {
-                Directory.Delete(Dir, true);
-            }
-            catch (IOException)
-            {
-            }
+            DeleteTempDir();
         }
 
         /// <summary>

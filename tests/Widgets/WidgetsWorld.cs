@@ -1,9 +1,6 @@
-using System;
 using System.Reflection;
-using System.Threading;
 using SeltaVel.Core.Constants;
 using SeltaVel.Core.Logger;
-using SeltaVel.Core.Timing;
 using UnityEngine;
 
 namespace SeltaVel.Core.Tests.Widgets
@@ -14,32 +11,23 @@ namespace SeltaVel.Core.Tests.Widgets
     /// Errors the test logs must be announced with Expect; the log is checked when the test ends,
     /// and the unit-testing flag is left as it was found.
     /// </summary>
-    public abstract class WidgetsWorld : IDisposable
+    public abstract class WidgetsWorld : TestWorld
     {
-        protected readonly FakeTimer Timer;
-
-        private readonly bool _wasUnitTesting = Get.IsUnitTesting;
-
         protected WidgetsWorld()
         {
-            UnityThread.MainThread = Thread.CurrentThread;
+            MakeThisTheUnityMainThread();
             FrameDriver.Reset();
             Get.IsUnitTesting = false;
-            AdvLogger.RegenLogManager(10000ul);
-            Timer = GameTimer.MakeAFakeTimer();
+            FreshLog();
+            UseFakeTimer();
         }
 
-        public virtual void Dispose()
+        public override void Dispose()
         {
             FrameDriver.Reset();
-            Get.IsUnitTesting = _wasUnitTesting;
-            AdvLogger.TestingModule.CheckExpectedErrorsHappened();
+            RestoreUnitTesting();
+            CheckExpectedErrors();
             AdvLogger.TearDown();
-        }
-
-        protected static void Expect(string errorContents, int occurrences = 1)
-        {
-            AdvLogger.TestingModule.ThisErrorIsExpected(errorContents, occurrences);
         }
 
         /// <summary>Sets a private field, where a test stands in for an asset the game would ship.</summary>

@@ -40,6 +40,9 @@ namespace SeltaVel.Core.Example
             Console.WriteLine($"Frames: {Time.frameCount}, game time: {Time.time:F2} s");
             Console.WriteLine($"UpdateEvent: {updates}, Once_Second: {seconds}, Four_Second: {quarters}");
             Console.WriteLine($"Written log: {logFile} ({(File.Exists(logFile) ? new FileInfo(logFile).Length : 0)} bytes)");
+
+            // The player quits: the game's own quit path runs and ends the process.
+            FrameDriver.Quit();
         }
     }
 }

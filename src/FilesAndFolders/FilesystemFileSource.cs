@@ -121,7 +121,7 @@ namespace SeltaVel.Core.FilesAndFolders
 
         public T LoadJson<T>()
         {
-            return Helper.Convert<T>(File.ReadAllText(FilePath));
+            return Helper.Convert<T>(FilePath);
         }
 
         public void SaveJson(object thing)

@@ -31,10 +31,10 @@ namespace SeltaVel.Core.Help
                 var waypointLine = nextNodePosition - lastNodePosition;
                 var vehToLastNode = ourPosition - lastNodePosition;
 
-                // Projection longer than the segment means the vehicle is beyond the next node.
+                // A projection past the next node, in the line's direction, means the vehicle is beyond it.
                 // Example: nodes 100 apart, vehicle 120 along the line returns true even if far to
                 // the side.
-                if (Vector3.Project(vehToLastNode, waypointLine).sqrMagnitude > waypointLine.sqrMagnitude)
+                if (Vector3.Dot(vehToLastNode, waypointLine) > waypointLine.sqrMagnitude)
                 {
                     return true;
                 }

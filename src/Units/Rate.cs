@@ -22,7 +22,7 @@ namespace SeltaVel.Core.Units
         /// by.
         /// </summary>
         public double PerMonth => PerWeek * 4;
-        public double PerYear => PerWeek * 52;
+        public double PerYear => PerDay * 365;
 
         public Rate(double rate, RateUnit unit)
         {

@@ -56,6 +56,15 @@ namespace SeltaVel.Core.Tests.Files
                 Directory.GetFiles(Dir).Select(Path.GetFileName).OrderBy(n => n, StringComparer.Ordinal).ToArray());
         }
 
+        [Fact]
+        public void JsonSavedByTheFileSourceLoadsBack()
+        {
+            var source = new FilesystemFileSource(PathIn("list.json"));
+            source.SaveJson(new[] { 1, 2, 3 });
+
+            Assert.Equal(new[] { 1, 2, 3 }, source.LoadJson<int[]>());
+        }
+
         /// <summary>
         /// The zipped file holds one entry with the JSON as the project writes it: Vector3 through
         /// its converter as "x,y,z", and "$type" where a field's declared type is abstract. Loading

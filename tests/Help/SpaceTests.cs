@@ -188,6 +188,8 @@ namespace SeltaVel.Core.Tests.Help
             // 120 m along the line is past the node even 40 m to the side, unless that test is off.
             Assert.True(WaypointCompletion.AssessWaypointReached(new Vector3(120, 0, 40), last, next));
             Assert.False(WaypointCompletion.AssessWaypointReached(new Vector3(120, 0, 40), last, next, 15f, false));
+            // 150 m behind the last node is not past the next one.
+            Assert.False(WaypointCompletion.AssessWaypointReached(new Vector3(-150, 0, 0), last, next));
             Assert.True(WaypointCompletion.AssessWaypointReached(new Vector3d(95, 0, 0), new Vector3d(0, 0, 0), new Vector3d(100, 0, 0), 6f));
         }
     }

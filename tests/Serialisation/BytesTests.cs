@@ -152,6 +152,23 @@ namespace SeltaVel.Core.Tests.Serialisation
         }
 
         [Fact]
+        public void TextOfExactlyOneRecordStopsBeforeTheNextHeadersRecord()
+        {
+            var text = new string('a', 255);
+            var w = new SuperSaverBytesWithId(true);
+            w.WriteHeader(1);
+            w.ById(0u, text, out _);
+            w.WriteHeader(2);
+            w.ById(0u, "abc", out _);
+            var r = w.ConvertToReader();
+
+            Assert.True(r.FindHeader(1, out _));
+            Assert.Equal(text, r.ById(0u, "", out _));
+            Assert.True(r.FindHeader(2, out _));
+            Assert.Equal("abc", r.ById(0u, "", out _));
+        }
+
+        [Fact]
         public void APacketIdMustFitItsBytesAndAShortPacketIsRefused()
         {
             var w = new SuperSaverBytesWithId(true);

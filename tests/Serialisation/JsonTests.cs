@@ -135,6 +135,18 @@ namespace SeltaVel.Core.Tests.Serialisation
         }
 
         [Fact]
+        public void ASettingGroupInsideAnObjectSurvivesTheBsonRoundTrip()
+        {
+            var set = new Settings(3);
+            set.Power.Us = 7.5f;
+
+            var back = BsonHelper.FromBson<Loadout>(BsonHelper.ToBson(new Loadout { Made = new Version(1, 2), Set = set }));
+
+            Assert.Equal(3u, back.Set.UniqueId);
+            Assert.Equal(7.5f, back.Set.Power.Us);
+        }
+
+        [Fact]
         public void TheBagKeepsObjectsAndSaversUnderKeysAndReportsWhatItCannotRead()
         {
             var bag = new MiscDataSerialisation();

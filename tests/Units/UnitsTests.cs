@@ -61,6 +61,13 @@ namespace SeltaVel.Core.Tests.Units
         }
 
         [Fact]
+        public void ARateSetPerYearReadsBackPerYear()
+        {
+            // The constructor and the getter both count a year as 365 days, as Time does.
+            Assert.Equal(1, new Rate(1, RateUnit.PerYear).PerYear, 9);
+        }
+
+        [Fact]
         public void AnglesConvertAndWrap()
         {
             var right = new Angle(90, AngleUnit.Deg);

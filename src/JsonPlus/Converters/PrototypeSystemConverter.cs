@@ -18,15 +18,16 @@ namespace SeltaVel.Core.JsonPlus.Converters
 
 		public override object ReadJson(JsonReader reader, Type objectType, object existingValue, JsonSerializer serializer)
 		{
-		    string str = (string) reader.Value;
-		    // An empty or missing string keeps the existing value unchanged.
-		    if (string.IsNullOrEmpty(str))
+		    // BSON gives the record as bytes, JSON as base64 text; an empty or missing record keeps
+		    // the existing value unchanged.
+		    byte[] bytes = reader.Value as byte[] ?? ((string) reader.Value).EncodeFunction();
+		    if (bytes.Length == 0)
 		    {
 		        return existingValue;
 		    }
 		    SuperSaverBytesWithId bytesWithId = new SuperSaverBytesWithId(false);
 		    uint dataLocation = 0;
-            bytesWithId.Deserialise(Strings.EncodeFunction(str), ref dataLocation, 1);
+            bytesWithId.Deserialise(bytes, ref dataLocation, 1);
             // Only records with id 1, the id written by WriteJson, are loaded; anything else
             // returns existingValue.
             if (bytesWithId.Id == 1)

@@ -695,8 +695,9 @@ namespace SeltaVel.Core.Serialisation.AsDouble
 
         private void WriteInChunksOf255(uint id, byte[] bytes)
         {
-            // An empty value still writes one record of length 0, so it reads back as empty.
-            for (int i = 0; i < bytes.Length || i == 0; i += 255)
+            // A value whose length is a multiple of 255 (empty included) ends with a record of length 0,
+            // so the reader stops there rather than reading on into the next record.
+            for (int i = 0; i <= bytes.Length; i += 255)
             {
                 ByIdHelpWrite(id, (uint)System.Math.Min(255, bytes.Length - i));
 

@@ -111,13 +111,12 @@ namespace SeltaVel.Core.Buoyancy
                                     }
 
                                 }
-
-                                count++;
                             }
 
-                            // Every 100 live blocks the partial sums are pushed and the routine
-                            // yields; count also stays a multiple of 100 after dead blocks, so it
-                            // can push zero sums repeatedly until a live block moves it on.
+                            count++;
+
+                            // Every 100 sampled blocks, live or dead, the partial sums are pushed
+                            // and the routine yields.
                             if (count % 100 == 0)
                             {
                                 // Scaling by Step makes each sample stand in for the blocks it

@@ -64,8 +64,7 @@ namespace SeltaVel.Core.Maths
 
 
         /// <summary>
-        /// Shift on a flat array using stride h for both reads and writes. With w equal to h, every
-        /// index stays inside the w*h buffer.
+        /// Shift on a flat array of rows w long, using stride w for both reads and writes.
         /// </summary>
         public static T[] CircShift2D<T>(T[] I, int w, int h, int xShift, int yShift)
         {
@@ -77,7 +76,7 @@ namespace SeltaVel.Core.Maths
                     var yPos = (i + xShift) % w;
                     var xPos = (j + yShift) % h;
 
-                    retArr[i + h * j] = I[yPos + h * xPos];
+                    retArr[i + w * j] = I[yPos + w * xPos];
                 }
             }
             return retArr;

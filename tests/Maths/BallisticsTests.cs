@@ -205,11 +205,30 @@ namespace SeltaVel.Core.Tests.Maths
             Assert.True(new ImpactDamager(Vector3.zero, new Energy(5)).IsHarmless());
             Assert.False(new ImpactDamager(Vector3.zero, new Energy(900)).CalculateDamage(null, health, Vector3.zero).Destroyed);
 
-            // 400 MPa steel: a 500 MPa blast breaks it, a 300 MPa one does not; the explosion
-            // damager reports destruction either way.
+            // 400 MPa steel: a 500 MPa blast breaks it, a 300 MPa one does not.
             Assert.True(health.ShockWave(500).Destroyed);
             Assert.True(health.ShockWave(300).Fine);
-            Assert.True(new ExplosionDamager(Vector3.zero, 300).CalculateDamage(null, health, Vector3.zero).Destroyed);
+        }
+
+        [Fact]
+        public void SphereDragBlastsAndRepeatedAimsGiveTheirOwnResults()
+        {
+            // Above Re 2e6 the sphere's Re term is the flat 0.15: at Mach 0.2 (clamped) that is
+            // 0.0048 + 1.0768·0.15 = 0.1663 whatever the diameter.
+            var sphere = new SphereDragCoefficient();
+            Assert.Equal(0.1663f, sphere.CalcDragCoefficient(100, 1), 3);
+            Assert.Equal(0.1663f, sphere.CalcDragCoefficient(100, 2), 3);
+
+            // The explosion damager reports what the 400 MPa steel's ShockWave gives.
+            var health = new ComponentHealth(new OneCubicMetre(), new Material());
+            Assert.False(new ExplosionDamager(Vector3.zero, 300).CalculateDamage(null, health, Vector3.zero).Destroyed);
+            Assert.True(new ExplosionDamager(Vector3.zero, 500).CalculateDamage(null, health, Vector3.zero).Destroyed);
+
+            // The vacuum shot of the drag aimer toward -z, asked twice, aims the same both times.
+            var aim = new Aim2DProjectile(Vector3.zero, new Vector3(0, 0, -509.684f), new Speed(100), new DecelerationConstantCd(new Mass(1), new Length(0.1), 0));
+            Assert.Equal(AimOutcome.Successful, aim.Calculate(out Vector3 first));
+            Assert.Equal(AimOutcome.Successful, aim.Calculate(out Vector3 second));
+            Assert.True(first.z < -95 && Vector3.Distance(first, second) < 0.01f, first + " then " + second);
         }
 
         [Fact]

@@ -89,5 +89,12 @@ namespace SeltaVel.Core.Tests.Maths
 
             Assert.Equal(5.0, Stats.AbsolutePercentageError(200, 190), 12);
         }
+
+        [Fact]
+        public void TheFlatShiftWrapsEachRowOfANonSquareGrid()
+        {
+            // Two rows of four, shifted by one along x: each row turns left by one.
+            Assert.Equal(new[] { 1, 2, 3, 0, 5, 6, 7, 4 }, CircShift.CircShift2D(Enumerable.Range(0, 8).ToArray(), 4, 2, 1, 0));
+        }
     }
 }

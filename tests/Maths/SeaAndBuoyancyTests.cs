@@ -180,6 +180,25 @@ namespace SeltaVel.Core.Tests.Maths
         }
 
         [Fact]
+        public void SparseBuoyancyChunksCountDeadBlocksToo()
+        {
+            WithRunner(() =>
+            {
+                new GameObject("runner").AddComponent<CoroutineRunner>();
+                var blocks = Row(120);
+                for (int i = 0; i < 5; i++) blocks[i].IsAlive = false;
+                var calc = new BuoyancyCalculatorSparse(blocks, new PositionAndRotationReturnConstant(Vector3.zero, Quaternion.identity));
+
+                // Under 1000 blocks every one is sampled; chunks of 100 hold blocks 5-99 and 100-119,
+                // half a cubic metre each.
+                calc.KickOffIfNeccessary(new FlatWater());
+                FrameDriver.Frames(3);
+                Assert.Equal(new[] { 47.5, 10 }, calc.Bits.Select(b => Math.Round(b.UnderwaterVolume.M3, 3)));
+                Assert.Equal(52f, calc.Bits[0].LocalPosition.x, 3);
+            });
+        }
+
+        [Fact]
         public void BuoyancyStartsOnceTheCoroutineRunnerExists()
         {
             WithRunner(() =>

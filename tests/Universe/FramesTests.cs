@@ -1,8 +1,10 @@
 using System;
 using System.Collections.Generic;
 using SeltaVel.Core.Logger;
+using SeltaVel.Core.Timing;
 using SeltaVel.Core.Types;
 using SeltaVel.Core.UniverseRepresentation;
+using SeltaVel.Core.UniverseRepresentation.Positioning;
 using SeltaVel.Core.UniverseRepresentation.Positioning.Frames;
 using SeltaVel.Core.UniverseRepresentation.Positioning.Frames.Points;
 using UnityEngine;
@@ -42,6 +44,30 @@ namespace SeltaVel.Core.Tests.Universe
             // Moving to where it already is does nothing.
             Assert.False(frame.MoveFrame(At(1010, 20, -507)));
             Assert.Single(seen);
+        }
+
+        [Fact]
+        public void AFrameShiftReportsNewThenOldCoordsAndAFreshPositionIsNotShiftedAgain()
+        {
+            AddFlatWorld();
+            var frame = new UniversalFrame(At(0, 0, 0));
+            var position = new FleetingGlobalPosition(frame, new Vector3(1, 2, 3));
+            var seen = new List<(UniversalTransform, UniversalTransform, Vector3d)>();
+            GameEvents.FrameShift record = (f, newCoord, oldCoord, difference) => seen.Add((newCoord, oldCoord, difference));
+            GameEvents.FrameShifted += record;
+            try
+            {
+                frame.MoveFrame(At(10, 0, 0));
+            }
+            finally
+            {
+                GameEvents.FrameShifted -= record;
+            }
+            Assert.Equal(new[] { (At(10, 0, 0), At(0, 0, 0), new Vector3d(-10, 0, 0)) }, seen);
+
+            // Set after the move, the position is already in the moved frame.
+            position.Position = new Vector3(1, 0, 0);
+            Assert.Equal(new Vector3(1, 0, 0), position.Position);
         }
 
         [Fact]

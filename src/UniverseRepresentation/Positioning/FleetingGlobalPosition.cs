@@ -27,9 +27,9 @@ namespace SeltaVel.Core.UniverseRepresentation.Positioning
 
 				return _position;
 			}
-			// Setting does not record the frame's current coords, so an older pending shift is
-			// applied to the new value on the next read.
-			set => _position = value;
+			// Setting records the frame's current coords, so no older pending shift is applied to
+			// the new value.
+			set { _position = value; _frameCoords = _frame.Coords; }
 		}
 
 		void _SHIFT()

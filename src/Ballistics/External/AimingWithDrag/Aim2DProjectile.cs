@@ -85,10 +85,12 @@ namespace SeltaVel.Core.Ballistics.External.AimingWithDrag
 
 		public AimOutcome Calculate(out Vector3 dir)
 		{
-			// CoordTransform rewrites the positions and velocities in place, so each further call
-			// on the same instance transforms them again.
+			// CoordTransform rewrites the positions and velocities in place; they are put back after
+			// solving, so a further call on the same instance starts from the same values.
+			var global = (_ownShipPosition, _targetPosition, TargetVelocity, OwnShipVelocity);
 			CoordTransform();
 			var solve = Solve(out dir);
+			(_ownShipPosition, _targetPosition, TargetVelocity, OwnShipVelocity) = global;
 			if (solve == AimOutcome.Successful)
 			{
 				dir = InvCoordTransform(dir);

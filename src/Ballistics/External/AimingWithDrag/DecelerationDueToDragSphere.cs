@@ -86,8 +86,7 @@ namespace SeltaVel.Core.Ballistics.External.AimingWithDrag
 			{
 				sphereDragVsRe = 0.15f;
 			}
-
-			if (Re > 1200000f)
+			else if (Re > 1200000f)
 			{
 				sphereDragVsRe = 0.19f - 80000f / Re;
 			}

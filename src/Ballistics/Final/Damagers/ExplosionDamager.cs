@@ -15,10 +15,7 @@ namespace SeltaVel.Core.Ballistics.Final.Damagers
 
         public override DamageOutcome CalculateDamage(IPiercingDepthCalc materialPierceCalc, IComponentHealth health, Vector3 position)
         {
-            // Whatever ShockWave returns is dropped; every explosion reports the component as
-            // destroyed.
-            health.ShockWave(_pressure);
-            return new DamageOutcome() { Destroyed = true };
+            return health.ShockWave(_pressure);
         }
     }
 }

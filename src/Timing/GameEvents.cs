@@ -606,7 +606,7 @@ namespace SeltaVel.Core.Timing
 
         public void __FrameShifted(UniversalFrame universalFrame, UniversalTransform coords, UniversalTransform newCoords, Vector3d deltaPosition)
         {
-            FrameShifted(universalFrame, coords, newCoords, deltaPosition);
+            FrameShifted(universalFrame, newCoords, coords, deltaPosition);
         }
         public void __LocalisationUpdated()
         {

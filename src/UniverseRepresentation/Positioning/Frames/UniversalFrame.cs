@@ -48,7 +48,7 @@ namespace SeltaVel.Core.UniverseRepresentation.Positioning.Frames
                 // and new coordinates.
                 Changed.Invoke(Coords, newCoords);
 
-                new GameEvents().__FrameShifted(this, newCoords, Coords, Coords.UniversalPosition - newCoords.UniversalPosition); 
+                new GameEvents().__FrameShifted(this, Coords, newCoords, Coords.UniversalPosition - newCoords.UniversalPosition); 
                 
                 Coords = newCoords;
                 // Orientation and planet info depend on Coords, so both caches are cleared on

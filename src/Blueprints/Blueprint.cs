@@ -40,7 +40,7 @@ namespace SeltaVel.Core.Blueprints
         public int CalculateTotalBlockCount(BlockCountType type)
         {
             //self
-            int count = BlockInfo.BlockCount;
+            int count = type == BlockCountType.AliveOnly ? BlockInfo.AliveBlockCount : BlockInfo.BlockCount;
 
             //my subparts
             for (int subPart = 0; subPart < SubObjectCount; subPart++)

@@ -26,11 +26,11 @@ namespace SeltaVel.Core.ImageFinder
 
             if (_audioClip != null)
             {
-                // Duration is recorded before trimming, so it reflects the full source clip.
-                ClipDuration = _audioClip.length;
                 // After the first trim the cached clip is the cut copy, and ResampleClip returns
                 // it unchanged afterwards.
                 _audioClip = ResampleClip(_audioClip);
+                // Duration is recorded after trimming, so it is that of the clip handed back.
+                ClipDuration = _audioClip.length;
 
                 clip = _audioClip;
                 // Clips of 0.01 seconds or less are returned but reported as unusable.

@@ -54,16 +54,15 @@ namespace SeltaVel.Core.Pooling
         }
 
         /// <summary>
-        /// Builds a new array of the old size plus the requested size and fills every slot with
-        /// fresh objects. The earlier objects are no longer in the array, but NumberSpawned keeps
-        /// growing.
+        /// Grows the array to the old size plus the requested size, keeping the earlier objects,
+        /// and fills only the new slots with fresh objects.
         /// </summary>
         private IEnumerator _Spawn(int poolSize, GameObject prefab, bool active = false)
         {
             var newPoolSize = Indexor.PoolSize + poolSize;
-            PoolArray = new T[newPoolSize];
+            System.Array.Resize(ref PoolArray, newPoolSize);
 
-            for (var i = 0; i < newPoolSize; i++)
+            for (var i = Indexor.PoolSize; i < newPoolSize; i++)
             {
                 NumberSpawned++;
                 PoolArray[i] = MakeOne(prefab, i, active);

@@ -40,9 +40,9 @@ namespace SeltaVel.Core.RenderingVisualisation
             {
                 for (int y = 0; y < height; y++)
                 {
-                    H[x + height * y] = PowerSpec((fx[x] * fx[x]) + (fy[y] * fy[y]));
+                    H[x + width * y] = PowerSpec((fx[x] * fx[x]) + (fy[y] * fy[y]));
 
-                    bmean += H[x + height * y];
+                    bmean += H[x + width * y];
                 }
             }
 
@@ -58,8 +58,8 @@ namespace SeltaVel.Core.RenderingVisualisation
             {
                 for (int y = 0; y < height; y++)
                 {
-                    H[x + height * y] = Math.Sqrt(H[x + height * y] / bmean);
-                    y0[x + height * y] = new Complex(rnd0.NextDouble(), 0.0);
+                    H[x + width * y] = Math.Sqrt(H[x + width * y] / bmean);
+                    y0[x + width * y] = new Complex(rnd0.NextDouble(), 0.0);
                 }
             }
 
@@ -75,7 +75,7 @@ namespace SeltaVel.Core.RenderingVisualisation
             for (int x = 0; x < width; x++)
 
                 for (int y = 0; y < height; y++)
-                    imageMatrix[x, y] = PedestalLevel + y0[x + height * y].Re * ClutterStrength;
+                    imageMatrix[x, y] = PedestalLevel + y0[x + width * y].Re * ClutterStrength;
 
             return imageMatrix;
         }

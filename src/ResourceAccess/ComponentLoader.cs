@@ -52,8 +52,9 @@ namespace SeltaVel.Core.ResourceAccess
 		{
 			if (parent != null)
 			{
-				var T = InstantiateACopy(parent.position, parent.rotation);
-				// False keeps the parent pose given at spawn as local values, as UI layout needs.
+				var T = InstantiateACopy();
+				// False keeps the zero pose given at spawn as local values, so the copy sits at the
+				// parent, as UI layout needs.
 				T.transform.SetParent(parent, false);
 				return T;
 			}

@@ -4,6 +4,13 @@ using Random = System.Random;
 
 namespace SeltaVel.Core.Tests
 {
+    public enum TestType
+    {
+        VelocityChange,
+        Impulse,
+        Newton
+    }
+
     public class AddForceTest : MonoBehaviour
     {
 

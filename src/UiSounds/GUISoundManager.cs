@@ -47,8 +47,8 @@ namespace SeltaVel.Core.UiSounds
 
         public static ISoundManager GetSingleton()
         {
-            // A new mock is created on every call while no instance exists.
-            return (ISoundManager)_me ?? new MockSoundManager();
+            // A new mock is created on every call while no instance exists or it was destroyed.
+            return _me != null ? (ISoundManager)_me : new MockSoundManager();
         }
 
         public void PlayBeep()

@@ -105,6 +105,7 @@ namespace SeltaVel.Core.Unity
 			
 			for (int i = 0; i < 32; i++)
 			{
+				if (!IsInLayerMask(mask, i)) continue;
 				string layerName = LayerMask.LayerToName(i);
 				names.Add(layerName);
 			}

@@ -71,7 +71,7 @@ namespace SeltaVel.Core.Widgets
             onSingle(o);
 
             if (_lastObject == o)
-                _lastClickTime.NeverSet();
+                _lastClickTime.Unset();
         }
     }
 }

@@ -46,7 +46,7 @@ namespace SeltaVel.Core.Widgets
         public static int QuaternionToIndex(Quaternion q) {
             // An all-zero quaternion (the default struct value) is treated as identity rather than
             // searched for.
-            if (q == new Quaternion(0f, 0f, 0f, 0f)) {
+            if (q.Equals(new Quaternion(0f, 0f, 0f, 0f))) {
                 return 0;
             }
             else {

@@ -1,10 +1,13 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using SeltaVel.Core.AssetReadWrite.Obj;
 using SeltaVel.Core.Id;
+using SeltaVel.Core.ResourceAccess;
 using SeltaVel.Core.Returns.Colors;
 using SeltaVel.Core.Timing;
 using SeltaVel.Core.Types;
+using SeltaVel.Core.Unity;
 using SeltaVel.Core.Unity.MeshMaking;
 using UnityEngine;
 using Xunit;
@@ -205,6 +208,39 @@ namespace SeltaVel.Core.Tests.Assets
             Assert.Equal(new Color32(0, 0, 0, 0), master.colors[0]);
             Assert.Equal(new Color32(255, 0, 0, 255), master.colors[3]);
             Assert.Equal(6, master.GetMesh().vertexCount);
+        }
+
+        /// <summary>
+        /// Pieces of 59,000, 2,000 and 100 vertices against the 60,000 limit: the 2,000 is skipped
+        /// and the 100 still fits. A mask of two layers names two. A UI copy under a parent at
+        /// (100,50,0) sits at the parent.
+        /// </summary>
+        [Fact]
+        public void MeshesStayUnderTheVertexLimitMasksNameTheirLayersAndUiCopiesSitAtTheParent()
+        {
+            var hull = new ComponentId(Guid.NewGuid(), "hull");
+            MeshMakerMaterial.FnGetMaterial = id => new Material(Shader.Find("Test/hull"));
+            var slot = new MeshMakerMaterial(new GameObject("meshes").transform, hull, new InstancingFinder());
+            slot.InitiateInMainThread();
+            slot.MakeMesh(new[] { 59000, 2000, 100 }.Select(n =>
+            {
+                var mesh = new SafeMeshObjFile("piece");
+                mesh.vertices.AddRange(new Vector3[n]);
+                mesh.normals.AddRange(new Vector3[n]);
+                mesh.tangents.AddRange(new Vector4[n]);
+                mesh.uv.AddRange(new Vector2[n]);
+                return new MeshInfo(hull, null) { Mesh = mesh };
+            }).ToList());
+            GameEvents.Callbacks.RunMainThreadCallbacks();
+            Assert.Equal(59100, slot.Mesh.GetMesh().vertexCount);
+
+            Assert.Equal(2, ((LayerMask)((1 << 4) | (1 << 20))).GetLayerNames().Length);
+
+            Resources.AddAsset("Prefabs/panel", new GameObject("panel"));
+            var parent = new GameObject("canvas").transform;
+            parent.position = new Vector3(100, 50, 0);
+            MeshFilter copy = new ComponentLoader<MeshFilter>("Prefabs/panel").InstantiateACopyUi(parent);
+            Near(new Vector3(100, 50, 0), copy.transform.position);
         }
     }
 }

@@ -215,7 +215,6 @@ namespace SeltaVel.Core.Tests.Assets
             Assert.True(LayerMasks.noShieldNoSmoke.IsInLayerMask((int)Layers.Terrain));
             Assert.Equal(LayerMasks.Terrain.value, LayerMasks.WheelCasting.value);
             Assert.True(LayerMasks.reflectionProbe.IsInLayerMask(root));
-            Assert.Equal(32, LayerMasks.smoke.GetLayerNames().Length);
         }
 
         [Fact]

@@ -1,5 +1,8 @@
 using System.IO;
+using System.Linq;
 using SeltaVel.Core.AssetReadWrite.Wav;
+using SeltaVel.Core.Gifs.Creator;
+using SeltaVel.Core.Gifs.Reader;
 using UnityEngine;
 using Xunit;
 
@@ -30,6 +33,32 @@ namespace SeltaVel.Core.Tests.Assets
             var samples = new float[4];
             back.GetData(samples, 0);
             Assert.Equal(new[] { 16000 / 32768f, -8000 / 32768f, 0f, 32000 / 32768f }, samples);
+        }
+
+        /// <summary>
+        /// A stereo clip of 3 frames at 8 kHz reads back as such, its last sample -1 as -32000. The
+        /// external gif reader reads the keyframes GifCreator wrote: red twice, blue once.
+        /// </summary>
+        [Fact]
+        public void WavHeadersComeFromTheClipAndTheExternalGifReaderReadsGifCreatorsFolder()
+        {
+            AudioClip clip = AudioClip.Create("stereo", 3, 2, 8000, false);
+            clip.SetData(new[] { 0f, 0f, 0f, 0f, 0f, -1f }, 0);
+            string file = PathIn("stereo.wav");
+
+            WavExporter.WavToFile(clip, "stereo", file);
+
+            AudioClip back = new WWW("file://" + file).GetAudioClip(false, false, AudioType.WAV);
+            Assert.Equal(new[] { 8000, 2, 3 }, new[] { back.frequency, back.channels, back.samples });
+            var samples = new float[6];
+            back.GetData(samples, 0);
+            Assert.Equal(-32000 / 32768f, samples[5]);
+
+            File.WriteAllBytes(PathIn("Anim/a.png"), Png(1, 1, new Color32(255, 0, 0, 255)));
+            File.WriteAllBytes(PathIn("Anim/b.png"), Png(2, 2, new Color32(0, 0, 255, 255)));
+            File.WriteAllBytes(PathIn("Anim/c.png"), Png(1, 1, new Color32(255, 0, 0, 255)));
+            var reader = new GifReaderExternal(GifCreator.Create(new DirectoryInfo(Path.Combine(Dir, "Anim")), "png"));
+            Assert.Equal(new[] { 1, 2 }, reader.KeyFrames.Select(k => k.TimesUsed).OrderBy(n => n));
         }
 
         [Fact]

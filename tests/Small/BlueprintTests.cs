@@ -1,7 +1,9 @@
 using System.IO;
+using System.Linq;
 using SeltaVel.Core.Blueprints;
 using SeltaVel.Core.Enumerations;
 using SeltaVel.Core.JsonPlus;
+using SeltaVel.Core.RenderingVisualisation;
 using SeltaVel.Core.Types;
 using UnityEngine;
 using Xunit;
@@ -114,6 +116,21 @@ namespace SeltaVel.Core.Tests.Small
             // NotifySaved stores the name as given.
             p.NotifySaved("Mk.4");
             Assert.Equal("Mk.4", p.GetBlueprintName());
+        }
+
+        /// <summary>
+        /// The vehicle's own 6 blocks, 3 alive, and a part of 10 alive make 13 alive. Clutter 4 wide
+        /// and 8 high with a flat spectrum gives back the noise: pedestal + strength x [0, 1).
+        /// </summary>
+        [Fact]
+        public void AliveCountsTakeTheVehiclesOwnAliveBlocksAndClutterNeedNotBeSquare()
+        {
+            var bp = new Blueprint { BlockInfo = Blocks(6, 3) };
+            bp.AddSubObject().BlockInfo = Blocks(10, 10);
+            Assert.Equal(13, bp.CalculateTotalBlockCount(BlockCountType.AliveOnly));
+
+            double[,] image = new ItakuraClutter { Radius = 0 }.GenerateBackground(4, 8);
+            Assert.All(image.Cast<double>(), v => Assert.InRange(v, 100 - 1e-9, 200 + 1e-9));
         }
     }
 }

@@ -2,10 +2,13 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
 using SeltaVel.Core.Constants;
+using SeltaVel.Core.ImageFinder;
 using SeltaVel.Core.ObjectPooling.Concurrency.ReallySimple;
 using SeltaVel.Core.ObjectPooling.Concurrency.Simple;
 using SeltaVel.Core.Pooling;
+using SeltaVel.Core.ResourceAccess;
 using SeltaVel.Core.Timing.Internal;
+using SeltaVel.Core.UiSounds;
 using UnityEngine;
 using Xunit;
 
@@ -72,6 +75,34 @@ namespace SeltaVel.Core.Tests.Widgets
                 Assert.Same(pool.transform, shell.transform.parent);
                 Assert.Equal(new Vector3(0, -1000, 0), shell.transform.position);
             }
+        }
+
+        /// <summary>
+        /// A 1 s clip cut to 0.25 s reports 0.25 s. A destroyed sound manager gives way to a mock.
+        /// A pool of 25 grown by 5 holds 30 copies.
+        /// </summary>
+        [Fact]
+        public void CutSoundsReportTheirCutLengthDestroyedManagersGiveMocksAndPoolsGrowByTheRequest()
+        {
+            var sound = new SoundResources(new Loader<AudioClip>(() => AudioClip.Create("horn", 1000, 1, 1000, false))) { StartTime = 0.25f, EndTime = 0.5f };
+            Assert.True(sound.GetBaseType(out AudioClip cut));
+            Assert.Equal(0.25f, cut.length, 5);
+            Assert.Equal(0.25f, sound.ClipDuration, 5);
+
+            var manager = new GameObject("ui sounds").AddComponent<GUISoundManager>();
+            Object.Destroy(manager.gameObject);
+            FrameDriver.Frame();
+            Assert.IsType<MockSoundManager>(GUISoundManager.GetSingleton());
+
+            ShellPool pool = Pooler.GetPool<ShellPool>();
+            var prefab = new GameObject("shell");
+            pool.Spawn(25, prefab);
+            FrameDriver.Frames(5);
+            pool.Spawn(5, prefab);
+            FrameDriver.Frames(5);
+            Assert.Equal(30, pool.PoolSize);
+            Assert.Equal(30, pool.transform.childCount);
+            Assert.Equal(Enumerable.Range(0, 30), pool.PoolArray.Select(s => s.IndexInPool));
         }
 
         [Fact]

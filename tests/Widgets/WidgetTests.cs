@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using SeltaVel.Core.Timing.Internal;
 using SeltaVel.Core.Widgets;
 using SeltaVel.Core.Widgets.Lerping;
 using SeltaVel.Core.Widgets.SoundMuting;
@@ -163,6 +164,29 @@ namespace SeltaVel.Core.Tests.Widgets
             Input.SetKey(KeyCode.RightControl, false);
             Input.SetKey(KeyCode.LeftShift, true);
             Assert.False(DoubleClicker.Clicked(other));
+        }
+
+        /// <summary>
+        /// Once the single-click action has run (0.375 s after the click), a click 0.45 s after the
+        /// first is a new first click. The all-zero quaternion is index 0 without an error.
+        /// </summary>
+        [Fact]
+        public void ASingleClickActionEndsThePairAndTheZeroQuaternionIsIndexZero()
+        {
+            CoroutineRunner.i = null;
+            new GameObject("runner").AddComponent<CoroutineRunner>();
+            var target = new object();
+            var singles = 0;
+            Timer.RealTimeSinceStartUpCache = 200f;
+            Assert.False(DoubleClicker.ClickedWithSingleClickCallback(target, t => singles++));
+            FrameDriver.Frames(25, 0.02f);
+            Assert.Equal(1, singles);
+            Timer.RealTimeSinceStartUpCache = 200.45f;
+            Assert.False(DoubleClicker.Clicked(target));
+            CoroutineRunner.i = null;
+
+            Expect("Rotation not found", 0);
+            Assert.Equal(0, Quats.QuaternionToIndex(default(Quaternion)));
         }
 
         [Fact]

@@ -14,17 +14,24 @@ namespace SeltaVel.Core.AssetReadWrite.Wav
 
 			FileStream fileStream = File.Open(filename, FileMode.Create);
 			BinaryWriter binaryWriter = new BinaryWriter(fileStream);
-			// The header is written as fixed bytes before the samples.
-			byte[] chars = {82, 73, 70, 70, 22, 10, 4, 0, 87, 65, 86, 69, 102, 109, 116, 32};
+			// The header is written before the samples: 16-bit PCM with the clip's channels,
+			// frequency and sample count.
+			float[] samples = new float[ac.samples * ac.channels];
+			byte[] chars = {82, 73, 70, 70};
 			binaryWriter.Write(chars);
-			byte[] data = {16, 0, 0, 0, 1, 0, 1, 0, 68, 172, 0, 0, 136, 88, 1, 0};
+			binaryWriter.Write(36 + samples.Length * 2);
+			byte[] data = {87, 65, 86, 69, 102, 109, 116, 32, 16, 0, 0, 0, 1, 0};
 			binaryWriter.Write(data);
-			byte[] more = {2, 0, 16, 0, 100, 97, 116, 97, 152, 9, 4, 0};
+			binaryWriter.Write((short)ac.channels);
+			binaryWriter.Write(ac.frequency);
+			binaryWriter.Write(ac.frequency * ac.channels * 2);
+			binaryWriter.Write((short)(ac.channels * 2));
+			byte[] more = {16, 0, 100, 97, 116, 97};
 			binaryWriter.Write(more);
-			float[] samples = new float[ac.samples];
+			binaryWriter.Write(samples.Length * 2);
 			ac.GetData(samples, 0);
 			int i = 0;
-			while (i < ac.samples)
+			while (i < samples.Length)
 			{
 				// Samples are scaled to 16 bits and written low byte first: 0.5 gives 16000,
 				// written as 0x80 then 0x3E.

@@ -24,8 +24,8 @@ namespace SeltaVel.Core.Gifs.Reader
             // The file list is loaded, but playback reads only the keyframes.
             _files = gifDirectory.GetFiles("*.jpg");
 
-            var infofile = Path.Combine(gifDirectory.FullName, "gif.info");
-            // gif.info must be a JSON list of keyframes stored next to the images.
+            var infofile = Path.Combine(gifDirectory.FullName, "gif.txt");
+            // gif.txt, as GifCreator writes it: a JSON list of keyframes stored next to the images.
             KeyFrames = Helper.Convert<List<KeyFrame>>(infofile, TypeNameHandling.None);
         }
 

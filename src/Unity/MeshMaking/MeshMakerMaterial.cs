@@ -70,12 +70,11 @@ namespace SeltaVel.Core.Unity.MeshMaking
                 // Updated for every matching info, including those dropped below.
                 meshInfo.CurrentlyDisplayedColor = meshInfo.Color.Color;
 
-                num += meshInfo.VertexCount;
+                // An info that would reach the limit is skipped and not counted, so a later one that
+                // fits is kept. Example: 59,000 plus 2,000 is skipped, and a following 100 is kept.
+                if (num + meshInfo.VertexCount >= _vertLimit) continue; 
 
-                // The running count keeps growing past the limit, so every later info is dropped
-                // too. Example: 59,000 plus 2,000 reaches 61,000 and is skipped, and a following
-                // 100-vertex info is skipped as well.
-                if (num >= _vertLimit) continue; 
+                num += meshInfo.VertexCount;
                 
                 list.Add(
                     new CombinerInstance(

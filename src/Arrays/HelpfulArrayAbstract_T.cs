@@ -978,20 +978,34 @@ namespace SeltaVel.Core.Arrays
 				yLow = Math.Max(0, Math.Min(yLow, Height-1));
 				yUp = Math.Max(0, Math.Min(yUp, Height-1));
 				
-				double xxLow = xLow;
-				double xxHigh = xUp;
-				double yyLow = yLow;
-				double yyHigh = yUp;
-				
-				// Unlike the double and float versions, a query lying on exactly one grid line is
-				// not widened. The corner weights then collapse to zero and the result is 0
-				// whatever the cells hold.
+				// As in the double and float versions, a query lying on exactly one grid line is
+				// widened to a neighbouring cell, so the corner weights do not collapse to zero.
 				if (xLow == xUp && yLow == yUp)
 				{
 					return this[xLow , yLow] ? 1 : 0;
 				}
 				else
 				{
+					if (xLow == xUp)
+					{
+						if (xUp < Width-1)
+							xUp++;
+						else
+							xLow--;
+					}
+					if (yLow == yUp)
+					{
+						if (yUp < Height-1)
+							yUp++;
+						else
+							yLow--;
+					}
+
+					double xxLow = xLow;
+					double xxHigh = xUp;
+					double yyLow = yLow;
+					double yyHigh = yUp;
+
 					// Corners read true as 1 and false as 0, so the result is a fraction between 0
 					// and 1 rather than a bool.
 					double output = (stiffness * (this[xLow , yLow] ? 1 : 0)* (xxHigh-x)*(yyHigh-y) + 
@@ -1119,15 +1133,14 @@ namespace SeltaVel.Core.Arrays
 		{
 			HelpfulArrayDouble newArray = null;
 			
-			newArray = new HelpfulArrayDouble(CopyCoefficients2D());
+			newArray = new HelpfulArrayDouble(new double[Height, Width]);
 			
 			// Only transpose two dimensional fields in x/y
 			for (int ii = 0; ii < newArray.Elements; ii++)
 			{
-				// The copy only supplies a buffer of the same size. Each element is then
-				// overwritten with the mirrored cell of this array, so the result stays Width by
-				// Height, and the swapped indices stay in range only when the array is square.
-				newArray[X(ii), Y(ii)] = this[Y(ii), X(ii)];
+				// The result is Height by Width; each cell of this array goes to its mirrored
+				// cell there.
+				newArray[Y(ii), X(ii)] = this[X(ii), Y(ii)];
 			}
 			return newArray;
 		}

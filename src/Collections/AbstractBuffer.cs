@@ -55,10 +55,10 @@ namespace SeltaVel.Core.Collections
     public class CircularBuffer <T> : AbstractBuffer<T>
     {
         /// <summary>
-        /// Becomes true one Add later than when the last slot fills: with size 3 that is the fourth
-        /// Add, when CurrentRecord reaches 3.
+        /// Becomes true when the last slot fills: with size 3 that is the third Add, when
+        /// CurrentRecord reaches 2.
         /// </summary>
-        public bool IsFull { get { return CurrentRecord >= Size;}}
+        public bool IsFull { get { return CurrentRecord >= Size - 1;}}
 
         public void Reset()
         {
@@ -81,7 +81,7 @@ namespace SeltaVel.Core.Collections
         {
             // Scans at most Size slots, wrapping from bufferPosition. The wrap handles only one
             // lap, so bufferPosition should be below Size.
-            var limit = Math.Min(Size, CurrentRecord);
+            var limit = Math.Min(Size, CurrentRecord + 1);
 
             for (var i = 0; i < limit; i++)
             {

@@ -12,6 +12,7 @@ namespace SeltaVel.Core.Collections
     /// Holds structs in a growable array and hands out refs, so callers can change elements in
     /// place without copying.
     /// </summary>
+    [JsonObject(MemberSerialization.OptIn)]
     public class RefList<T> : IEnumerable<T>, IVersionedInstance where T:struct
     {
         private static readonly IEqualityComparer<T> EqualityComparer = System.Collections.Generic.EqualityComparer<T>.Default;

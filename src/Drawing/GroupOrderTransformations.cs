@@ -51,16 +51,11 @@ namespace SeltaVel.Core.Drawing
     {
       Vector3 startCom = this.StartCOM;
       Quaternion startRotation = this.StartRotation;
-      Vector3 vector3_1 = orderP - startCom;
-      // Each call adds to PRsOut, so calling it again compounds the move unless the group is Reset
-      // and rebuilt.
-      foreach (IPositionAndRotation prOut in this.PRsOut)
-        prOut.Position = prOut.Position + vector3_1;
       Quaternion quaternion = Quaternion.Inverse(startRotation) * orderR;
       for (int index = 0; index < this.Count; ++index)
       {
         Vector3 vector3_2 = this.PRsIn[index].Position - startCom;
-        this.PRsOut[index].Position = this.PRsOut[index].Position - vector3_2 + quaternion * vector3_2;
+        this.PRsOut[index].Position = orderP + quaternion * vector3_2;
         this.PRsOut[index].Rotation = orderR;
       }
     }

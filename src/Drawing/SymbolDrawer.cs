@@ -390,9 +390,6 @@ namespace SeltaVel.Core.Drawing
 			return AddCross(_universalToGamePosition(p), size, color, width);
 		}
 
-		/// <summary>
-		/// The width argument is not used; the cross is drawn with the request's default width.
-		/// </summary>
 		public SymbolRequest AddCross(Vector3 p, float size, Color color, int width)
 		{
 			if (_gamePositionAdjustment != null)
@@ -405,7 +402,8 @@ namespace SeltaVel.Core.Drawing
 			}
 			var request = new SymbolRequest
 			{
-				Color = color
+				Color = color,
+				Width = width
 			};
 			request.CreationFunctions.Add(() => MapSymbolCreator.MakeCross(p, size));
 			_symbolRequestList.Add(request);

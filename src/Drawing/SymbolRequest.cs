@@ -64,9 +64,9 @@ namespace SeltaVel.Core.Drawing
     public Color? HighlightColor { get; set; }
 
     /// <summary>
-    /// verts must be non-empty, and the whole array is passed as the index range 0 to Length-1.
+    /// verts must be non-empty, and the whole array is passed as the index range 0 to Length.
     /// </summary>
-    public void CalculateGUIRect(Vector3[] verts) => this.GUIRect = Get.CamData.CameraTransformer.CalculateGUIRectProper(((IEnumerable<Vector3>) verts).ToList<Vector3>(), 0, verts.Length - 1);
+    public void CalculateGUIRect(Vector3[] verts) => this.GUIRect = Get.CamData.CameraTransformer.CalculateGUIRectProper(((IEnumerable<Vector3>) verts).ToList<Vector3>(), 0, verts.Length);
 
     public delegate void DelegateFn();
   }

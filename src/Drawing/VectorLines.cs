@@ -120,6 +120,7 @@ namespace SeltaVel.Core.Drawing
             VL3D.OnGuiEntry(tipDisplay);
             VL3DFU.OnGuiEntry(tipDisplay);
             VL2DScreen.OnGuiEntry(tipDisplay);
+            SAILS.OnGuiEntry(tipDisplay);
         }
 
         public IVectorLineWrapper SAILS { get; private set; }

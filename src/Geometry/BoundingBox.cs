@@ -33,17 +33,13 @@ namespace SeltaVel.Core.Geometry
 
         public Vector3 LocalFrontTopRight => new Vector3(this._Mx, this._My, this._Mz);
 
-        /// <summary>
-        /// These use a height of 0, not the middle height, so they match the centre only when the
-        /// box is centred on y 0.
-        /// </summary>
-        public Vector3 LocalBackCentreLeft => new Vector3(this._mx, 0, this._mz);
+        public Vector3 LocalBackCentreLeft => new Vector3(this._mx, this._meany, this._mz);
 
-        public Vector3 LocalBackCentreRight => new Vector3(this._Mx, 0, this._mz);
+        public Vector3 LocalBackCentreRight => new Vector3(this._Mx, this._meany, this._mz);
 
-        public Vector3 LocalFrontCentreLeft => new Vector3(this._mx, 0, this._Mz);
+        public Vector3 LocalFrontCentreLeft => new Vector3(this._mx, this._meany, this._Mz);
 
-        public Vector3 LocalFrontCentreRight => new Vector3(this._Mx, 0, this._Mz);
+        public Vector3 LocalFrontCentreRight => new Vector3(this._Mx, this._meany, this._Mz);
 
         private float _meanx => (this._mx + this._Mx) * 0.5f;
 

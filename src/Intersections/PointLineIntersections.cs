@@ -62,11 +62,11 @@ namespace SeltaVel.Core.Intersections
 
 			dot = Vector3d.Dot(ab, ap);
 
-			// Only the a end is tested. With a (0,0,0), b (4,0,0) and p (6,2,0), dot is 6, giving
-			// (6,0,0) at distance 2. A point behind a returns false with distance -1.
+			// Past b the closest point is b: with a (0,0,0), b (4,0,0) and p (6,2,0) that is
+			// (4,0,0) at distance 2.83. A point behind a returns false with distance -1.
 			if (dot > 0 || p == a)
 			{
-				closestPointOnLine = dot * ab + a;
+				closestPointOnLine = System.Math.Min(dot, magOfLine) * ab + a;
 
 				distance = (closestPointOnLine - p).magnitude;
 

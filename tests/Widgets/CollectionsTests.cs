@@ -5,6 +5,7 @@ using System.Threading;
 using SeltaVel.Core.Arrays;
 using SeltaVel.Core.Collections;
 using SeltaVel.Core.Collections.Arrays;
+using SeltaVel.Core.JsonPlus;
 using SeltaVel.Core.Recursion.Examples;
 using SeltaVel.Core.StringGarbage;
 using SeltaVel.Core.Text;
@@ -86,6 +87,29 @@ namespace SeltaVel.Core.Tests.Widgets
             Assert.Equal(3, circular.First);
             Assert.Equal(new[] { 3, 4, 5 }, circular.OrderValues());
             Assert.Throws<ArithmeticException>(() => circular.GetByOffsetFromCurrent(3));
+        }
+
+        [Fact]
+        public void FullBuffersFindTheirNewestRecord_ClearedStoresTakeWrites_AndRefListsReadBackFromJson()
+        {
+            var circular = new CircularBuffer<int>(3);
+            circular.Add(1);
+            circular.Add(2);
+            int position = 0;
+            Assert.Equal(2, circular.FindForwards(x => x == 2, ref position));
+            circular.Add(3);
+            Assert.True(circular.IsFull);
+
+            var store = new TieredStorage<int>();
+            store.Write(300, 0, 0, 1);
+            store.Clear();
+            store.Write(300, 0, 0, 2);
+            Assert.Equal(2, store.Read(300, 0, 0));
+
+            var refs = new RefList<int>();
+            refs.Add(4);
+            refs.Add(5);
+            Assert.Equal(new[] { 4, 5 }, Helper.ConvertJsonText<RefList<int>>(Helper.Write(refs)).ToArray());
         }
 
         [Fact]
@@ -277,6 +301,19 @@ namespace SeltaVel.Core.Tests.Widgets
             Assert.Equal(0.4, unit[1, 0], 9);
             Assert.Equal(new Vector2i(2, 0), grid.FindFirst2D(v => v > 5, out bool found));
             Assert.True(found);
+        }
+
+        [Fact]
+        public void BoolGridBlendsAlongAGridLineAndANonSquareGridTransposes()
+        {
+            var allTrue = new HelpfulArrayBool(new bool[,] { { true, true }, { true, true }, { true, true } });
+            Assert.Equal(1.0, allTrue[0.5, 0], 9);
+
+            HelpfulArrayDouble turned = new HelpfulArrayDouble(new double[,] { { 0, 2 }, { 4, 6 }, { 8, 10 } }).Transpose();
+            Assert.Equal(2, turned.Width);
+            Assert.Equal(3, turned.Height);
+            Assert.Equal(4, turned[0, 1]);
+            Assert.Equal(10, turned[1, 2]);
         }
 
         [Fact]

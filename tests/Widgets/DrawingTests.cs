@@ -103,10 +103,8 @@ namespace SeltaVel.Core.Tests.Widgets
             Assert.True(line.DrawnIn3D);
             Assert.Equal(new[] { new Vector3(8.5f, 0, 22.5f), new Vector3(12.5f, 0, 18.5f), new Vector3(8.5f, 0, 18.5f), new Vector3(12.5f, 0, 22.5f) }, line.DrawnPoints3);
             Assert.Equal(new Color32[] { Color.red, Color.red }, line.DrawnColors);
-            // The cross keeps the request's default width of 2, not the 3 passed.
-            Assert.Equal(new[] { 2f, 2f }, line.DrawnWidths);
 
-            // The button covers the first three corners, padded by 2 pixels.
+            // The button covers the corners, padded by 2 pixels.
             Assert.Equal(new Rect(966, 515, 8, 8), cross.GUIRect);
             GUI.ClickAt(new Vector2(970, 519));
             GuiFrame(new Vector2(970, 519), drawer.GUIEntry);
@@ -302,6 +300,33 @@ namespace SeltaVel.Core.Tests.Widgets
             Near(new Vector3(100, 0, 95), group.PRsOut[1].Position);
             Assert.Equal(east, group.PRsOut[1].Rotation);
             Near(new Vector3(10, 0, 0), group.PRsIn[1].Position);
+        }
+
+        [Fact]
+        public void RepeatedOrdersHold_CrossesKeepTheirWidth_AndLineButtonsSpanTheLineAndAnswerOnSails()
+        {
+            var group = new GroupOrderTransformations();
+            group.Add(new SimplePositionAndRotation(Vector3.zero, Quaternion.identity));
+            group.DoTransform(new Vector3(10, 0, 0), Quaternion.identity);
+            group.DoTransform(new Vector3(10, 0, 0), Quaternion.identity);
+            Near(new Vector3(10, 0, 0), group.PRsOut[0].Position);
+
+            var drawer = new SymbolDrawer(u => u.ToSingle(), null, null);
+            drawer.AddCross(Vector3.zero, 4, Color.red, 7);
+            SymbolRequest clickable = drawer.AddLine(new Vector3(0.5f, 0, 0.5f), new Vector3(100.5f, 0, 0.5f), Color.white, 2);
+            clickable.ButtonPressedCallback = () => { };
+            drawer.Render();
+            _real.AfterLateUpdate();
+            Assert.Equal(new[] { 7f, 7f, 2f }, LineOf(_real.Current).DrawnWidths);
+            Assert.Equal(new Rect(958, 537, 104, 4), clickable.GUIRect);
+
+            int pressed = 0;
+            _real.SAILS.Line(new Vector3(-200.5f, 0, 0.5f), new Vector3(-190.5f, 0, 0.5f), Color.white);
+            _real.SAILS.AddUiFeedbackForTheLastPlot(new VectorLineWrapperUiInstruction { OnButtonPress = () => pressed++ }, null);
+            _real.Update(null);
+            GUI.ClickAt(new Vector2(765, 539));
+            GuiFrame(new Vector2(765, 539), () => _real.OnGuiEntry(new TipDisplay()));
+            Assert.Equal(1, pressed);
         }
     }
 }

@@ -178,14 +178,31 @@ namespace SeltaVel.Core.Tests.Widgets
             Near(new Vector3(5, 0, 0), PointLineIntersections.ProjectPointLine(new Vector3(5, 3, 0), start, end));
             Near(new Vector3(15, 0, 0), PointLineIntersections.ClosestPointOnLine(start, end, new Vector3(15, 3, 0)));
 
-            Assert.True(PointLineIntersections.DistanceFromLineSegmentWeAreOn(new Vector3d(0, 0, 0), new Vector3d(4, 0, 0), new Vector3d(6, 2, 0),
-                out double distance, out Vector3d closest, out double length, out double along));
-            Assert.Equal(2.0, distance, 9);
-            Assert.Equal(6.0, closest.x, 9);
-            Assert.Equal(4.0, length, 9);
             Assert.False(PointLineIntersections.DistanceFromLineSegmentWeAreOn(new Vector3d(0, 0, 0), new Vector3d(4, 0, 0), new Vector3d(-1, 1, 0),
-                out distance, out _, out _, out _));
+                out double distance, out _, out _, out _));
             Assert.Equal(-1.0, distance);
+        }
+
+        [Fact]
+        public void SideCentresSitAtMidHeight_FormationsAreCentredAndNamed_AirSpawnsVaryInZ_AndSegmentsEndAtB()
+        {
+            var box = new BoundingBox(Vector3.zero, Quaternion.identity, new Vector3(-1, 0, -2), new Vector3(1, 4, 2));
+            Near(new Vector3(-1, 2, -2), box.LocalBackCentreLeft);
+
+            Assert.Equal(enumFormation.DefensiveCircle, Formations.GetFormation(enumFormation.DefensiveCircle, 4, 100, 0, 0).eFormation);
+            Formation row = Formations.GetFormation(enumFormation.Row, 4, 10, 0, 0);
+            Near(new Vector3(-15, 0, 0), row.GetPosition(0));
+            Near(new Vector3(15, 0, 0), row.GetPosition(3));
+
+            bool fractional = false;
+            for (var i = 0; i < 20; i++)
+                fractional |= SpawnOffsetDelegates.GetDelegate(SpawnDelgate.GenericAirWithAltitudeOffset, 100, 0, 0)().Position.z % 1f != 0f;
+            Assert.True(fractional);
+
+            Assert.True(PointLineIntersections.DistanceFromLineSegmentWeAreOn(new Vector3d(0, 0, 0), new Vector3d(4, 0, 0), new Vector3d(6, 2, 0),
+                out double distance, out Vector3d closest, out _, out _));
+            Assert.Equal(System.Math.Sqrt(8), distance, 9);
+            Assert.Equal(4.0, closest.x, 9);
         }
     }
 }

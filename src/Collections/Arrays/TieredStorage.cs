@@ -32,6 +32,8 @@ namespace SeltaVel.Core.Collections.Arrays
         public override void Clear()
         {
             this.Store = new UpperTier<T>[1, 1, 1];
+            _xShift = _yShift = _zShift = 0;
+            _xSize = _ySize = _zSize = 1;
         }
 
         public override void ClearLowestLevel()

@@ -124,7 +124,7 @@ namespace SeltaVel.Core.Geometry.Formations
 
         public static Formation Row(int number, float spacing, float two = 0.0f, float three = 0.0f)
         {
-            int runningX = -((number-1) / 2);
+            float runningX = -((number-1) / 2f);
             PR[] outputs = new PR[number];
 
             for (int i = 0; i < number; i++)
@@ -162,7 +162,7 @@ namespace SeltaVel.Core.Geometry.Formations
 
             Formation formation = new Formation(outputs)
             {
-                eFormation = enumFormation.Circle, FirstArg = range, FirstArgUsed = true, FirstArgName = "Radius",FirstArgDelta=25.0f,
+                eFormation = enumFormation.DefensiveCircle, FirstArg = range, FirstArgUsed = true, FirstArgName = "Radius",FirstArgDelta=25.0f,
                 FirstArgMin = 40.0f, FirstArgMax = 500.0f
             };
 

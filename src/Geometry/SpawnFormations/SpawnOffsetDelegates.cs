@@ -54,7 +54,7 @@ namespace SeltaVel.Core.Geometry.SpawnFormations
             // Height is drawn from 0.75 to 1.5 times the altitude, e.g. 100 gives 75 to 150; z
             // comes from Unity's Random, not Aux.Rnd.
             r.Position = new Vector3(Aux.Rnd.NextFloat(-150, 150), Aux.Rnd.NextFloat(altitude * 0.75f, altitude * 1.5f),
-                                     Random.Range(-150, 150));
+                                     Random.Range(-150f, 150f));
             r.eDelegate = SpawnDelgate.GenericAirWithAltitudeOffset;
             r.FirstArg = altitude;
             // Min, max, step and name describe how the altitude argument may be edited.

@@ -10,7 +10,8 @@ using Xunit;
 namespace SeltaVel.Core.Tests.Assets
 {
     /// <summary>
-    /// Job 4: frame sequences made by GifCreator and played by GifReaderResources.
+    /// Job 4: frame sequences made by GifCreator and played by GifReaderResources or, from a folder
+    /// on disk, by GifReaderExternal.
     /// </summary>
     public class GifTests : AssetsWorld
     {
@@ -54,6 +55,28 @@ namespace SeltaVel.Core.Tests.Assets
             // 0.5 moves to blue. Blue first: 0.25 > 0.2 moves to red, 0.5 > 0.4 wraps to blue...
             int[] expected = repeated.NewFrame == 0 ? new[] { 1, 2, 1, 1, 2 } : new[] { 1, 1, 2, 1, 1 };
             Assert.Equal(expected, widths);
+        }
+
+        /// <summary>
+        /// Four captured jpg frames, a 2x2 image twice, then a 3x3 and a 40x40 (a 6x6 compresses to the
+        /// 2x2's byte length, which GifCreator tells frames apart by): the external reader gives each
+        /// of the three keyframes its own image, the twice-used one the 2x2, and plays them.
+        /// </summary>
+        [Fact]
+        public void TheExternalReaderGivesEachKeyFrameItsOwnImage()
+        {
+            byte[] small = Png(2, 2, new Color32(255, 0, 0, 255));
+            File.WriteAllBytes(PathIn("Shots/0.jpg"), small);
+            File.WriteAllBytes(PathIn("Shots/1.jpg"), small);
+            File.WriteAllBytes(PathIn("Shots/2.jpg"), Png(3, 3, new Color32(0, 255, 0, 255)));
+            File.WriteAllBytes(PathIn("Shots/3.jpg"), Png(40, 40, new Color32(0, 0, 255, 255)));
+
+            var reader = new GifReaderExternal(GifCreator.Create(new DirectoryInfo(Path.Combine(Dir, "Shots"))));
+
+            Assert.Equal(new[] { 2, 3, 40 }, reader.KeyFrames.Select(k => k.Texture.width).OrderBy(n => n));
+            Assert.Equal(2, reader.KeyFrames.Single(k => k.TimesUsed == 2).Texture.width);
+            Timer.NextFrame();
+            Assert.Same(reader.KeyFrames[0].Texture, reader.NextImage(0.1f));
         }
 
         [Fact]

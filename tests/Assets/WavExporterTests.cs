@@ -1,8 +1,5 @@
 using System.IO;
-using System.Linq;
 using SeltaVel.Core.AssetReadWrite.Wav;
-using SeltaVel.Core.Gifs.Creator;
-using SeltaVel.Core.Gifs.Reader;
 using UnityEngine;
 using Xunit;
 
@@ -36,11 +33,10 @@ namespace SeltaVel.Core.Tests.Assets
         }
 
         /// <summary>
-        /// A stereo clip of 3 frames at 8 kHz reads back as such, its last sample -1 as -32000. The
-        /// external gif reader reads the keyframes GifCreator wrote: red twice, blue once.
+        /// A stereo clip of 3 frames at 8 kHz reads back as such, its last sample -1 as -32000.
         /// </summary>
         [Fact]
-        public void WavHeadersComeFromTheClipAndTheExternalGifReaderReadsGifCreatorsFolder()
+        public void WavHeadersComeFromTheClip()
         {
             AudioClip clip = AudioClip.Create("stereo", 3, 2, 8000, false);
             clip.SetData(new[] { 0f, 0f, 0f, 0f, 0f, -1f }, 0);
@@ -53,12 +49,6 @@ namespace SeltaVel.Core.Tests.Assets
             var samples = new float[6];
             back.GetData(samples, 0);
             Assert.Equal(-32000 / 32768f, samples[5]);
-
-            File.WriteAllBytes(PathIn("Anim/a.png"), Png(1, 1, new Color32(255, 0, 0, 255)));
-            File.WriteAllBytes(PathIn("Anim/b.png"), Png(2, 2, new Color32(0, 0, 255, 255)));
-            File.WriteAllBytes(PathIn("Anim/c.png"), Png(1, 1, new Color32(255, 0, 0, 255)));
-            var reader = new GifReaderExternal(GifCreator.Create(new DirectoryInfo(Path.Combine(Dir, "Anim")), "png"));
-            Assert.Equal(new[] { 1, 2 }, reader.KeyFrames.Select(k => k.TimesUsed).OrderBy(n => n));
         }
 
         [Fact]

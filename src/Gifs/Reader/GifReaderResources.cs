@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using SeltaVel.Core.Gifs.Creator;
+using SeltaVel.Core.Help;
 using SeltaVel.Core.JsonPlus;
 using SeltaVel.Core.Logger;
 using SeltaVel.Core.Timing;
@@ -21,12 +22,19 @@ namespace SeltaVel.Core.Gifs.Reader
 
         public GifReaderExternal(DirectoryInfo gifDirectory)
         {
-            // The file list is loaded, but playback reads only the keyframes.
             _files = gifDirectory.GetFiles("*.jpg");
 
             var infofile = Path.Combine(gifDirectory.FullName, "gif.txt");
             // gif.txt, as GifCreator writes it: a JSON list of keyframes stored next to the images.
             KeyFrames = Helper.Convert<List<KeyFrame>>(infofile, TypeNameHandling.None);
+
+            // Each keyframe shows its own image, which GifCreator named after its NewFrame.
+            for (int i = 0; i < KeyFrames.Count; i++)
+            {
+                var frame = KeyFrames[i];
+
+                frame.Texture = Aux.LoadJpg(Array.Find(_files, f => f.Name == frame.NewFrame + ".jpg").FullName);
+            }
         }
 
 

@@ -142,6 +142,12 @@ namespace SeltaVel.Core.Tests.Assets
             foreach (Vector4 t in recalculated.GetMesh().tangents)
                 Near(new Vector4(1, 0, 0, -1), t);
             Near(Vector3.back, recalculated.normals[3]);
+
+            // Made off the main thread, the mesh is created when Apply runs on the main thread.
+            SafeMeshProcedural offThread = null;
+            RunOnWorkerThread(() => offThread = new SafeMeshProcedural());
+            offThread.Apply(vertices, awayFromViewer, triangles, uvs);
+            Assert.Equal(4, offThread.GetMesh().vertexCount);
         }
 
         [Fact]

@@ -45,6 +45,11 @@ namespace SeltaVel.Core.AssetReadWrite.Obj
             uv.Clear();
             uv.AddRange(newUvs);
 
+            if (OurMesh == null)
+            {
+                OurMesh = MeshHelp.EmptyMeshGen();
+            }
+
             // Cleared first so shorter vertex lists do not clash with old triangle indices.
             OurMesh.Clear();
             OurMesh.SetVertices(vertices);

@@ -213,11 +213,11 @@ namespace SeltaVel.Core.Tests.Maths
         [Fact]
         public void SphereDragBlastsAndRepeatedAimsGiveTheirOwnResults()
         {
-            // Above Re 2e6 the sphere's Re term is the flat 0.15: at Mach 0.2 (clamped) that is
-            // 0.0048 + 1.0768·0.15 = 0.1663 whatever the diameter.
+            // Above Re 2e6 the sphere's Re term is the flat 0.15: 100 m/s is Mach 100/340.2 =
+            // 0.294, so that is 0.0201 + 1.0445·0.15 = 0.1768 whatever the diameter.
             var sphere = new SphereDragCoefficient();
-            Assert.Equal(0.1663f, sphere.CalcDragCoefficient(100, 1), 3);
-            Assert.Equal(0.1663f, sphere.CalcDragCoefficient(100, 2), 3);
+            Assert.Equal(0.1768f, sphere.CalcDragCoefficient(100, 1), 3);
+            Assert.Equal(0.1768f, sphere.CalcDragCoefficient(100, 2), 3);
 
             // The explosion damager reports what the 400 MPa steel's ShockWave gives.
             var health = new ComponentHealth(new OneCubicMetre(), new Material());

@@ -109,7 +109,7 @@ namespace SeltaVel.Core.Ballistics.External.AimingWithDrag
 
 		public float CalcDragCoefficient(float v, float d)
 		{
-			float mach_s = 1116f;
+			float mach_s = 1116f * 0.3048f;
 			float fKinematicViscosity = 0.074f;
 			float fMolecularMFP = 3.75E-07f;
 			// Mach is clamped to 0.2–1.5 before the curves are read.

@@ -249,6 +249,11 @@ namespace SeltaVel.Core.Tests.Maths
             for (int i = 0; i < 7; i++)
                 Assert.False(health.PartiallyPenetrated(new Length(0.1), new Length(0.4)).Destroyed);
             Assert.Equal(7 * 0.012566f, health.FractionDamaged, 4);
+            // Now 8.8% damaged, the part breaks at 912 J: 1 kg at 43 m/s (924.5 J) goes through
+            // with the 12.5 J left, √(2·12.465/1) = 4.99 m/s.
+            v = 43;
+            Assert.True(health.KineticHit(new Mass(1), Angle.Zero, ref v));
+            Assert.Equal(4.993f, v, 2);
             Assert.True(health.PartiallyPenetrated(new Length(0.1), new Length(0.4)).Destroyed);
             health.Repaired();
             Assert.Equal(0f, health.FractionDamaged);

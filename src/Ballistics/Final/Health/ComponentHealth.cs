@@ -73,12 +73,12 @@ namespace SeltaVel.Core.Ballistics.Final.Health
         public override bool KineticHit(Mass mass, Angle angleDegrees, ref float velocity)
         {
             Energy energy = Energy.Kinetic(new Speed(velocity, SpeedUnit.MetresPerSecond), mass) * angleDegrees.Cos;
-            // The threshold shrinks as the part is damaged or destroyed, but the energy removed on
-            // success is the full undamaged amount.
+            // The threshold shrinks as the part is damaged or destroyed, and the energy removed on
+            // success is that reduced threshold.
             Energy energy2Destroy = KineticEnergyRequiredToDestroy * (1f - FractionDamaged) * (1f - FractionDestroyed);
             if (energy > energy2Destroy)
             {
-                energy -= KineticEnergyRequiredToDestroy;
+                energy -= energy2Destroy;
                 // Leftover energy is converted back to speed through E = 0.5*m*v^2, written back
                 // through velocity.
                 velocity = (float)System.Math.Sqrt(energy.Joules / (0.5 * mass.Kg));

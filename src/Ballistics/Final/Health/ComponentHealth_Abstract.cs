@@ -49,7 +49,7 @@ namespace SeltaVel.Core.Ballistics.Final.Health
         /// <summary>
         /// Reaches 0 at 10% damaged or destroyed, matching the 10% destruction threshold.
         /// </summary>
-        public float HealthynessForColorationWithHealthyBeing1 => UnityEngine.Mathf.Clamp01(1f * (1 - FractionDamaged * 10.0f) * (1 - FractionDestroyed * 10.0f));
+        public float HealthynessForColorationWithHealthyBeing1 => UnityEngine.Mathf.Clamp01(1f * UnityEngine.Mathf.Clamp01(1 - FractionDamaged * 10.0f) * UnityEngine.Mathf.Clamp01(1 - FractionDestroyed * 10.0f));
 
         public void CallToDestroy()
         {

@@ -287,6 +287,10 @@ namespace SeltaVel.Core.Tests.Maths
             var plate = new ComponentHealth(new OneCubicMetre(), al);
             DamageOutcome spall = plate.SpallingCalc(al, new Length(0.010), new Speed(1000), new Length(0.01), Angle.Zero);
             Assert.Equal(9.4988, spall.SpallLength.Mm, 3);
+            // Aluminium onto the steel plate at 1 km/s: the Hugoniots meet at u = 0.3063 km/s
+            // (7.85·(4.57 + 1.49u)u = 2.785·(5.328 + 1.336(1 - u))(1 - u) = 12.08 GPa), so the
+            // layer is 5·(1 + (4.57 + 1.49u)/(5.328 + 2.672(1 - u))) = 8.499 mm.
+            Assert.Equal(8.499, new ComponentHealth(new OneCubicMetre(), new Material()).SpallingCalc(al, new Length(0.010), new Speed(1000), new Length(0.01), Angle.Zero).SpallLength.Mm, 2);
             // Too slow to beat the 425 MPa strength: 5 m/s gives about 0.037 GPa, no spall.
             Assert.Equal(0.0, plate.SpallingCalc(al, new Length(0.010), new Speed(5), new Length(0.01), Angle.Zero).SpallLength.Meters);
 

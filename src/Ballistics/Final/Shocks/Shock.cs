@@ -284,7 +284,7 @@ namespace SeltaVel.Core.Ballistics.Final.Shocks
             }
             else
             {
-                u1 = Shock.SolveSpeed(r_flyer, c_flyer, s_flyer, r_plate, c_plate, s_plate, u0);
+                u1 = Shock.SolveSpeed(r_plate, c_plate, s_plate, r_flyer, c_flyer, s_flyer, u0);
                 // Pressure comes from the plate's Hugoniot at the interface velocity shared by
                 // both bodies.
                 P = Shock.PRESSURE(r_plate, c_plate, u1, s_plate);
@@ -292,7 +292,7 @@ namespace SeltaVel.Core.Ballistics.Final.Shocks
 
             // Shock speed in the plate from momentum balance P = rho*U*du, in km/s, so the flyer
             // length in mm over it gives microseconds.
-            double v1 = Math.Abs(P.GigaPascal / (r_plate.gPerCM3 * (u1 - u0).KmPerSecond));
+            double v1 = Math.Abs(P.GigaPascal / (r_plate.gPerCM3 * u1.KmPerSecond));
             double t1 = length_flyer.Mm / Math.Abs(v1);
             Pressure dP1du1 = Shock.dPRESSUREdU1(r_flyer, c_flyer, u1, s_flyer, u0);
 

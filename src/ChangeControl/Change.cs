@@ -57,7 +57,7 @@ namespace SeltaVel.Core.ChangeControl
                         return Description.CompareTo(v.Description);
                     }
 
-                    return Tag.CompareTo(v.Tag);
+                    return String.Compare(Tag, v.Tag);
                 }
 
                 return Type.CompareTo(v.Type);

@@ -42,7 +42,7 @@ namespace SeltaVel.Core.ChangeControl
 
         public void SetDefaults()
         {
-            GetTags().ForEach(t => SetTagFilter(t, true));
+            GetTags().Where(t => !String.IsNullOrEmpty(t)).ToList().ForEach(t => SetTagFilter(t, true));
 
             var v = GetVersions();
             var vmax = v.LastOrDefault();
@@ -255,7 +255,7 @@ namespace SeltaVel.Core.ChangeControl
             {
                 // A change shows only when its type, tag and version are all enabled.
                 _visibleChanges = _changes.Where(t => _typeFilter[t.Type])
-                                   .Where(t => _tagFilter[t.Tag])
+                                   .Where(t => String.IsNullOrEmpty(t.Tag) || _tagFilter[t.Tag])
                                   .Where(t => _versionFilter[t.Version])
                                   .ToList();
 

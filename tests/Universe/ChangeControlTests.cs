@@ -90,6 +90,10 @@ namespace SeltaVel.Core.Tests.Universe
             notes.AddToLatestVersion(ChangeType.Add, "Radar", "Sweeps faster", "Lonely tag");
             AdvLogger.TearDown();
             Assert.Equal(2, notes.TotalChangeCount);
+
+            // An untagged change has no tag filter of its own and still shows.
+            notes.AddToLatestVersion(ChangeType.Add, "", "Untagged note");
+            Assert.Contains("Untagged note", notes.GetSelected().Select(c => c.Description));
             notes.ResetForTesting();
         }
 

@@ -131,7 +131,7 @@ namespace SeltaVel.Core.Collections
             CheckOverflow();
 
             _count++;
-            _array[_front] = item;
+            _array[Clamp(_front)] = item;
             _front = Clamp(_front + 1);
         }
 

@@ -56,6 +56,10 @@ namespace SeltaVel.Core.Tests.Widgets
             Assert.Equal(2, deque.PeekBack());
             deque.Clear();
             Assert.Throws<InvalidOperationException>(() => deque.PopFront());
+
+            var single = new Deque<int>(1);
+            single.PushFront(5);
+            Assert.Equal(5, single.PeekBack());
         }
 
         [Fact]

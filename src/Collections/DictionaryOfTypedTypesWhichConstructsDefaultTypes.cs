@@ -15,8 +15,8 @@ namespace SeltaVel.Core.Collections
         protected Dictionary<Type, TBase> _dictionary = new Dictionary<Type, TBase>();
 
         /// <summary>
-        /// Static, so one lock is shared by every instance and every TBase; only Add takes it, the
-        /// lookups do not.
+        /// Static, so one lock is shared by every instance and every TBase; Add and both GetBase
+        /// overloads take it, GetButDontMake does not.
         /// </summary>
         private static object AddLock = new object();
 
@@ -43,36 +43,42 @@ namespace SeltaVel.Core.Collections
         {
             TBase found;
 
-            if (_dictionary.TryGetValue(typeof(T), out found))
+            lock (AddLock)
             {
-                return found;
+                if (_dictionary.TryGetValue(typeof(T), out found))
+                {
+                    return found;
+                }
+
+                // Needs a public parameterless constructor on T; without one this throws.
+                var x = Activator.CreateInstance(typeof(T));
+
+                // Add throws on a duplicate key; the lookup and the add share one lock, so only
+                // one caller creates the instance.
+                Add(typeof(T), (TBase)x);
+
+                return (TBase)x;
             }
-
-            // Needs a public parameterless constructor on T; without one this throws.
-            var x = Activator.CreateInstance(typeof(T));
-
-            // Add throws on a duplicate key, so two callers that both miss the lookup can have the
-            // second one fail here.
-            Add(typeof(T), (TBase)x);
-
-            return (TBase)x;
         }
 
         public TBase GetBase(Type type)
         {
             TBase found;
 
-            if (_dictionary.TryGetValue(type, out found))
+            lock (AddLock)
             {
-                return (TBase)found;
+                if (_dictionary.TryGetValue(type, out found))
+                {
+                    return (TBase)found;
+                }
+
+                // The cast throws if type does not derive from TBase.
+                var x = Activator.CreateInstance(type);
+
+                Add(type, (TBase)x);
+
+                return (TBase)x;
             }
-
-            // The cast throws if type does not derive from TBase.
-            var x = Activator.CreateInstance(type);
-
-            Add(type, (TBase)x);
-
-            return (TBase)x;
         }
 
         [JsonIgnore]

@@ -70,8 +70,8 @@ namespace SeltaVel.Core.Collections
 
         public int IndexOf(T item)
         {
-            // Searches the list in its current order without sorting first, so the index can
-            // change at the next sorted read.
+            // Sorts first, so the index matches the one the indexer uses.
+            EnsureSorted();
             return list.IndexOf(item);
         }
 
@@ -91,6 +91,7 @@ namespace SeltaVel.Core.Collections
         public void RemoveAt(int index)
         {
             // Leaves ParentSortedList set on the removed item.
+            EnsureSorted();
             list.RemoveAt(index);
         }
 
@@ -103,6 +104,7 @@ namespace SeltaVel.Core.Collections
             }
             set
             {
+                EnsureSorted();
                 if(list[index] != null) list[index].ParentSortedList = null;
                 if(value != null) value.ParentSortedList = this;
                 list[index] = value;

@@ -74,6 +74,11 @@ namespace SeltaVel.Core.Tests.Widgets
             Assert.Same(last, list[0]);
             bool found = list.Contains(last);
             Assert.True(found);
+
+            var four = new Ranked { Key = 4 };
+            list.Add(new Ranked { Key = 5 });
+            list.Add(four);
+            Assert.Same(four, list[list.IndexOf(four)]);
         }
 
         [Fact]

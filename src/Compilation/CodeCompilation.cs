@@ -66,7 +66,8 @@ namespace SeltaVel.Core.Compilation
                         var outputPath = Path.Combine(directory, Path.GetFileName(dependencyPath));
                         // Overwrite is on, so compiling again replaces copies left by an earlier
                         // build.
-                        File.Copy(dependencyPath, outputPath, true);
+                        if (File.Exists(dependencyPath))
+                            File.Copy(dependencyPath, outputPath, true);
                     }
                 }
             }

@@ -40,6 +40,8 @@ namespace SeltaVel.Core.Tests.Files
                 "return System.AppDomain.CurrentDomain.FriendlyName + Newtonsoft.Json.JsonConvert.SerializeObject(new[] { a, b });");
             var compilation = new CodeCompilation(output, OutputType.Dll, Location.Disk);
             compilation.AddAssemblyReference(typeof(JsonConvert).Assembly.Location);
+            // Named only, found by the compiler: there is nothing to copy beside the output.
+            compilation.AddAssemblyReference("System.dll");
 
             CompilerResults results = compilation.CompileCode(code.Finish());
 

@@ -72,7 +72,7 @@ namespace SeltaVel.Core.Constants
                 {
                     _builder.AppendLine("Read " + line + " from file. Will now try and check to see if it is a complete path.");
                     //protect against malformed path, /. etc
-                    string pathRationalised = Path.GetFullPath(line);
+                    string pathRationalised = Path.GetFullPath(line.TrimEnd('\r', '\n'));
 
                     if (Directory.Exists(pathRationalised))
                     {

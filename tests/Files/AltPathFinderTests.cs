@@ -28,6 +28,10 @@ namespace SeltaVel.Core.Tests.Files
 
             Assert.Equal(data, found);
             Assert.Equal(file, filePath);
+
+            // An editor's newline after the path is not part of it.
+            File.WriteAllText(file, data + "\n");
+            Assert.Equal(data, new AltPathFinder(file, "default").GetSaveLocation(out _));
         }
 
         /// <summary>

@@ -184,13 +184,15 @@ namespace SeltaVel.Core.Constants
 			        .Append(Application.productName)
 			        .Append("/output_log.txt");
 	        else if (RuntimePlatform.LinuxPlayer == Application.platform)
-		        return builder.Append("~/.config/unity3d/")
+		        return builder.Append(Environment.GetEnvironmentVariable("HOME"))
+			        .Append("/.config/unity3d/")
 			        .Append(Application.companyName)
 			        .Append("/")
 			        .Append(Application.productName)
 			        .Append("/Player.log");
 	        else if (RuntimePlatform.OSXPlayer == Application.platform)
-		        return builder.Append("~/Library/Logs/Unity/Player.log");
+		        return builder.Append(Environment.GetEnvironmentVariable("HOME"))
+			        .Append("/Library/Logs/Unity/Player.log");
 	        else
 		        throw new Exception("FtD can only be executed on Windiws, Mac, and Linux, not on '" + Application.platform.ToString() + "'");
              
@@ -222,7 +224,7 @@ namespace SeltaVel.Core.Constants
 		
 		public System.Text.StringBuilder GetSpecificCoreModDir(string modFolderName)
         {
-            System.Text.StringBuilder builder = CoreModDir().AppendFormat("{0}/", modFolderName);
+            System.Text.StringBuilder builder = CoreModDir().AppendFormat("/{0}/", modFolderName);
             Directory.CreateDirectory(builder.ToString());
             return builder;
         }

@@ -24,6 +24,8 @@ namespace SeltaVel.Core.Tests.Universe
             Assert.Equal("Test Game", Get.Game.GameName);
             Assert.Equal(root, Get.PermanentPaths.RootDir().ToString());
             Assert.Equal(streaming + "/Worlds/", Get.PermanentPaths.StreamingWorldsDir().ToString());
+            Assert.Equal(Path.Combine(streaming, "Mods") + "/Core/", Get.PermanentPaths.GetSpecificCoreModDir("Core").ToString());
+            Assert.True(Path.IsPathRooted(Get.PermanentPaths.OriginalLogFileName().ToString()));
             foreach (string folder in new[] { "Workshop Temp", "Lua Scripts", "Player Profiles", "Logs", "Mods" })
                 Assert.True(Directory.Exists(root + folder), folder);
             Assert.True(File.Exists(root + "Imagery/ReadmeV1.txt"));

@@ -11,7 +11,7 @@ namespace SeltaVel.Core.Control
         /// </summary>
         public override float NewMeasurement(float setPoint, float processVariables, float time)
         {
-            float toReturn = Interp.TwoPoints(30, 50, 1, 0, Mathf.Abs(processVariables));
+            float toReturn = Mathf.Clamp01(Interp.TwoPoints(30, 50, 1, 0, Mathf.Abs(processVariables)));
 
             LastControlVariable = toReturn;
             LastSetPoint = setPoint;

@@ -92,6 +92,8 @@ namespace SeltaVel.Core.Tests.Maths
             Assert.Equal(1f, c.NewMeasurement(0, 30, 0), 5);
             Assert.Equal(0.5f, c.NewMeasurement(0, -40, 0), 5);
             Assert.Equal(0f, c.NewMeasurement(0, 50, 0), 5);
+            Assert.Equal(1f, c.NewMeasurement(0, 10, 0), 5);
+            Assert.Equal(0f, c.NewMeasurement(0, -70, 0), 5);
         }
 
         /// <summary>

@@ -76,7 +76,7 @@ namespace SeltaVel.Core.DataSources.Scales
                     Xs[i] = low + ((high - low) / (vals - 1)) * i;
 
                 // Requires the last point to land on high within 1e-10.
-                if (Math.Abs(Xs[vals - 1] - high) > 0.0000000001)
+                if (!(Math.Abs(Xs[vals - 1] - high) <= 0.0000000001))
                     throw new ArithmeticException("Scale incorrect");
 
             }

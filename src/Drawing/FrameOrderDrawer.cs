@@ -64,7 +64,7 @@ namespace SeltaVel.Core.Drawing
         this._cachedOrder = (OrderPositionAndRotation) null;
       }
       // If the mouse leaves sea level while dragging, the last valid mouse position is kept.
-      if (Input.GetKey(this.ButtonUsed))
+      if (Input.GetKey(this.ButtonUsed) && this._configuringOrder)
       {
         Vector3 frameMousePos;
         if (this._frame.MousePositionAtSeaLevelInFrame(out frameMousePos))

@@ -22,7 +22,7 @@ namespace SeltaVel.Core.Drawing
     /// </summary>
     public Vector3 StartCOM => this.Count <= 0 ? Vector3.zero : this._totalStartingPosition / (float) this.Count;
 
-    public Quaternion StartRotation => this.Count <= 0 ? Quaternion.identity : Quaternion.LookRotation(this._totalForwardsDirection.normalized, Vector3.zero);
+    public Quaternion StartRotation => this.Count <= 0 ? Quaternion.identity : Quaternion.LookRotation(this._totalForwardsDirection.normalized, Vector3.up);
 
     public void Reset()
     {

@@ -65,7 +65,7 @@ namespace SeltaVel.Core.FilesAndFolders
         {
             if (Exists)
             {
-                var fileStream = new FileInfo(_fileSource.FilePath).Open(FileMode.Open);
+                var fileStream = new FileInfo(_fileSource.FilePath).Open(FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
                 var md5 = FilePermissions.md5functions.Md5SumOnFile(fileStream);
                 fileStream.Close();
                 return md5;

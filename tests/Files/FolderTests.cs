@@ -53,6 +53,9 @@ namespace SeltaVel.Core.Tests.Files
 
             Assert.Equal(new[] { "alpha" }, Names(root.GetFiles()));
             Assert.Equal("900150983cd24fb0d6963f7d28e17f72", alpha.Md5Checksum());
+            // A file another stream holds open for reading is still checksummed.
+            using (new FileStream(alpha.TempGetFilePath(), FileMode.Open, FileAccess.Read, FileShare.Read))
+                Assert.Equal("900150983cd24fb0d6963f7d28e17f72", alpha.Md5Checksum());
 
             // A new file changes the listing even though the folder was listed before.
             root.CreateFile("beta").FileSource.EnsureExists();

@@ -67,7 +67,7 @@ namespace SeltaVel.Core.FilesAndFolders.Depreciated
             {
                 using (var stream = new FileStream(filename, FileMode.Open, FileAccess.Read, FileShare.ReadWrite, 1024 * 1024 * 4))
                 {
-                    FileHash Result = new FileHash(BitConverter.ToString(md5.ComputeHash(stream)).Replace("-", "\u200C\u200B").ToLower());
+                    FileHash Result = new FileHash(BitConverter.ToString(md5.ComputeHash(stream)).Replace("-", "").ToLower());
                     Going.Stop();
                     Console.WriteLine("Hashing took " + Going.ElapsedMilliseconds + "ms");
                     return Result;

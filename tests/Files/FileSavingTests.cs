@@ -95,11 +95,10 @@ namespace SeltaVel.Core.Tests.Files
         }
 
         /// <summary>
-        /// The check rejects a temporary file under 8 bytes or starting with eight '0' characters;
-        /// every slot then fails, and the main file and backup stay as they were.
+        /// The check rejects a temporary file starting with eight '0' characters; every slot then
+        /// fails, and the main file and backup stay as they were.
         /// </summary>
         [Theory]
-        [InlineData("1234567")]
         [InlineData("00000000{\"Name\":\"x\"}")]
         public void TextThatFailsTheTempFileCheckNeverReplacesTheFile(string text)
         {
@@ -114,16 +113,21 @@ namespace SeltaVel.Core.Tests.Files
         }
 
         [Fact]
-        public void SavingNullThroughTheFileSourceReportsFailureAndKeepsTheOldData()
+        public void SavingNullThroughTheFileSourceSavesItAndKeepsTheOldDataAsTheBackup()
         {
             string path = PathIn("profile.json");
             var source = new FilesystemFileSource(path);
             source.SaveData(new Settings { Name = "kept" });
 
-            // null is written as the 4-byte text "null".
-            Assert.False(source.SaveData<Settings>(null));
+            // null is written as the 4-byte text "null"; all of it was written, so it is saved.
+            Assert.True(source.SaveData<Settings>(null));
 
-            Assert.Equal("kept", source.LoadData<Settings>().Name);
+            Assert.Null(source.LoadData<Settings>());
+            Assert.Equal("kept", new FilesystemFileSource(SavingLogic.GetBackupFilePath(path)).LoadData<Settings>().Name);
+
+            // A text under 8 bytes is saved too.
+            Assert.Equal(Outcome.Saved, new SavingLogic().SaveUsingATemporaryFile(path, "1234567"));
+            Assert.Equal("1234567", File.ReadAllText(path));
         }
 
         /// <summary>

@@ -95,8 +95,8 @@ namespace SeltaVel.Core.FilesAndFolders.FileSaveLogic
                     try
                     {
                         WriteTheContentsToTempFile(tempName, jsonToWrite, asZip);
-                        // CheckSave receives the text length, but the shown check only reads the
-                        // first bytes.
+                        // CheckSave receives the text length, which a file under 8 bytes must
+                        // reach.
                         usable = CheckSave(tempName, jsonToWrite.Length, asZip);
                     }
                     catch (Exception)
@@ -357,8 +357,9 @@ namespace SeltaVel.Core.FilesAndFolders.FileSaveLogic
 
 
         /// <summary>
-        /// Treats a file as bad when it has fewer than 8 bytes, or when its first eight bytes are
-        /// all 48. Any shorter text, including an empty save, fails.
+        /// Treats a file as bad when it has fewer than 8 bytes and fewer than the expected length,
+        /// or when its first eight bytes are all 48. A shorter text, including an empty save, passes
+        /// when its full length was written.
         /// </summary>
         protected virtual bool CheckSave(string fileName, int expectedLength, bool asZip = false)
         {
@@ -385,7 +386,7 @@ namespace SeltaVel.Core.FilesAndFolders.FileSaveLogic
                 data = File.ReadAllBytes(fileName);
             }
 
-            if (data.Length < 8) return false;
+            if (data.Length < 8) return data.Length >= expectedLength;
 
             if (data[0] == 48 && data[1] == 48 && data[2] == 48 && data[3] == 48 &&
                 data[4] == 48 && data[5] == 48 && data[6] == 48 && data[7] == 48) //corruption detection

@@ -27,7 +27,7 @@ namespace SeltaVel.Core.Frames
       float altitudeAt = UniMath.MainFrame.GetAltitude((PosRot) ray.origin);
       // Walks along the ray until the vertical drop equals the altitude. Example: origin altitude
       // 100 with dir (1,-2,0) gives origin + (50,-100,0).
-      Vector3 vector3 = (Vector3) ray.origin + ray.direction / Mathf.Abs(ray.direction.y) * altitudeAt;
+      Vector3 vector3 = (Vector3) ray.origin + ray.direction / Mathf.Abs(ray.direction.y) * Mathf.Abs(altitudeAt);
       // Accepted only when the ray points toward sea level from the side it starts on.
       if ((double) ray.direction.y < 0.0 && (double) ray.origin.y > 0.0)
       {

@@ -111,6 +111,10 @@ namespace SeltaVel.Core.Tests.Universe
                 // Looking up from above the sea finds nothing.
                 cam.transform.rotation = Quaternion.Euler(-45, 0, 0);
                 Assert.False(MouseInFrame.MousePositionAtSeaLevelFlatEarth(out _));
+                // From 10 below the sea, looking 45 degrees up meets it 10 ahead.
+                cam.transform.position = new Vector3(0, -10, 0);
+                Assert.True(MouseInFrame.MousePositionAtSeaLevelFlatEarth(out atSea));
+                Near(new Vector3(0, 0, 10), atSea, 1e-3f);
             }
             finally
             {

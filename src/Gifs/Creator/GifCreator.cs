@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Security.Cryptography;
 using SeltaVel.Core.JsonPlus;
 using Newtonsoft.Json;
 using UnityEngine;
@@ -28,21 +29,22 @@ namespace SeltaVel.Core.Gifs.Creator
             {
                 using (FileStream fs = files[frame].OpenRead())
                 {
-                    // Frames are told apart only by their byte length, so two different images of
-                    // equal size count as one frame.
-                    string ls = fs.Length.ToString();
+                    // Frames are told apart by their byte length and a hash of their contents.
+                    string ls;
+                    using (SHA256 sha = SHA256.Create())
+                        ls = fs.Length + ":" + System.Convert.ToBase64String(sha.ComputeHash(fs));
 
                     KeyFrame kf;
 
                     if (hash.TryGetValue(ls, out kf))
                     {
-                        // A repeat adds to the use count of the first frame with that length; it
+                        // A repeat adds to the use count of the first frame with that content; it
                         // gets no file of its own.
                         kf.TimesUsed++;
                     }
                     else
                     {
-                        // Keeps the index of the first file with this length, which is the file
+                        // Keeps the index of the first file with this content, which is the file
                         // that gets copied.
                         hash[ls] = new KeyFrame(newFrame++, frame);
                     }

@@ -118,7 +118,7 @@ namespace SeltaVel.Core.Gnuplot
             System.Threading.Thread.Sleep(2000);
             if (show)
             {
-                Process.Start(filename);
+                Process.Start(filename + ".eps");
             }
 
             return Path.GetFullPath(filename + ".eps");           

@@ -284,8 +284,8 @@ namespace SeltaVel.Core.Help
 			if (searchDistance2 < 0)
 				searchDistance2 += 360;
 
-			// Both distances are in 0..360, so the result is in -360..360.
-			return searchDistance2 - searchDistance;
+			// Both distances are in 0..360, so the result is in 0..360.
+			return searchDistance;
 
 		}
 

@@ -21,11 +21,11 @@ namespace SeltaVel.Core.Help
     /// <returns></returns>
     public static float[] ConvertByteArrayToFloats(byte[] byteArray)
     {
-      // Trailing bytes that do not fill a whole float are dropped from the result, yet BlockCopy
-      // is given the full byte length.
+      // Trailing bytes that do not fill a whole float are dropped from the result, and BlockCopy
+      // is given only the bytes of whole floats.
       float[] answer = new float[byteArray.Length / sizeof(float)];
       // Byte order is that of the machine.
-      Buffer.BlockCopy(byteArray, 0, answer, 0, byteArray.Length);
+      Buffer.BlockCopy(byteArray, 0, answer, 0, answer.Length * sizeof(float));
       return answer;
     }
 
@@ -48,9 +48,9 @@ namespace SeltaVel.Core.Help
     /// <returns></returns>
     public static double[] ConvertByteArrayToDouble(byte[] byteArray)
     {
-      // Sizes the result by whole doubles only; the copy length is the full input length.
+      // Sizes the result by whole doubles only; the copy length covers whole doubles only.
       double[] answer = new double[byteArray.Length / sizeof(double)];
-      Buffer.BlockCopy(byteArray, 0, answer, 0, byteArray.Length);
+      Buffer.BlockCopy(byteArray, 0, answer, 0, answer.Length * sizeof(double));
       return answer;
     }
 

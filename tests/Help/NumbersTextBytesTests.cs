@@ -96,6 +96,9 @@ namespace SeltaVel.Core.Tests.Help
             var doubles = new[] { 1.5, -2.25, double.MaxValue };
             Assert.Equal(doubles, Conversions.ConvertByteArrayToDouble(Conversions.ConvertDoubleToByteArray(doubles)));
             Assert.Equal(new[] { 1f }, Conversions.ConvertByteArrayToFloats(BitConverter.GetBytes(1f)));
+            // A trailing part of a number is left out.
+            Assert.Equal(new[] { 1f }, Conversions.ConvertByteArrayToFloats(BitConverter.GetBytes(1f).Concat(new byte[] { 9 }).ToArray()));
+            Assert.Equal(new[] { 1.5 }, Conversions.ConvertByteArrayToDouble(BitConverter.GetBytes(1.5).Concat(new byte[] { 9 }).ToArray()));
             var vectors = new[] { new Vector3(1, 2, 3), new Vector3(-4, 5, -6) };
             Assert.Equal(vectors, Conversions.FloatsToVector3(Conversions.Vector3ToFloats(vectors)));
             Assert.Equal(new[] { new Vector3i(1, -2, 3) }, Conversions.IntsToVector3i(Conversions.Vector3iToInts(new Vector3i(1, -2, 3)).Concat(new[] { 9 }).ToArray()));

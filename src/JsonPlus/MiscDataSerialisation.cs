@@ -154,14 +154,15 @@ namespace SeltaVel.Core.JsonPlus
                 bool error = false;
 
                 // this handler will catch our exception
-                _settings.Error = (sender, args) =>
+                var settings = new JsonSerializerSettings { Converters = _settings.Converters, TypeNameHandling = _settings.TypeNameHandling };
+                settings.Error = (sender, args) =>
                 {
                     error = true;
                     AdvLogger.LogException("Handling an error in GetInfo.", args.ErrorContext.Error, LogOptions._AlertDevInGame);
                     args.ErrorContext.Handled = true;
                 };
 
-                t = JsonConvert.DeserializeObject<T>(text, _settings);
+                t = JsonConvert.DeserializeObject<T>(text, settings);
 
                 if (error)
                 {

@@ -178,6 +178,10 @@ namespace SeltaVel.Core.Tests.Serialisation
             bag.DumpBytes("bad vector", "{\"Aim\":\"1 2,3\"}");
             Assert.False(bag.GetInfo("bad vector", out Marker _));
             Assert.False(bag.GetInfo("absent", out Marker _));
+            // Reading has its own error handler: a failed write still throws afterwards.
+            var loop = new System.Collections.Generic.List<object>();
+            loop.Add(loop);
+            Assert.Throws<Newtonsoft.Json.JsonSerializationException>(() => bag.DumpInfo("loop", loop));
         }
 
         [Fact]

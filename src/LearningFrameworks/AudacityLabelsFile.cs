@@ -1,3 +1,5 @@
+using System.Globalization;
+
 namespace SeltaVel.Core.LearningFrameworks
 {
     /// <summary>
@@ -49,7 +51,7 @@ namespace SeltaVel.Core.LearningFrameworks
 
             if (stuff.Length == 3)
             {
-                if (float.TryParse(stuff[0], out float start) && float.TryParse(stuff[1], out float finish))
+                if (float.TryParse(stuff[0], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out float start) && float.TryParse(stuff[1], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out float finish))
                 {
                     tag = stuff[2];
                     label = new Label(start, finish);

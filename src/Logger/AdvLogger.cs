@@ -235,6 +235,7 @@ namespace SeltaVel.Core.Logger
             {
                 // Expected errors are checked on the current manager before it is replaced, so
                 // that test's logs count.
+                Loggerz.ProcessLogs();
                 Loggerz.Testing.CheckExpectedErrorsHappened();
                 Loggerz = new LogManager(10000ul);
             }

@@ -184,6 +184,11 @@ namespace SeltaVel.Core.Tests.Threading
             AdvLogger.LogError("late failure");
             Assert.Throws<BackgroundThreadCaughtException>(() => AdvLogger.TestingModule.CheckExpectedErrorsHappened());
             AdvLogger.TestingModule.CheckExpectedErrorsHappened();
+
+            // An expected error logged just before the teardown still counts.
+            Expect("valve stuck");
+            AdvLogger.LogError("valve stuck at 5");
+            AdvLogger.TearDown();
         }
 
         /// <summary>A one-connection-at-a-time SMTP receiver on 127.0.0.1 that keeps each message's text.</summary>

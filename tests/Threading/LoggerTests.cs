@@ -106,6 +106,10 @@ namespace SeltaVel.Core.Tests.Threading
             AdvLogger.LogInfo("dev timing", LogOptions.OnlyInDeveloperLog);
             FrameDriver.Frame();
             Assert.Equal(new[] { "dev timing" }, ReadBack(devFile).Select(l => l.Message));
+
+            // A log still being written may end in a header cut off before its colon.
+            File.AppendAllText(devFile, "|*Warn");
+            Assert.Equal(new[] { "dev timing" }, ReadBack(devFile).Select(l => l.Message));
         }
 
         [Fact]

@@ -67,7 +67,7 @@ namespace SeltaVel.Core.Logger.Consumers
 
                     // The header splits at the first colons into priority and options. Values that
                     // do not parse leave the defaults.
-                    string[] split = line.Split(':');
+                    string[] split = (line + ":").Split(':');
                     split[0] = split[0].Trim(' ');
                     split[1] = split[1].Trim(' ');
 

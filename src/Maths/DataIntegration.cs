@@ -14,6 +14,7 @@ namespace SeltaVel.Core.Maths
         {
             _x = x;
             _y = y;
+            Integrate(startIndex, endWhen);
         }
 
         /// <summary>

@@ -57,6 +57,7 @@ namespace SeltaVel.Core.Tests.Maths
 
             // Left rectangles over samples: y = 1, 2, 3 held for one unit each until x reaches 3.
             var data = new DataIntegration(new double[] { 0, 1, 2, 3, 4 }, new double[] { 1, 2, 3, 4, 5 }, 0, 3);
+            Assert.Equal(6.0, data.Integral, 12);
             Assert.Equal(6.0, data.Integrate(0, 3), 12);
         }
 
@@ -64,8 +65,7 @@ namespace SeltaVel.Core.Tests.Maths
         public void IntegratorsRefuseNaNSamples()
         {
             Assert.Throws<NotSupportedException>(() => new Integration(x => x > 0.5 ? double.NaN : x).Integrate(0, 1, 11));
-            var data = new DataIntegration(new double[] { 0, 1, 2 }, new double[] { 1, double.NaN, 1 }, 0, 2);
-            Assert.Throws<NotSupportedException>(() => data.Integrate(0, 2));
+            Assert.Throws<NotSupportedException>(() => new DataIntegration(new double[] { 0, 1, 2 }, new double[] { 1, double.NaN, 1 }, 0, 2));
         }
 
         [Fact]

@@ -32,7 +32,7 @@ namespace SeltaVel.Core.Misc
             }
             else
             {
-                s = gurneyVelocity*Math.Pow(shellMass/explosiveMass + 0.0, -0.5);
+                s = gurneyVelocity*Math.Pow(shellMass/explosiveMass + 0.6, -0.5);
             }
 
             return s;
@@ -455,7 +455,7 @@ namespace SeltaVel.Core.Misc
             // units. Depth rises with V² and falls with the resisting area.
             double d = 0.5*M.Pounds*V.FeetPerSecond*V.FeetPerSecond/(32.0*Area.FeetSquared);
 
-            Length L = new Length(d, LengthUnit.Inch);
+            Length L = new Length(d*12.0, LengthUnit.Inch);
 
             return L;
         }

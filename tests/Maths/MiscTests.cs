@@ -173,6 +173,8 @@ namespace SeltaVel.Core.Tests.Maths
             // Gurney for a cylinder with metal twice the charge: (2 + ½)^-½ = 0.6325 of the Gurney speed.
             var calcs = new PiercingCalcs();
             Assert.Equal(0.63246 * 2400, calcs.GurneyEquation(new Mass(1), new Mass(2), new Speed(2400), PiercingCalcs.GurneyEquationType.Cylindrical).MetresPerSecond, 1);
+            // For a sphere the shape term is 3/5: (2 + 0.6)^-½ = 0.62017.
+            Assert.Equal(0.62017 * 2400, calcs.GurneyEquation(new Mass(1), new Mass(2), new Speed(2400), PiercingCalcs.GurneyEquationType.Spherical).MetresPerSecond, 1);
             // Coefficient of form for a 1.5 calibre ogive: f = 2.5, 2/f·√((4f - 1)/f) = 1.5179.
             Assert.Equal(1.5179, calcs.CoefficienctOfForm(new Length(0.15), new Length(0.1)), 4);
         }

@@ -111,12 +111,24 @@ namespace SeltaVel.Core.Networking
                             f = (float) ((syncDelay - b.time) / d);
                         }
 
+                        int clientVCount = clientState.v_count;
+                        if (clientVCount < b.v_count)
+                        {
+                            var grown = new Vector3[b.v_count];
+                            if (clientState.v != null)
+                            {
+                                Array.Copy(clientState.v, grown, clientVCount);
+                            }
+
+                            clientState.v = grown;
+                        }
+
                         for (i = 0; i < b.v_count; i++)
                         {
                             // Existing entries move only ServerCopySlerpValue of the way (10% by
                             // default) per call; entries past the client's count take the server
                             // value outright.
-                            if (clientState.v_count > i)
+                            if (clientVCount > i)
                             {
                                 clientState.v[i] = Vector3.Lerp(clientState.v[i],
                                     Vector3.Lerp(b.v[i], a.v[i], f), ServerCopySlerpValue);

@@ -195,6 +195,9 @@ namespace SeltaVel.Core.Tests.Widgets
             interp.ServerCopySlerpValue = 0.1f;
             now = interp.CalculateStateNow(new State(new[] { Vector3.zero }, new[] { Quaternion.identity }, new[] { 0f }, 10.0));
             Assert.Equal(0.2f, now.f[0], 4);
+            // A client state without vectors takes the server's vector outright.
+            now = interp.CalculateStateNow(new State(null, new[] { Quaternion.identity }, new[] { 0f }, 10.0));
+            Assert.Equal(2f, now.v[0].x, 4);
 
             now = interp.CalculateStateNow(new State(new[] { Vector3.zero }, new[] { Quaternion.identity }, new[] { 0f }, 20.0));
             Assert.False(interp.IsResponding);

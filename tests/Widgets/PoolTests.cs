@@ -207,6 +207,9 @@ namespace SeltaVel.Core.Tests.Widgets
             Assert.True(extra.InUse);
             Assert.Equal(1, small.SpecialsMade);
             Assert.Equal(2, small.ObjectsCheckedOut);
+            // b left the ring when its slot was forced, so no later caller is given it too.
+            small.Acquire();
+            Assert.NotSame(b, small.Acquire());
 
             var simple = new ReallySimpleConcurrentPool<Plain>(3, () => new Plain());
             var held = Enumerable.Range(0, 4).Select(i => simple.Acquire()).ToList();

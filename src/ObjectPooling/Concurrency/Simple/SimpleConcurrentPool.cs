@@ -63,6 +63,7 @@ namespace SeltaVel.Core.ObjectPooling.Concurrency.Simple
                 T anotherOne = _constructor();
                 anotherOne.Bind(this);
                 anotherOne.SetUsed();
+                _pool[index] = anotherOne;
 
                 return anotherOne;
             }

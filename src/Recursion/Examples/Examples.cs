@@ -108,7 +108,7 @@ namespace SeltaVel.Core.Recursion.Examples
 		{
 			array[position] = true;
 
-			if (position - 1 > 0)
+			if (position - 1 >= 0)
 			{
 				if (!array[position - 1])
 				{
@@ -138,7 +138,7 @@ namespace SeltaVel.Core.Recursion.Examples
 		{
 			array[position] = true;
 
-			if (position - 1 > 0)
+			if (position - 1 >= 0)
 			{
 				if (!array[position - 1])
 				{
@@ -188,7 +188,7 @@ namespace SeltaVel.Core.Recursion.Examples
 		{
 			array[p.X, p.Y] = true;
 
-			if (p.X - 1 > 0)
+			if (p.X - 1 >= 0)
 			{
 				if (!array[p.X - 1, p.Y])
 				{
@@ -209,7 +209,7 @@ namespace SeltaVel.Core.Recursion.Examples
 			}
 
 
-			if (p.Y - 1 > 0)
+			if (p.Y - 1 >= 0)
 			{
 				if (!array[p.X, p.Y - 1])
 				{

@@ -38,13 +38,13 @@ namespace SeltaVel.Core.RenderingVisualisation
             {
                 for (int y = 0; y < Resolution; y++)
                 {
-                    var rmin = Math.Max(0, x + 0);
-                    var cmin = Math.Max(0, y + 0);
-                    var rmax = Math.Min(Resolution - 1, x + 0);
-                    var cmax = Math.Min(Resolution - 1, y + 0);
+                    var rmin = Math.Max(0, x - 1);
+                    var cmin = Math.Max(0, y - 1);
+                    var rmax = Math.Min(Resolution - 1, x + 1);
+                    var cmax = Math.Min(Resolution - 1, y + 1);
 
-                    var zmin = 10000.0;
-                    var zmax = -1000.0;
+                    var zmin = double.MaxValue;
+                    var zmax = double.MinValue;
                     for (int i = rmin; i <= rmax; i++)
                     {
                         for (int j = cmin; j <= cmax; j++)

@@ -74,7 +74,9 @@ namespace SeltaVel.Core.Tests.IntegrationTests
             Assert.True(manager.RunTest(typeof(DriveTest).FullName, db, _game));
             Assert.False(manager.CurrentlyRunning);
             Assert.Equal(TestCompletion.CompleteWithErrors, manager.CurrentRun.Result);
-            Assert.Same(manager.Tests.Single(t => t is DriveTest), manager.CurrentRun.CurrentTest);
+            Assert.NotSame(manager.Tests.Single(t => t is DriveTest), manager.CurrentRun.CurrentTest);
+            Assert.True(manager.RunTest(typeof(DriveTest).FullName, db, _game));
+            Assert.Equal(TestCompletion.CompleteWithErrors, manager.CurrentRun.Result);
 
             // By type, a new instance runs, so the listed one can be run again.
             Assert.True(manager.RunTest(typeof(DriveTest), db, _game));

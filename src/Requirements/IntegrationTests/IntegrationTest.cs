@@ -52,8 +52,8 @@ namespace Requirements.IntegrationTests
         /// </summary>
         public virtual void OnKickedOff()
         {
-            // An instance runs only once. The manager builds fresh instances for RunTest(Type) and
-            // for queues so this does not throw.
+            // An instance runs only once. The manager builds fresh instances for RunTest and for
+            // queues so this does not throw.
             if (_kickedOffOnceAlready)
             {
                 throw new Exception("Already kicked off, make a new one");

@@ -50,7 +50,7 @@ namespace Requirements.IntegrationTests.Manager
         //Just builds out the Tests list.
         public IntegrationTestManager()
         {
-            // Master instances used for lookup and listing. RunTest(Type) and QueueUp run new
+            // Master instances used for lookup and listing. RunTest and QueueUp run new
             // instances built from their types.
             Tests = Mirror.ConstructAllOfInterface<IIntegrationTest>().ToList();
 
@@ -122,6 +122,9 @@ namespace Requirements.IntegrationTests.Manager
             {
                 return false;
             }
+
+            // A new instance, because OnKickedOff throws if the same instance is started twice.
+            test = (IIntegrationTest)Activator.CreateInstance(test.GetType());
 
             return RunTest(test, database, game);
         }

@@ -25,13 +25,14 @@ namespace SeltaVel.Core.ResourceAccess.Async.Materials
         public Core.ResourceAccess.Async.Textures.ITexImporter Emission { get; set; }
 
         /// <summary>
-        /// Every call replaces the kept material, so a texture coroutine still running from an
-        /// earlier call will set its texture on the newest material, not the one it was started
-        /// for.
+        /// Every call replaces the kept material; a texture coroutine still running from an
+        /// earlier call sets its texture on the material it was started for.
         /// </summary>
         public UnityEngine.Material GenerateMaterial(Core.Enumerations.ShaderType type, bool triplanar, UnityEngine.Color color, float height, float occlusion, float bump, float texScale, float metallic,
             float smoothness)
         {
+            _material = null;
+
             if (type == Core.Enumerations.ShaderType.FullBlockShader)
             {
                 if (triplanar)
@@ -135,6 +136,11 @@ namespace SeltaVel.Core.ResourceAccess.Async.Materials
         /// </summary>
         private IEnumerator AsyncAddTexture(Core.ResourceAccess.Async.Textures.ITexImporter importer, string texName)
         {
+            return AsyncAddTexture(importer, texName, _material);
+        }
+
+        private IEnumerator AsyncAddTexture(Core.ResourceAccess.Async.Textures.ITexImporter importer, string texName, UnityEngine.Material material)
+        {
             float totalTime = 0;
             const float stepTime = .1f;
 
@@ -145,7 +151,7 @@ namespace SeltaVel.Core.ResourceAccess.Async.Materials
 
                 if (importer.Ready)
                 {
-                    _material.SetTexture(texName, importer.GetTexture());
+                    material.SetTexture(texName, importer.GetTexture());
                     yield break;
                 }
                 else if (totalTime > 60)

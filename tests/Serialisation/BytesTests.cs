@@ -421,6 +421,12 @@ namespace SeltaVel.Core.Tests.Serialisation
             Assert.True(r.GetNextBool());
             Assert.Equal(8, r.GetNextInt());
             Assert.True(r.EndReached());
+
+            // Read from the marker on, the reads stop at the used end, before the unused 8.
+            r = new ExtraInfoArrayReadPackage(11);
+            Assert.True(r.FindDelimiterAndSpoolToIt(DelimiterType.Turret));
+            Assert.True(r.GetNextBool());
+            Assert.Equal(0, r.GetNextInt());
         }
 
         [Fact]

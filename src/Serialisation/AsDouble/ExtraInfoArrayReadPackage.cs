@@ -40,7 +40,7 @@ namespace SeltaVel.Core.Serialisation.AsDouble
         {
             int next = this.NextReadElement;
 
-            for (next = 0; next < this.ElementsUsed; next++)
+            for (; next < this.ElementsUsed; next++)
             {
                 double value = ExtraInfoArrayReadPackage.DataArray[this.NextReadElement++];
 

@@ -427,6 +427,11 @@ namespace SeltaVel.Core.Tests.Serialisation
             Assert.True(r.FindDelimiterAndSpoolToIt(DelimiterType.Turret));
             Assert.True(r.GetNextBool());
             Assert.Equal(0, r.GetNextInt());
+
+            w.Clear();
+            w.WriteNextString("a\U0001F600b");
+            Array.Copy(ExtraInfoArrayWritePackage.DataArray, ExtraInfoArrayReadPackage.DataArray, (int)w.ElementsUsed);
+            Assert.Equal("a\U0001F600b", new ExtraInfoArrayReadPackage((int)w.ElementsUsed).GetNextString());
         }
 
         [Fact]

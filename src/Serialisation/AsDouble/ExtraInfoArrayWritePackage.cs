@@ -67,12 +67,19 @@ namespace SeltaVel.Core.Serialisation.AsDouble
                 return;
             }
 
-            ExtraInfoArrayWritePackage.DataArray[this.ElementsUsed.Inc] = str.Length;
+            int lengthIndex = this.ElementsUsed.Inc;
 
             for (int iii = 0; iii < str.Length; iii++)
             {
                 ExtraInfoArrayWritePackage.DataArray[this.ElementsUsed.Inc] = char.ConvertToUtf32(str, iii);
+
+                if (char.IsHighSurrogate(str[iii]))
+                {
+                    iii++;
+                }
             }
+
+            ExtraInfoArrayWritePackage.DataArray[lengthIndex] = this.ElementsUsed - lengthIndex - 1;
         }
 
         public void SkipFloat()

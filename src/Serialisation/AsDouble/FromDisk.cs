@@ -298,7 +298,7 @@ namespace SeltaVel.Core.Serialisation.AsDouble
             {
                 // Null or empty data gives a reader with zero elements, so every read returns its
                 // default.
-                return new FromDisk(0);
+                return new FromDisk(0) { LoadWithoutState = loadWithoutState };
             }
 
             var length = data.Length;
@@ -318,12 +318,12 @@ namespace SeltaVel.Core.Serialisation.AsDouble
 
                 if (documentId == blockIndexDesired)
                 {
-                    return new FromDisk(elements);
+                    return new FromDisk(elements) { LoadWithoutState = loadWithoutState };
                 }
             }
 
             // size is never changed, so when no block matches, the reader has zero elements.
-            return new FromDisk(size);
+            return new FromDisk(size) { LoadWithoutState = loadWithoutState };
         }
     }
 }

@@ -336,6 +336,11 @@ namespace SeltaVel.Core.Tests.Serialisation
             Assert.Equal(5, fd.GetNextInt(2, 5));
             Assert.Equal(2, fd.ElementsToDelimiterIfThereIsOneOrEndOfArrayIfNot(DelimiterType.Turret));
             Assert.False(fd.FindDelimiterAndSpoolToIt(DelimiterType.Pid));
+
+            // A character outside the basic plane takes one element, as the reader reads it.
+            var text = new ToDisk(new double[500], new Incrementor());
+            text.WriteNextString(0, "a\U0001F600b");
+            Assert.Equal("a\U0001F600b", new FromDisk(ToDisk.Array, text.ElementsUsed, 0).GetNextString(0));
         }
 
         [Fact]

@@ -80,14 +80,20 @@ namespace SeltaVel.Core.Serialisation.AsDouble
             if (ElementsUsed + str.Length + 2 < Array.Length)
             {
                 Array[ElementsUsed.Inc] = id;
-                Array[ElementsUsed.Inc] = str.Length;
+                var countIndex = ElementsUsed.Inc;
 
                 for (var i = 0; i < str.Length; i++)
                 {
-                    // ConvertToUtf32 throws on a lone surrogate. A surrogate pair written here is
-                    // still counted as two in str.Length.
+                    // One UTF-32 value per code point, so a surrogate pair takes one element.
                     Array[ElementsUsed.Inc] = Char.ConvertToUtf32(str, i);
+
+                    if (Char.IsHighSurrogate(str[i]))
+                    {
+                        i++;
+                    }
                 }
+
+                Array[countIndex] = ElementsUsed - countIndex - 1;
             }
         }
 

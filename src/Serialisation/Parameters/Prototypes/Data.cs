@@ -67,8 +67,8 @@ namespace SeltaVel.Core.Serialisation.Parameters.Prototypes
             if (this.FindBestCreator(version, out handler))
             {
                 this.PutInBytes(bytes);
-                this.CallCreator(handler, true, false);
                 var lastPair = this.Creators.Last();
+                this.CallCreator(handler, true, EqualityComparer<TVersion>.Default.Equals(lastPair.Key, version));
 
                 if (!EqualityComparer<TVersion>.Default.Equals(lastPair.Key, version))
                 {

@@ -300,6 +300,14 @@ namespace SeltaVel.Core.Tests.Serialisation
             e.TryLoad((byte[])d.array.Clone(), 2);
             Assert.Equal("Long turret name", e.Label.Get());
             Assert.False(e.Enabled.Get());
+
+            // 250 bytes is more than a rounded slot can hold in its byte count, so it is cut to 246.
+            d.Label.Set(new string('a', 250));
+            var f = new TurretData();
+            f.TryLoad((byte[])d.array.Clone(), 2);
+            Assert.Equal(new string('a', 246), f.Label.Get());
+            Assert.False(f.Enabled.Get());
+            Assert.Equal(1f, f.Scale.Get());
         }
     }
 

@@ -8,6 +8,9 @@ namespace SeltaVel.Core.Serialisation.Parameters.Prototypes
 {
     public class PropString : Prop<string>
     {
+        // Largest byte length whose rounded size still fits in a byte.
+        private const int MaxBytes = 246;
+
         public override string Get()
         {
             int length = this._data.array[this.StartElement];
@@ -18,6 +21,10 @@ namespace SeltaVel.Core.Serialisation.Parameters.Prototypes
         {
 
             newValue = Strings.ShortenString(newValue, 255, "");
+            while (Encoding.UTF8.GetByteCount(newValue) > MaxBytes)
+            {
+                newValue = newValue.Substring(0, newValue.Length - (char.IsLowSurrogate(newValue[newValue.Length - 1]) ? 2 : 1));
+            }
             byte[] newBytes = Encoding.UTF8.GetBytes(newValue);
 
             if (newBytes.Length + 1 > this.ElementCount)
@@ -42,7 +49,7 @@ namespace SeltaVel.Core.Serialisation.Parameters.Prototypes
         {
             if (existing != null)
             {
-                this.ElementCount = (byte) RoundUp(Encoding.UTF8.GetByteCount(existing.LoadedValue));
+                this.ElementCount = (byte) RoundUp(Mathf.Min(Encoding.UTF8.GetByteCount(existing.LoadedValue), MaxBytes));
                 this.Set(existing.LoadedValue);
             }
             else if (data.Loading)
@@ -52,7 +59,7 @@ namespace SeltaVel.Core.Serialisation.Parameters.Prototypes
             }
             else
             {
-                this.ElementCount = (byte) RoundUp(Encoding.UTF8.GetByteCount(defaultString));
+                this.ElementCount = (byte) RoundUp(Mathf.Min(Encoding.UTF8.GetByteCount(defaultString), MaxBytes));
                 this.Set(defaultString);
             }
 

@@ -19,6 +19,7 @@ namespace SeltaVel.Core.Threading
             IntOutStringIn del = s => s.Length;
 
             int len = 0;
+            var done = new ManualResetEvent(false);
            del.BeginInvoke(measureMyLength, ar =>
            {
                // AsyncState is the last BeginInvoke argument, the delegate itself, so EndInvoke is
@@ -26,11 +27,11 @@ namespace SeltaVel.Core.Threading
                var waiting = (IntOutStringIn)ar.AsyncState;
 
                len = waiting.EndInvoke(ar);
+               done.Set();
            } , del);
 
-            // Nothing else waits for the callback. The sleep gives it time to write len before the
-            // comparison.
-            Thread.Sleep(1000);
+            // Wait until the callback has written len before the comparison.
+            done.WaitOne();
 
             if(len != del(measureMyLength))
                 throw new Exception("ASync and Sync are different");
@@ -63,6 +64,8 @@ namespace SeltaVel.Core.Threading
             private Action<T> _method;
             private AutoResetEvent _waitHandle;
 
+            public Exception Error { get; private set; }
+
             public Runner(T obj, Action<T> method, AutoResetEvent waitHandle)
             {
                 _obj = obj;
@@ -72,7 +75,14 @@ namespace SeltaVel.Core.Threading
 
             public void Run()
             {
-                _method(_obj);
+                try
+                {
+                    _method(_obj);
+                }
+                catch (Exception ex)
+                {
+                    Error = ex;
+                }
                 _waitHandle.Set();
             }
         }
@@ -85,12 +95,13 @@ namespace SeltaVel.Core.Threading
             // One handle per item. Waiting on each in turn returns only once all have signalled,
             // whatever order they finish in.
             var handles = new AutoResetEvent[toCallOn.Count];
+            var runners = new Runner<T>[handles.Length];
 
             for (var i = 0; i < handles.Length; i++)
             {
                 handles[i] = new AutoResetEvent(false);
 
-                var runner = new Runner<T>(toCallOn[i], method, handles[i]);
+                var runner = runners[i] = new Runner<T>(toCallOn[i], method, handles[i]);
 
                 Action runnerRunMethod = runner.Run;
 
@@ -101,6 +112,10 @@ namespace SeltaVel.Core.Threading
                 h.WaitOne();
 
             watch.Stop();
+
+            foreach (var r in runners)
+                if (r.Error != null)
+                    throw new AggregateException(r.Error);
         }
 
         public void CallOnThreadPoolUsingASyncNoCallback<T>(List<T> toCallOn, Action<T> method)

@@ -28,8 +28,7 @@ namespace SeltaVel.Core.Threading.Pools
         
         private bool AchieveLatch()
         {
-            var waiting = _threadWorking; 
-            return Interlocked.CompareExchange(ref _threadWorking, 1, waiting) == waiting;
+            return Interlocked.CompareExchange(ref _threadWorking, 1, 0) == 0;
         }
 
         

@@ -138,7 +138,7 @@ namespace SeltaVel.Core.Units
         }
         public static Rate operator /(double k, Time time)
         {
-            return new Rate(1 / time.Seconds, RateUnit.PerSecond);
+            return new Rate(k / time.Seconds, RateUnit.PerSecond);
         }
 
         /// <summary>

@@ -21,6 +21,7 @@ namespace SeltaVel.Core.Tests.Units
             // 10 m/s for 3 s is 30 m; 30 m over 3 s is 10 m/s; 1 knot is 1852 m per hour.
             Assert.Equal(30, (new Speed(10) * new Time(3, TimeUnit.Seconds)).Meters, 9);
             Assert.Equal(10, (new Length(30) / new Time(3000, TimeUnit.MiliSeconds)).MetresPerSecond, 9);
+            Assert.Equal(2, (6 / new Time(3, TimeUnit.Seconds)).PerSecond, 9);
             Assert.Equal(1852.0 / 3600, new Speed(1, SpeedUnit.Knots).MetresPerSecond, 5);
             Assert.Equal(2, new Time(7200, TimeUnit.Seconds).Hours, 9);
 

@@ -142,6 +142,13 @@ namespace SeltaVel.Core.Tests.Assets
             UpdateOnWorkerThenMainThread(maker);
             Assert.Equal(3, hullMesh.vertexCount);
             Near(new Vector3(-5, 0, 0), hullMesh.vertices[0]);
+
+            // A new material's slot is readied after the rebuild that skipped it, and is then built.
+            var deck = new ComponentId(Guid.NewGuid(), "deck");
+            RunOnWorkerThread(() => maker.Add(Info(deck, finder, new Piece { GameWorldPosition = origin.position, GameWorldRotation = originRotation }, Color.white)));
+            UpdateOnWorkerThenMainThread(maker);
+            UpdateOnWorkerThenMainThread(maker);
+            Assert.Equal(3, maker.MaterialSlots[deck].Mesh.GetMesh().vertexCount);
         }
 
         [Fact]

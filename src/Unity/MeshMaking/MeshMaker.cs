@@ -225,6 +225,7 @@ namespace SeltaVel.Core.Unity.MeshMaking
 				if (!toApply.IsInitiated)
 				{
 					toApply.InitiateInMainThread();
+					obj.NeedsUpdate = true;
 				}
 			}
 		}

@@ -5,7 +5,7 @@ namespace SeltaVel.Core.Unity {
         // mouse pos is bottom left but GUI is top left
         public static Vector2 MousePositionToGuiCoords() {
             Vector3 mouse = Input.mousePosition;
-            return new Vector2(mouse.x, mouse.y);
+            return new Vector2(mouse.x, Screen.height - mouse.y);
         }
 
         /// <summary>

@@ -343,7 +343,7 @@ namespace SeltaVel.Core.Tests.Assets
             Screen.height = 1080;
             Input.mousePosition = new Vector3(100, 80, 0);
 
-            Assert.Equal(new Vector2(100, 80), Mouse.MousePositionToGuiCoords());
+            Assert.Equal(new Vector2(100, 1000), Mouse.MousePositionToGuiCoords());
             Assert.Equal(new Vector2(100, 1000), Mouse.MousePositionToGuiCoords_GuiOnly());
         }
 

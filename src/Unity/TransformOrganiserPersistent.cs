@@ -68,6 +68,7 @@ namespace SeltaVel.Core.Unity
             _rootFolder = new GameObject().transform;
             _rootFolder.position = Vector3.zero;
             _rootFolder.name = "Transform Organiser (persistent)";
+            GameObject.DontDestroyOnLoad(_rootFolder.gameObject);
         }
 
         private static TransformOrganiserPersistent _instance = null;

@@ -115,6 +115,7 @@ namespace SeltaVel.Core.UniverseRepresentation
                 ForwardVelocity = LocalVelocityVector.z;
                 AngularVelocity = angularVelocity;
                 LocalAngularVelocityVector = iSafe.SafeGlobalDirectionToLocalDirection(AngularVelocity);
+                GroundVelocityVector = QuaternionSafe.Inverse(QuaternionSafe.Euler(0, QuaternionSafe.eulerAngles(iSafe.SafeRotation).y, 0)) * VelocityVector;
             }
         }
 

@@ -93,6 +93,7 @@ namespace SeltaVel.Core.Tests.Universe
             Assert.Equal(4, velocities.VelocityMagnitude, 4);
             Near(new Vector3(1, 0, 0), velocities.VelocityVectorNormalised);
             Near(new Vector3(0, 0, 4), velocities.LocalVelocityVector);
+            Near(new Vector3(0, 0, 4), velocities.GroundVelocityVector);
             Assert.Equal(4, velocities.ForwardVelocity, 4);
             Near(new Vector3(0, 1, 0), velocities.LocalAngularVelocityVector);
             Assert.Equal(2.4f, velocities.VelocityInParticularDirection(new Vector3(0.6f, 0.8f, 0)), 4);

@@ -44,6 +44,12 @@ namespace SeltaVel.Core.Tests.Universe
             // Moving to where it already is does nothing.
             Assert.False(frame.MoveFrame(At(1010, 20, -507)));
             Assert.Single(seen);
+
+            // Moved next to a round planet, the frame takes that planet's orientation and points stay put.
+            PlanetList.AddPlanet(new TestPlanet("Round", new Vector3d(5000, 0, 0), 1000, false));
+            var pose = new PermanentGlobalPosition(frame, new Vector3d(1003, 24, -495), Quaternion.identity);
+            frame.MoveFrame(At(5000, 0, 1100));
+            Near(new Vector3d(1003, 24, -495), frame.FramePositionToUniversalPosition(pose.Position), 1e-2);
         }
 
         [Fact]

@@ -135,9 +135,9 @@ namespace SeltaVel.Core.UniverseRepresentation.Positioning.Frames
 
 	    protected Quaternion GenerateFrameOrientation(UniversalTransform frame)
         {
-            // The nearest planet is found from the current Coords, not from the frame argument, so
-            // old and new orientations in a shift both use the current frame's planet.
-            IPlanetConstants closestPlanet= PlanetList.ClosestPlanet(Coords.UniversalPosition);
+            // The nearest planet is found from the frame argument, so old and new orientations in
+            // a shift each use their own planet.
+            IPlanetConstants closestPlanet= PlanetList.ClosestPlanet(frame.UniversalPosition);
 
             if (closestPlanet.FlatWorld)
             {

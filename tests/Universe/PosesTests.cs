@@ -1,4 +1,5 @@
 using System;
+using SeltaVel.Core.Logger;
 using SeltaVel.Core.Types;
 using SeltaVel.Core.UniverseRepresentation;
 using SeltaVel.Core.UniverseRepresentation.Positioning;
@@ -89,21 +90,28 @@ namespace SeltaVel.Core.Tests.Universe
         }
 
         [Fact]
-        public void ALinkablePositionDropsWritesUntilLinkedThenFollowsTheFrame()
+        public void ALinkablePositionKeepsWritesAndShiftsUntilLinkedThenFollowsTheFrame()
         {
             var frame = new UniversalFrame(At(0, 0, 0));
             var linkable = new GlobalPositionLinkableToTransform(frame);
             linkable.Position = new Vector3(1, 1, 1);
             frame.MoveFrame(At(10, 0, 0));
-            Assert.Equal(Vector3.zero, linkable.Position);
+            Assert.Equal(new Vector3(-9, 1, 1), linkable.Position);
 
             var t = new GameObject("late").transform;
             t.position = new Vector3(7, 7, 7);
             linkable.LinkToTransform(t);
-            Assert.Equal(Vector3.zero, t.position);
+            Assert.Equal(new Vector3(-9, 1, 1), t.position);
 
             frame.MoveFrame(At(10, 0, 4));
-            Assert.Equal(new Vector3(0, 0, -4), t.position);
+            Assert.Equal(new Vector3(-9, 1, -3), t.position);
+
+            // Built with no frame and no transform, it takes the default pose on its first frame.
+            var unframed = new GlobalPositionLinkableToTransform(null);
+            AdvLogger.TestingModule.ThisErrorIsExpected("default position", 1);
+            unframed.ChangeFrame(frame);
+            AdvLogger.TearDown();
+            Assert.Equal(new Vector3(0, 30, 0), unframed.Position);
         }
 
         [Fact]

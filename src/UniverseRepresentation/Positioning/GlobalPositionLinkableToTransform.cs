@@ -38,9 +38,10 @@ namespace SeltaVel.Core.UniverseRepresentation.Positioning
 			}
 			set
 			{
-				// Writes are dropped while unlinked, so the cache keeps its previous value.
+				// The cache always takes the value, so it carries over when the transform is linked.
+				_lastPosition = value;
 				if (_transform != null)
-					_transform.position = _lastPosition = value;
+					_transform.position = value;
 			}
 		}
 
@@ -58,8 +59,9 @@ namespace SeltaVel.Core.UniverseRepresentation.Positioning
 			}
 			set
 			{
+				_lastRotation = value;
 				if (_transform != null)
-					_transform.rotation = _lastRotation = value;
+					_transform.rotation = value;
 			}
 		}
 
@@ -165,8 +167,8 @@ namespace SeltaVel.Core.UniverseRepresentation.Positioning
                 
                 Position = new Vector3(0, 30, 0);
                
-                // This branch reads _transform.name, so it expects a linked transform.
-                AdvLogger.LogError($"Putting {_transform.name} to a default position because the frame was null", LogOptions._AlertDevInGame);
+                // This branch reads _transform.name when a transform is linked.
+                AdvLogger.LogError($"Putting {(_transform != null ? _transform.name : "an unlinked position")} to a default position because the frame was null", LogOptions._AlertDevInGame);
             }            
             
             _frame = newFrame;

@@ -48,7 +48,7 @@ namespace SeltaVel.Core.Widgets
         /// at full area and a 10 degree miss gives area/100.
         /// </summary>
         private float MeasureReturnFromAzEl(float az, float el) {
-            Vector3 lhs = Quaternion.Euler(el, az, 0f) * Vector3.forward;
+            Vector3 lhs = Quaternion.Euler(el - 90f, az, 0f) * Vector3.forward;
             // The mesh is reread for every direction; the lists are reused to avoid new
             // allocations per call.
             _mesh.GetNormals(normals);

@@ -275,9 +275,9 @@ namespace SeltaVel.Core.Tests.Widgets
             radar.MeasureAverageReturn();
 
             var results = GetField<float[,]>(radar, "_results");
-            Assert.Equal(0.5f, results[0, 0], 4);
+            Assert.Equal(0.5f, results[0, 90], 4);
             // Looking 10 degrees down, the reflection misses the source by 20 degrees: 0.5 / 400.
-            Assert.Equal(0.00125f, results[0, 10], 6);
+            Assert.Equal(0.00125f, results[0, 100], 6);
         }
 
         [Fact]

@@ -386,6 +386,15 @@ namespace SeltaVel.Core.Tests.Serialisation
             Assert.Equal(2.5, r.HandleImportant(5, -1.0));
             Assert.Equal("wxyz", r.HandleString(6, ""));
             Assert.Equal(-1.0, r.HandleImportant(8, -1.0));
+
+            // Text is kept a UTF-16 unit a value, so a pair outside the basic plane reads back too.
+            var pair = new SuperSaver(true);
+            pair.HandleString(1, "a\U0001F600");
+            list = new List<double>();
+            pair.Serialise(list, 0);
+            r = new SuperSaver(false);
+            r.Deserialise(list.ToArray(), 0);
+            Assert.Equal("a\U0001F600", r.HandleString(1, ""));
         }
 
         [Fact]

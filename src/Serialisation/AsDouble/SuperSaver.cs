@@ -151,7 +151,7 @@ namespace SeltaVel.Core.Serialisation.AsDouble
             {
                 theString = "";
                 for (var l = 0; l < length3; l++)
-                    theString += char.ConvertFromUtf32((int) Data[_datasWritten++]);
+                    theString += (char) Data[_datasWritten++];
 
                 return theString;
             }

@@ -18,6 +18,8 @@ namespace SeltaVel.Core.Threading
             private Action<T> _method;
             private AutoResetEvent _waitHandle;
 
+            public Exception Error { get; private set; }
+
             public Runner(T obj, Action<T> method, AutoResetEvent waitHandle)
             {
                 _obj = obj;
@@ -26,12 +28,19 @@ namespace SeltaVel.Core.Threading
             }
 
             /// <summary>
-            /// The handle is set only after the method returns, so a released waiter knows that
-            /// item is finished.
+            /// The handle is set only after the method returns or throws, so a released waiter
+            /// knows that item is finished.
             /// </summary>
             public void Run()
             {
-                _method(_obj);
+                try
+                {
+                    _method(_obj);
+                }
+                catch (Exception ex)
+                {
+                    Error = ex;
+                }
                 _waitHandle.Set();
             }
         }
@@ -42,12 +51,13 @@ namespace SeltaVel.Core.Threading
             watch.Start();
 
             var handles = new AutoResetEvent[toCallOn.Count];
+            var runners = new Runner<T>[handles.Length];
 
             for (var i = 0; i < handles.Length; i++)
             {
                 handles[i] = new AutoResetEvent(false);
 
-                var runner = new Runner<T>(toCallOn[i], method, handles[i]);
+                var runner = runners[i] = new Runner<T>(toCallOn[i], method, handles[i]);
 
                 // Starts one new thread per item, so the thread count grows with the list.
                 new Thread(runner.Run).Start();                
@@ -57,6 +67,10 @@ namespace SeltaVel.Core.Threading
                 h.WaitOne();
 
             watch.Stop();
+
+            foreach (var r in runners)
+                if (r.Error != null)
+                    throw new AggregateException(r.Error);
         }
 
         public void CallOnThreadPoolUsingThreadPool<T>(List<T> toCallOn, Action<T> method)
@@ -65,12 +79,13 @@ namespace SeltaVel.Core.Threading
             watch.Start();
 
             var handles = new AutoResetEvent[toCallOn.Count];
+            var runners = new Runner<T>[handles.Length];
 
             for (var i = 0; i < handles.Length; i++)
             {
                 handles[i] = new AutoResetEvent(false);
 
-                var runner = new Runner<T>(toCallOn[i], method, handles[i]);
+                var runner = runners[i] = new Runner<T>(toCallOn[i], method, handles[i]);
 
                 // runner is a new local on each pass, so every queued closure runs its own item.
                 ThreadPool.QueueUserWorkItem((state) => runner.Run());
@@ -80,6 +95,10 @@ namespace SeltaVel.Core.Threading
                 h.WaitOne();
 
             watch.Stop();
+
+            foreach (var r in runners)
+                if (r.Error != null)
+                    throw new AggregateException(r.Error);
         }
 
     }

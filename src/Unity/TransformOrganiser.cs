@@ -43,7 +43,8 @@ namespace SeltaVel.Core.Unity
 
         public void Organise(Transform T, string name)
         {
-            if (!_folders.TryGetValue(name, out Transform folder))
+            // A folder destroyed with its scene is made again.
+            if (!_folders.TryGetValue(name, out Transform folder) || folder == null)
             {
                 folder = CreateFolder(name);
                 _folders[name] = folder;

@@ -138,11 +138,9 @@ namespace SeltaVel.Core.Serialisation.AsDouble
             if (Writing)
             {
                 WriteHeader(headerId);
-                var abc123 = theString;
-                for (var i = 0; i < abc123.Length; i++)
+                for (var i = 0; i < theString.Length; i++)
                 {
-                    var c1 = abc123[i];
-                    Data[_datasWritten++] = c1;
+                    Data[_datasWritten++] = theString[i];
                 }
 
                 return theString;

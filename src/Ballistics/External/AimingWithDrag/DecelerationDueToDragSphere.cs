@@ -1,3 +1,4 @@
+using SeltaVel.Core.Help;
 using SeltaVel.Core.Units;
 using UnityEngine;
 
@@ -109,7 +110,7 @@ namespace SeltaVel.Core.Ballistics.External.AimingWithDrag
 
 		public float CalcDragCoefficient(float v, float d)
 		{
-			float mach_s = 1116f * 0.3048f;
+			float mach_s = 1116f * U.Ft2M;
 			float fKinematicViscosity = 0.074f;
 			float fMolecularMFP = 3.75E-07f;
 			// Mach is clamped to 0.2–1.5 before the curves are read.

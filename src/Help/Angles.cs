@@ -278,13 +278,7 @@ namespace SeltaVel.Core.Help
 			if (searchDistance < 0)
 				searchDistance += 360;
 
-
-			float searchDistance2 = rotation - target;
-
-			if (searchDistance2 < 0)
-				searchDistance2 += 360;
-
-			// Both distances are in 0..360, so the result is in 0..360.
+			// The distance is in 0..360.
 			return searchDistance;
 
 		}

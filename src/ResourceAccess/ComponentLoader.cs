@@ -39,10 +39,10 @@ namespace SeltaVel.Core.ResourceAccess
 		{
 			if (parent != null)
 			{
-				var T = InstantiateACopy(parent.position, parent.rotation);
+				var copy = InstantiateACopy(parent.position, parent.rotation);
 				// Assigned after instantiation, so the world pose copied from the parent is kept.
-				T.transform.parent = parent;
-				return T;
+				copy.transform.parent = parent;
+				return copy;
 			}
 
 			return InstantiateACopy();
@@ -52,11 +52,11 @@ namespace SeltaVel.Core.ResourceAccess
 		{
 			if (parent != null)
 			{
-				var T = InstantiateACopy();
+				var copy = InstantiateACopy();
 				// False keeps the zero pose given at spawn as local values, so the copy sits at the
 				// parent, as UI layout needs.
-				T.transform.SetParent(parent, false);
-				return T;
+				copy.transform.SetParent(parent, false);
+				return copy;
 			}
 
 			return InstantiateACopy();
@@ -65,23 +65,20 @@ namespace SeltaVel.Core.ResourceAccess
 		public T InstantiateACopy(Transform parent, Vector3 localPosition, Quaternion localRotation)
 		{
 			// A null parent throws here, unlike the overload with a single parent.
-			var T = InstantiateACopy(parent.TransformPoint(localPosition), localRotation.LocalRotationToGlobalRotation(parent.rotation));
-			T.transform.parent = parent;
-			return T;
+			var copy = InstantiateACopy(parent.TransformPoint(localPosition), localRotation.LocalRotationToGlobalRotation(parent.rotation));
+			copy.transform.parent = parent;
+			return copy;
 		}
 
 		public T InstantiateACopy(Vector3 parentWorldPosition, Quaternion parentWorldRotation, Vector3 localPosition, Quaternion localRotation)
 		{
 			// Only places the copy; it is not parented.
-			var T = InstantiateACopy(Transforms.LocalToGlobal(localPosition, parentWorldPosition, parentWorldRotation), localRotation.LocalRotationToGlobalRotation(parentWorldRotation));
-			return T;
+			return InstantiateACopy(Transforms.LocalToGlobal(localPosition, parentWorldPosition, parentWorldRotation), localRotation.LocalRotationToGlobalRotation(parentWorldRotation));
 		}
 
 		public T InstantiateACopy()
 		{
-			var T = InstantiateACopy(Vector3.zero, Quaternion.identity);
-
-			return T;
+			return InstantiateACopy(Vector3.zero, Quaternion.identity);
 		}
 
 		public GameObject Get()

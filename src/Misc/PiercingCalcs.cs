@@ -312,7 +312,7 @@ namespace SeltaVel.Core.Misc
                            _bore;
                 });
 
-            ScaleSource lstGearbox = new ScaleSource(scale,
+            ScaleSource graph11 = new ScaleSource(scale,
                 delegate(double d)
                 {
                     Length _bore = new Length(d, LengthUnit.Mm);
@@ -358,7 +358,7 @@ namespace SeltaVel.Core.Misc
             SavedData finalData10 = dataSaver10.Save(graph10, "X", "Y");
 
             var dataSaver11 = new DataSaver("de_marre_nickelsteel_three");
-            SavedData finalData11 = dataSaver11.Save(lstGearbox, "X", "Y");
+            SavedData finalData11 = dataSaver11.Save(graph11, "X", "Y");
 
 
             var gp = new GnuLinePlot();
@@ -485,9 +485,9 @@ namespace SeltaVel.Core.Misc
             ScaleSource graph = new ScaleSource(scale,
                 delegate(double d) //De_marre_wrough.Iron
                 {
-                    var _D = new Speed(d, SpeedUnit.MetresPerSecond);
+                    var speed = new Speed(d, SpeedUnit.MetresPerSecond);
 
-                    return DE_MARRE_WROUGHT_IRON(_D,
+                    return DE_MARRE_WROUGHT_IRON(speed,
                         ApproximateMass(D),
                         D);
                 }); //22
@@ -495,9 +495,9 @@ namespace SeltaVel.Core.Misc
             ScaleSource graph2 = new ScaleSource(scale,
                 delegate(double d) //KRUPP_WROUGHT_IRON_THREE 
                 {
-                    var _D = new Speed(d, SpeedUnit.MetresPerSecond);
+                    var speed = new Speed(d, SpeedUnit.MetresPerSecond);
 
-                    return KRUPP_WROUGHT_IRON(_D,
+                    return KRUPP_WROUGHT_IRON(speed,
                         ApproximateMass(D),
                         D);
                 }); //17 brassey
@@ -505,9 +505,9 @@ namespace SeltaVel.Core.Misc
             ScaleSource graph3 = new ScaleSource(scale,
                 delegate(double d) //GAVRE_WROUGHT_IRON_THREE
                 {
-                    var _D = new Speed(d, SpeedUnit.MetresPerSecond);
+                    var speed = new Speed(d, SpeedUnit.MetresPerSecond);
 
-                    return GAVRE_WROUGHT_IRON(_D,
+                    return GAVRE_WROUGHT_IRON(speed,
                         ApproximateMass(D),
                         D);
                 }); //9 brassey 9
@@ -515,33 +515,33 @@ namespace SeltaVel.Core.Misc
             ScaleSource graph4 = new ScaleSource(scale,
                 delegate(double d) //FACE_HARDENED_KRUPP_KC_VS_UNCAPPED_AP_PROJECTILES
                 {
-                    var _D = new Speed(d, SpeedUnit.MetresPerSecond);
+                    var speed = new Speed(d, SpeedUnit.MetresPerSecond);
 
-                    return FACE_HARDENED_KRUPP_KC_VS_UNCAPPED_AP_PROJECTILES(_D, ApproximateMass(D), D);
+                    return FACE_HARDENED_KRUPP_KC_VS_UNCAPPED_AP_PROJECTILES(speed, ApproximateMass(D), D);
                 }); //7.5 brassey 9
 
             ScaleSource graph5a = new ScaleSource(scale,
                 delegate(double d) //DAVIS_HARVEYIZED_NICKELSTEEL_VS_UNCAPPED_AP_PROJECTILES 
                 {
-                    var _D = new Speed(d, SpeedUnit.MetresPerSecond);
+                    var speed = new Speed(d, SpeedUnit.MetresPerSecond);
 
-                    return DAVIS_HARVEYIZED_NICKELSTEEL_VS_UNCAPPED_AP_PROJECTILES(_D, ApproximateMass(D), D);
+                    return DAVIS_HARVEYIZED_NICKELSTEEL_VS_UNCAPPED_AP_PROJECTILES(speed, ApproximateMass(D), D);
                 }); //11 brassey 9
 
             ScaleSource graph6 = new ScaleSource(scale,
                 delegate(double d) //DAVIS_HARVEYIZED_NICKELSTEEL_VS_CAPPED_AP_PROJECTILES 
                 {
-                    var _D = new Speed(d, SpeedUnit.MetresPerSecond);
+                    var speed = new Speed(d, SpeedUnit.MetresPerSecond);
 
-                    return DAVIS_HARVEYIZED_NICKELSTEEL_VS_CAPPED_AP_PROJECTILES(_D, ApproximateMass(D), D);
+                    return DAVIS_HARVEYIZED_NICKELSTEEL_VS_CAPPED_AP_PROJECTILES(speed, ApproximateMass(D), D);
                 }); //7 brassey 9
 
             ScaleSource graph7 = new ScaleSource(scale,
                 delegate(double d)
                 {
-                    var _D = new Speed(d, SpeedUnit.MetresPerSecond);
+                    var speed = new Speed(d, SpeedUnit.MetresPerSecond);
 
-                    return UNIVERSAL_DE_MARRE_NICKELSTEEL(_D, ApproximateMass(D), D, Angle.Zero);
+                    return UNIVERSAL_DE_MARRE_NICKELSTEEL(speed, ApproximateMass(D), D, Angle.Zero);
                 }); //mass 131lbs 22
 
             var dataSaver1 = new DataSaver("DE_MARRE");

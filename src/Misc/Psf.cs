@@ -109,11 +109,11 @@ namespace SeltaVel.Core.Misc
                 {
                     for (int j = -pixels; j <= pixels; j++)
                     {
-                        var meh = x + i*ElementsPerPixel;
-                        var meh2 = y + j*ElementsPerPixel;
-                        if (meh >= 0 && meh2 >= 0 && meh < ElementsHorizontal && meh2 < ElementsVertical)
+                        var sampleX = x + i*ElementsPerPixel;
+                        var sampleY = y + j*ElementsPerPixel;
+                        if (sampleX >= 0 && sampleY >= 0 && sampleX < ElementsHorizontal && sampleY < ElementsVertical)
                         {
-                            denom += Math.Max(originalData[meh, meh2],0);
+                            denom += Math.Max(originalData[sampleX, sampleY],0);
                         }
                     }
                 }

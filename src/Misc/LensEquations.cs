@@ -78,25 +78,25 @@ namespace SeltaVel.Core.Misc
         public static Func<Angle, Length, Length> GetAngleToDistanceEq(LensEquationType type)
         {
             // Same fallback to gnomonic as the inverse lookup above.
-            Func<Angle, Length, Length> angleFromFpa = GnomicalAngleGetFpaDistance;
+            Func<Angle, Length, Length> fpaDistanceFromAngle = GnomicalAngleGetFpaDistance;
 
             switch (type)
             {
                 case LensEquationType.Gnomonical:
-                    angleFromFpa = GnomicalAngleGetFpaDistance;
+                    fpaDistanceFromAngle = GnomicalAngleGetFpaDistance;
                     break;
                 case LensEquationType.Stereographic:
-                    angleFromFpa = StereographicAngleGetFpaDistance;
+                    fpaDistanceFromAngle = StereographicAngleGetFpaDistance;
                     break;
                 case LensEquationType.Equidistant:
-                    angleFromFpa = EquidistantAngleGetFpaDistance;
+                    fpaDistanceFromAngle = EquidistantAngleGetFpaDistance;
                     break;
                 case LensEquationType.EquisolidAngle:
-                    angleFromFpa = EquisolidAngleAngleGetFpaDistance;
+                    fpaDistanceFromAngle = EquisolidAngleAngleGetFpaDistance;
                     break;
             }
 
-            return angleFromFpa;
+            return fpaDistanceFromAngle;
         }
 
         /// <summary>

@@ -72,23 +72,23 @@ namespace SeltaVel.Core.RenderingVisualisation
         public void Plot()
         {
             // A random file name keeps successive plots from writing to the same data file.
-            var grad = new DataSaver(Path.GetRandomFileName()).Save(
+            var heightmapData = new DataSaver(Path.GetRandomFileName()).Save(
                 new VectorOrArraySource3d(Resolution, Resolution, 
                      c => c, 
                     c => c, (x,y) => Heightmap[x, y] ),
                 "XShift", "Com", "C");
 
             // One grid division per heightmap cell on each axis.
-            var ngPlace = new Gnu3dScatterPlotInGrid {xDivisions = Resolution, yDivisions = Resolution,
+            var plot = new Gnu3dScatterPlotInGrid {xDivisions = Resolution, yDivisions = Resolution,
                 XLabel = "Position of spot (X) [pixels]", YLabel = "Position of spot (Y) [pixels]"};
 
    
-            ngPlace.SetGrid();
+            plot.SetGrid();
 
 
 
-            ngPlace.Plot(
-                new Gnu3dScatter("", grad)
+            plot.Plot(
+                new Gnu3dScatter("", heightmapData)
                 {
                     LineVariant = LineType.Black,
                     DashVariant = DashType.Solid

@@ -45,10 +45,9 @@ namespace SeltaVel.Core.Networking
             // ignored and times stay strictly descending.
             if (newState.time > states[0].time)
             {
-                int i = 0;
                 // Shifting the whole array drops the oldest state; the count is capped at the
                 // array length.
-                i = states.Length - 1;
+                int i = states.Length - 1;
                 for (; i > 0; i--)
                 {
                     states[i] = states[i - 1];
@@ -160,8 +159,8 @@ namespace SeltaVel.Core.Networking
             {
                 // How far the render point has run past the newest state; beyond 5 s nothing
                 // changes and IsResponding stays false.
-                double d2 = syncDelay - states[0].time;
-                if (d2 < 5)
+                double overrun = syncDelay - states[0].time;
+                if (overrun < 5)
                 {
                     IsResponding = true;
                 }
@@ -173,7 +172,7 @@ namespace SeltaVel.Core.Networking
                     Vector3 vector;
                     // NewState only inserts strictly newer times, so this gap is positive for
                     // states added through it.
-                    double d3 = state.time - state2.time;
+                    double stateGap = state.time - state2.time;
                     for (i = 0; i < clientState.v_count; i++)
                     {
                         // Only vectors up to v_extrapIndex are extrapolated; the default -1
@@ -184,20 +183,20 @@ namespace SeltaVel.Core.Networking
                             // positions 0 and 1 taken 0.1 s apart with a 0.05 s overrun aim at
                             // 1.5.
                             vector = state.v[i] - state2.v[i];
-                            vector /= (float) d3;
-                            vector *= (float) d2;
+                            vector /= (float) stateGap;
+                            vector *= (float) overrun;
                             clientState.v[i] = Vector3.Lerp(clientState.v[i], state.v[i] + vector,
                                 ServerCopySlerpValueExtrapolation);
                         }
                     }
 
-                    float num2 = 0f;
+                    float fChange = 0f;
                     for (i = 0; i < clientState.f_count; i++)
                     {
-                        num2 = state.f[i] - state2.f[i];
-                        num2 /= (float) d3;
-                        num2 *= (float) d2;
-                        clientState.f[i] = Mathf.Lerp(clientState.f[i], state.f[i] + num2,
+                        fChange = state.f[i] - state2.f[i];
+                        fChange /= (float) stateGap;
+                        fChange *= (float) overrun;
+                        clientState.f[i] = Mathf.Lerp(clientState.f[i], state.f[i] + fChange,
                             ServerCopySlerpValueExtrapolation);
                     }
 

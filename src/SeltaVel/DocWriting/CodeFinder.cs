@@ -20,12 +20,12 @@ namespace SeltaVel.DocWriting
 
         static CodeFinder()
         {
-            string b = Path.GetFullPath(".");
+            string workingFolder = Path.GetFullPath(".");
             // The repository is taken to be three folders above the working folder, or four when
             // that folder is named "Sensitive".
-            string folder = Path.GetFullPath(b + "/../../../");
-            string n = new DirectoryInfo(folder).Name;
-            if (n == "Sensitive")
+            string folder = Path.GetFullPath(workingFolder + "/../../../");
+            string folderName = new DirectoryInfo(folder).Name;
+            if (folderName == "Sensitive")
                 folder = Path.GetFullPath(folder + "../");
 
             RepoDirectory = folder;
@@ -33,21 +33,21 @@ namespace SeltaVel.DocWriting
 
         public static string Find(Type t)
         {
-            string methodName = NicksName(t);
+            string typeName = NicksName(t);
             // Looks for a file named after the type and searches it for the type name.
-            return Find($"{methodName}.cs", methodName);
+            return Find($"{typeName}.cs", typeName);
         }
 
         public static string Find(string fileName, string methodName)
         {
             // Searches every subfolder, and the first matching file whose search succeeds wins.
-            string[] databaseFiles = Directory.GetFiles(RepoDirectory, fileName, SearchOption.AllDirectories);
+            string[] matchingFiles = Directory.GetFiles(RepoDirectory, fileName, SearchOption.AllDirectories);
 
-            if (databaseFiles.Length == 0)
+            if (matchingFiles.Length == 0)
                 throw new Exception($"Did not find any files matching the name {fileName}");
 
-            for (int i = 0; i < databaseFiles.Length; i++)
-                if (SearchFile(databaseFiles[i], methodName, out string contents))
+            for (int i = 0; i < matchingFiles.Length; i++)
+                if (SearchFile(matchingFiles[i], methodName, out string contents))
                     return contents;
 
             throw new Exception($"Did not find any TEXT matching the search query {methodName}");

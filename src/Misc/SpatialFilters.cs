@@ -91,7 +91,7 @@ namespace SeltaVel.Core.Misc
             }
 
             // Sampled at a fixed 11 by 11, so psfSize must not exceed 11.
-            var i = psf.SampleOutAnArray(0, 0, 11, 11);
+            var sampledPsf = psf.SampleOutAnArray(0, 0, 11, 11);
             var filter = new double[totalSize, totalSize];
 
             var cX = (totalSize - 1) / 2;
@@ -105,7 +105,7 @@ namespace SeltaVel.Core.Misc
             {
                 for (int x = -psfElementsOffCentreX; x <= psfElementsOffCentreX; x++)
                 {
-                    var v = i[i.CentralWidthElement + x, i.CentralHeightElement + y];
+                    var v = sampledPsf[sampledPsf.CentralWidthElement + x, sampledPsf.CentralHeightElement + y];
                     filter[cX + x, cY + y] = v;
                     sum += v;
                 }

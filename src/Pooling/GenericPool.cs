@@ -84,14 +84,12 @@ namespace SeltaVel.Core.Pooling
 
         protected T MakeOne(GameObject prefab, int indexInPool, bool active)
         {
-            var locationNow = PoolLocation;
+            var copy = Object.Instantiate(prefab, PoolLocation, Quaternion.identity);
 
-            var now = Object.Instantiate(prefab, locationNow, Quaternion.identity);
-
-            now.transform.parent = PoolTransform;
+            copy.transform.parent = PoolTransform;
 
             // Reuses T if the prefab already has it. Otherwise T is added to the copy.
-            var instance = now.EnsureComponent<T>();
+            var instance = copy.EnsureComponent<T>();
             instance.Pool = this;
 
             instance.IndexInPool = indexInPool;

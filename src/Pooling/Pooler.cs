@@ -13,11 +13,11 @@ namespace SeltaVel.Core.Pooling
     /// </summary>
     public static class Pooler
     {
-        static DictionaryOfTypedTypes<IPool> _d = new DictionaryOfTypedTypes<IPool>();
+        static DictionaryOfTypedTypes<IPool> _pools = new DictionaryOfTypedTypes<IPool>();
 
         public static T GetPool<T>() where T : Component, IPool
         {
-            T pool = _d.Get<T>();
+            T pool = _pools.Get<T>();
 
             if (pool == null)
             {
@@ -38,7 +38,7 @@ namespace SeltaVel.Core.Pooling
 
         public static bool GetPoolOnlyIfExists<T>(out T pool) where T : Component, IPool
         {
-            pool = _d.Get<T>();
+            pool = _pools.Get<T>();
 
             return pool != null;
         }
@@ -51,19 +51,19 @@ namespace SeltaVel.Core.Pooling
 
         private static void TearDown()
         {
-            foreach (IPool i in _d.Values)
+            foreach (IPool i in _pools.Values)
             {
                 i.TearDown();
             }
 
-            _d.Clear();
+            _pools.Clear();
         }
 
         private static T UnnetworkedPoolGeneration<T>() where T : Component, IPool
         {
             T pool = new GameObject().AddComponent<T>();
 
-            _d.Add(pool);
+            _pools.Add(pool);
 
             pool.transform.parent = PoolRoot();
             pool.gameObject.name = typeof(T).Name;
@@ -115,11 +115,11 @@ namespace SeltaVel.Core.Pooling
             {
                 // If a pool of this type already exists locally, it is kept and only its view ID
                 // is updated, so no second pool is created.
-                IPool u = _d.Get(type);
+                IPool existingPool = _pools.Get(type);
 
-                if (u != null)
+                if (existingPool != null)
                 {
-                    NetworkView n = (u as Component).GetComponent<NetworkView>();
+                    NetworkView n = (existingPool as Component).GetComponent<NetworkView>();
 
                     if (n != null)
                     {
@@ -135,7 +135,7 @@ namespace SeltaVel.Core.Pooling
                     // Builds the pool the same way as UnnetworkedPoolGeneration, but from a
                     // runtime type, because the generic version needs the type at compile time.
                     Component comp = new GameObject().AddComponent(type);
-                    _d.Add(type, comp as IPool);
+                    _pools.Add(type, comp as IPool);
 
                     comp.transform.parent = PoolRoot();
                     comp.gameObject.name = componentName;

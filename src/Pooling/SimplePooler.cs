@@ -15,15 +15,15 @@ namespace SeltaVel.Core.Pooling
 
         private static void TearDown()
         {
-            foreach (ISimplePool i in _d.Values)
+            foreach (ISimplePool i in _pools.Values)
             {
                 i.TearDown();
             }
 
-            _d.Clear();
+            _pools.Clear();
         }
 
-        static DictionaryOfTypedTypes<ISimplePool> _d = new DictionaryOfTypedTypes<ISimplePool>();
+        static DictionaryOfTypedTypes<ISimplePool> _pools = new DictionaryOfTypedTypes<ISimplePool>();
 
         /// <summary>
         /// Creates and registers the pool on first request, so callers always get a pool and never
@@ -31,7 +31,7 @@ namespace SeltaVel.Core.Pooling
         /// </summary>
         public static T GetPool<T>() where T : ISimplePool
         {
-            T pool = _d.Get<T>();
+            T pool = _pools.Get<T>();
 
             if (pool == null)
             {
@@ -46,7 +46,7 @@ namespace SeltaVel.Core.Pooling
         /// </summary>
         public static bool GetPoolOnlyIfExists<T>(out T pool) where T : ISimplePool
         {
-            pool = _d.Get<T>();
+            pool = _pools.Get<T>();
 
             return pool != null;
         }
@@ -55,7 +55,7 @@ namespace SeltaVel.Core.Pooling
         {
             T pool = Activator.CreateInstance<T>();
 
-            _d.Add(pool);
+            _pools.Add(pool);
 
             return pool;
         }

@@ -7,12 +7,12 @@ namespace Requirements.IntegrationTests.Manager
     public class StepResultsForARequirement
     {
         private IStep Step;
-        private Verification V;
+        private Verification _verification;
 
         public StepResultsForARequirement(IStep step, Verification v)
         {
             Step = step;
-            V = v;
+            _verification = v;
         }
         /// <summary>
         /// Stays false until GetResultsFor finds a master record for this step.
@@ -21,7 +21,7 @@ namespace Requirements.IntegrationTests.Manager
         /// <summary>
         /// The verification id is the key into the global master results.
         /// </summary>
-        public Guid StepId => V.VerificationId;
+        public Guid StepId => _verification.VerificationId;
         public MasterResult MasterResults { get; set; }
 
         /// <summary>

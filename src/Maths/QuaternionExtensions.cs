@@ -80,10 +80,10 @@ namespace SeltaVel.Core.Maths
             double num8 = Math.Sin(num7);
             double num9 = Math.Cos(num7);
             Quaternion quaternion;
-            quaternion.x = (float)((double)num8 * (double)num6 * (double)num3 + (double)num9 * (double)num5 * (double)num2);
-            quaternion.y = (float)((double)num9 * (double)num5 * (double)num3 - (double)num8 * (double)num6 * (double)num2);
-            quaternion.w = (float)((double)num9 * (double)num6 * (double)num3 + (double)num8 * (double)num5 * (double)num2);
-            quaternion.z = (float)((double)num9 * (double)num6 * (double)num2 - (double)num8 * (double)num5 * (double)num3);
+            quaternion.x = (float)(num8 * num6 * num3 + num9 * num5 * num2);
+            quaternion.y = (float)(num9 * num5 * num3 - num8 * num6 * num2);
+            quaternion.w = (float)(num9 * num6 * num3 + num8 * num5 * num2);
+            quaternion.z = (float)(num9 * num6 * num2 - num8 * num5 * num3);
             return quaternion;
         }
 

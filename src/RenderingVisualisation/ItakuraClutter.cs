@@ -100,8 +100,8 @@ namespace SeltaVel.Core.RenderingVisualisation
                 dbot = -df;
             }
 
-            var fx1 = new LinScale(0, df).Xs.Select(t => ((double)t) / dim).ToList();
-            var fx2 = new LinScale(dbot, -1).Xs.Select(t => ((double)t) / dim).ToList();
+            var fx1 = new LinScale(0, df).Xs.Select(t => t / dim).ToList();
+            var fx2 = new LinScale(dbot, -1).Xs.Select(t => t / dim).ToList();
 
             fx1.AddRange(fx2);
 

@@ -302,8 +302,7 @@ namespace SeltaVel.Core.Maths
     
         public static Vector3d GlobalPointToLocalPoint(Vector3d globalPoint, Quaterniond parentRotation, Vector3d parentGlobalPoint)
         {
-            Vector3d d = Quaterniond.Inverse(parentRotation) * (globalPoint - parentGlobalPoint);
-            return d;
+            return Quaterniond.Inverse(parentRotation) * (globalPoint - parentGlobalPoint);
         }
         public static Vector3d GlobalDirectionToLocalDirection(Vector3d globalDir, Quaterniond parentRotation)
         {

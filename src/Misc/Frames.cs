@@ -64,8 +64,7 @@ namespace SeltaVel.Core.Misc
             {
                 if (Enabled)
                 {
-                    var Quaternion = ContainingFrame.RotationInFrame(frame)*(LocalRotation);
-                    return Quaternion;
+                    return ContainingFrame.RotationInFrame(frame)*(LocalRotation);
                 }
                 else
                 {
@@ -92,8 +91,7 @@ namespace SeltaVel.Core.Misc
         {
             if (ContainingFrame != frame)
             {
-                var Vector = ContainingFrame.PositionInFrame(frame) + ContainingFrame.RotationInFrame(frame)*LocalPosition;
-                return Vector;
+                return ContainingFrame.PositionInFrame(frame) + ContainingFrame.RotationInFrame(frame)*LocalPosition;
             }
             else
             {

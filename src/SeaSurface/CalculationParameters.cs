@@ -35,9 +35,7 @@ namespace SeltaVel.Core.SeaSurface
             // Positions arrive in the parent's local space and are made global before the height
             // is sampled in Frame at full detail.
             var v3 = localPosition.LocalToGlobal(ParentPosition, ParentRotation);
-            var b = UniMath.Frame(Frame).GetWaterHeightAtFramePoint(WaveSettings, (PosRot)v3, QueryType.Full);
-
-            return b;
+            return UniMath.Frame(Frame).GetWaterHeightAtFramePoint(WaveSettings, (PosRot)v3, QueryType.Full);
         }
     }
 }

@@ -59,10 +59,7 @@ namespace SeltaVel.Core.SeaSurface
 
             if (WaterLevelArray.TryRead(RoundMe(x),RoundMe(z), out var b))
             {
-                var d = b;
-
-
-                return d;
+                return b;
             }
 
             if (LastParameterSet == null)
@@ -71,11 +68,7 @@ namespace SeltaVel.Core.SeaSurface
             }
 
             // A miss samples the exact point rather than the cell, and the result is not cached.
-            var c = 
-                LastParameterSet.
-                    CalcLevel(new Vector3(x, 0, z));
-
-            return c;
+            return LastParameterSet.CalcLevel(new Vector3(x, 0, z));
         }
 
         public override void UpdateAll(bool isPossiblyInWater,List<T> localPositions, CalculationParameters parameters)

@@ -24,9 +24,7 @@ namespace SeltaVel.Ftd.LearningMaterial.LearningHelp
 
         bool ISeeLearningFlags.ThisObject(object def)
         {
-            bool ret = _flaggedItem == def;
-
-            return ret;
+            return _flaggedItem == def;
         }
 
         bool ISeeLearningFlags.ThisObject_NotByReference(object def)
@@ -36,9 +34,7 @@ namespace SeltaVel.Ftd.LearningMaterial.LearningHelp
             if (_flaggedItem == null || def == null)
                 return false;
 
-            bool ret = _flaggedItem.Equals(def);
-
-            return ret;
+            return _flaggedItem.Equals(def);
         }
 
         System.Guid _flaggedGuid = System.Guid.Empty;
@@ -53,9 +49,7 @@ namespace SeltaVel.Ftd.LearningMaterial.LearningHelp
             if (_flaggedGuid == System.Guid.Empty)
                 return false;
 
-            bool ret = _flaggedGuid == def;
-
-            return ret;
+            return _flaggedGuid == def;
         }
     }
 }

@@ -21,10 +21,8 @@ namespace SeltaVel.Ftd.LearningMaterial.LearningHelp
 
         public void ThisRect(Rect r)
         {
-            Rect localR = r;
-
             // Unscaled time keeps the arrows animating while the game is paused or slowed.
-            GUI.DrawTexture(localR, _gif.NextImage(Time.unscaledDeltaTime));
+            GUI.DrawTexture(r, _gif.NextImage(Time.unscaledDeltaTime));
         }
     }
 }

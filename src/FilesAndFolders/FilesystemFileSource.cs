@@ -103,7 +103,7 @@ namespace SeltaVel.Core.FilesAndFolders
 
             if (Constants.Get.IsUnitTesting)
             {
-                if (result != 0)
+                if (result != FileSaveLogic.Outcome.Saved)
                 {
                     throw new Exception("Failed");
                 }

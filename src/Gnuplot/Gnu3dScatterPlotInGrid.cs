@@ -15,7 +15,7 @@ namespace SeltaVel.Core.Gnuplot
 
             // linetype and dashtype are emitted only when a line variant is set, and then the dash
             // value is sent even if it is None.
-            if (line.LineVariant > 0)
+            if (line.LineVariant > LineType.None)
             {
                 if (AlreadyPlotted && Hold)
                     gnu.WriteLine("replot '{0}' using 1:2:3 title '{1}' with {2} linewidth {3} linetype {4} dashtype {5}", line.Data.FullPath, line.Name, line.Style, line.Linewidth, (int)line.LineVariant, (int)line.DashVariant);

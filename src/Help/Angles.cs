@@ -10,7 +10,7 @@ using UnityEngine;
 namespace SeltaVel.Core.Help
 {
     /// <summary>
-    /// Stateless helpers; angles are in degrees unless a method multiplies by 0.0174532924 or
+    /// Stateless helpers; angles are in degrees unless a method multiplies by Mathf.Deg2Rad or
     /// passes values straight to Mathf.Sin, Mathf.Cos or Mathf.Atan2.
     /// </summary>
     public static class Angles
@@ -52,9 +52,9 @@ namespace SeltaVel.Core.Help
 			// radians per step.
 			Vector3 angularV = new Vector3
 		   (
-		       Mathf.DeltaAngle(0,euler.x) * 0.0174532924f,
-			   Mathf.DeltaAngle(0,euler.y) * 0.0174532924f,
-		       Mathf.DeltaAngle(0,euler.z) * 0.0174532924f
+		       Mathf.DeltaAngle(0,euler.x) * Mathf.Deg2Rad,
+			   Mathf.DeltaAngle(0,euler.y) * Mathf.Deg2Rad,
+		       Mathf.DeltaAngle(0,euler.z) * Mathf.Deg2Rad
 		   );
 
 			// Dividing by the cached fixed step turns the per-step change into radians per second.

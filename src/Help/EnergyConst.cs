@@ -28,7 +28,7 @@ namespace SeltaVel.Core.Help
 
     public static float WaterBoilingPoint(float pressure) => 4890.55f / (17.7297f - Mathf.Log(pressure));
 
-    public static float GasEnergy(float pv, float p1, float p2 = 101.325f) => pv * Mathf.Log(p1 / p2);
+    public static float GasEnergy(float pv, float p1, float p2 = ambientPressure) => pv * Mathf.Log(p1 / p2);
 
     /// <summary>
     /// 0.008314462 is idealGasConstant times nTokN, giving kPa from moles, kelvin and cubic metres.

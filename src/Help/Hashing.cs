@@ -36,7 +36,7 @@ namespace SeltaVel.Core.Help
       int clampedStart = Math.Max(start, 0);
       uint hash = Hashing.Offset;
       for (int index = clampedStart; index < clampedEnd; ++index)
-        hash = (hash ^ (uint) array[index].GetHashCode()) * 16777619U;
+        hash = (hash ^ (uint) array[index].GetHashCode()) * Prime;
       return (int) hash;
     }
 
@@ -57,7 +57,7 @@ namespace SeltaVel.Core.Help
       int clampedStart = Math.Max(start, 0);
       uint hash = Hashing.Offset;
       for (int index = clampedStart; index < clampedEnd; ++index)
-        hash = (hash ^ (uint) getHash(array[index])) * 16777619U;
+        hash = (hash ^ (uint) getHash(array[index])) * Prime;
       return (int) hash;
     }
 
@@ -77,7 +77,7 @@ namespace SeltaVel.Core.Help
       int clampedStart = Math.Max(start, 0);
       uint hash = Hashing.Offset;
       for (int index = clampedStart; index < clampedEnd; ++index)
-        hash = (hash ^ (uint) array[index].GetHashCode()) * 16777619U;
+        hash = (hash ^ (uint) array[index].GetHashCode()) * Prime;
       return (int) hash;
     }
 
@@ -85,7 +85,7 @@ namespace SeltaVel.Core.Help
     /// One xor-then-multiply step for folding two hashes. Swapping a and b does not change the
     /// result.
     /// </summary>
-    public static uint Combine(uint a, uint b) => (a ^ b) * 16777619U;
+    public static uint Combine(uint a, uint b) => (a ^ b) * Prime;
 
     public static int Combine(int a, int b) => (a ^ b) * 16777619;
   }

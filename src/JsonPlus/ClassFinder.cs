@@ -79,7 +79,7 @@ namespace SeltaVel.Core.JsonPlus
 
                 if (start == -1) break;
 
-                start += 9;
+                start += _typeCode.Length;
                 int end = jsonText.IndexOf("\"", start);
 
                 if (end == -1) break;

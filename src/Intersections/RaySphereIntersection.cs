@@ -20,48 +20,48 @@ namespace SeltaVel.Core.Intersections
       float range,
       bool checkStartingPositionContained = true)
     {
-      float num1 = radius + range;
-      float num2 = sphere_p.x - line_p.x;
-      float num3 = sphere_p.y - line_p.y;
-      float num4 = sphere_p.z - line_p.z;
+      float reach = radius + range;
+      float dx = sphere_p.x - line_p.x;
+      float dy = sphere_p.y - line_p.y;
+      float dz = sphere_p.z - line_p.z;
       // Cheap reject: the start is further than radius plus range from the centre, with 1.0 of
       // slack on the squared value.
-      if ((double) num2 * (double) num2 + (double) num3 * (double) num3 + (double) num4 * (double) num4 > (double) num1 * (double) num1 + 1.0)
+      if ((double) dx * (double) dx + (double) dy * (double) dy + (double) dz * (double) dz > (double) reach * (double) reach + 1.0)
         return false;
       if (!checkStartingPositionContained && (double) Vector3.Distance(line_p, sphere_p) < (double) radius)
         return false;
       // Quadratic a t^2 + b t + c = 0 in the ray parameter t. A zero or negative discriminant,
       // including a tangent ray, counts as a miss.
-      float num5 = this.Sum(line_d, line_d);
-      float num6 = this.Sum(line_d, 2f * (line_p - sphere_p));
-      float num7 = (float) ((double) this.Sum(sphere_p, sphere_p) + (double) this.Sum(line_p, line_p) - 2.0 * (double) this.Sum(line_p, sphere_p)) - radius * radius;
-      float num8 = (float) ((double) num6 * (double) num6 + -4.0 * (double) num5 * (double) num7);
-      if ((double) num8 <= 0.0)
+      float a = this.Sum(line_d, line_d);
+      float b = this.Sum(line_d, 2f * (line_p - sphere_p));
+      float c = (float) ((double) this.Sum(sphere_p, sphere_p) + (double) this.Sum(line_p, line_p) - 2.0 * (double) this.Sum(line_p, sphere_p)) - radius * radius;
+      float discriminant = (float) ((double) b * (double) b + -4.0 * (double) a * (double) c);
+      if ((double) discriminant <= 0.0)
         return false;
-      float num9 = Mathf.Sqrt(num8);
+      float sqrtDiscriminant = Mathf.Sqrt(discriminant);
       // This is the smaller root, the entry point.
-      float num10 = -0.5f * (num6 + num9) / num5;
-      if ((double) num10 > 0.0 && (double) num10 < (double) range)
+      float tEntry = -0.5f * (b + sqrtDiscriminant) / a;
+      if ((double) tEntry > 0.0 && (double) tEntry < (double) range)
       {
         // Range is scaled by |line_d| so it becomes a distance, but the gate above compares the
         // raw parameter with range.
-        this.Range = Mathf.Sqrt(num5) * num10;
-        this.Point = line_p + num10 * line_d;
+        this.Range = Mathf.Sqrt(a) * tEntry;
+        this.Point = line_p + tEntry * line_d;
         this.Normal = (this.Point - sphere_p) / radius;
-        float num11 = -0.5f * (num6 - num9) / num5;
-        this.OutPoint = line_p + num11 * line_d;
+        float tExit = -0.5f * (b - sqrtDiscriminant) / a;
+        this.OutPoint = line_p + tExit * line_d;
         return true;
       }
       // When the entry lies behind the start, the ray starts inside, so the exit point is reported
       // as the hit and Range stays as the raw parameter.
-      if ((double) num10 < 0.0 && (double) -num10 < (double) range)
+      if ((double) tEntry < 0.0 && (double) -tEntry < (double) range)
       {
-        float num11 = -0.5f * (num6 - num9) / num5;
-        if ((double) num11 > 0.0)
+        float tExit = -0.5f * (b - sqrtDiscriminant) / a;
+        if ((double) tExit > 0.0)
         {
-          this.OutPoint = line_p + num11 * line_d;
+          this.OutPoint = line_p + tExit * line_d;
           this.Point = this.OutPoint;
-          this.Range = num11;
+          this.Range = tExit;
           return true;
         }
       }

@@ -19,28 +19,28 @@ namespace SeltaVel.Core.Intersections
       out float range)
     {
       range = 0.0f;
-      Vector3 lhs = V2 - V1;
-      Vector3 rhs1 = V3 - V1;
-      Vector3 vector3_1 = Vector3.Cross(D, rhs1);
-      float num1 = Vector3.Dot(lhs, vector3_1);
+      Vector3 edge1 = V2 - V1;
+      Vector3 edge2 = V3 - V1;
+      Vector3 pvec = Vector3.Cross(D, edge2);
+      float det = Vector3.Dot(edge1, pvec);
       // A near-zero determinant means the ray is parallel to the triangle plane. Both faces count
       // as hits.
-      if ((double) num1 > -(double) TriangleIntersections.EPSILON && (double) num1 < (double) TriangleIntersections.EPSILON)
+      if ((double) det > -(double) TriangleIntersections.EPSILON && (double) det < (double) TriangleIntersections.EPSILON)
         return false;
-      float num2 = 1f / num1;
-      Vector3 vector3_2 = O - V1;
-      float num3 = Vector3.Dot(vector3_2, vector3_1) * num2;
-      if ((double) num3 < 0.0 || (double) num3 > 1.0)
+      float invDet = 1f / det;
+      Vector3 tvec = O - V1;
+      float u = Vector3.Dot(tvec, pvec) * invDet;
+      if ((double) u < 0.0 || (double) u > 1.0)
         return false;
-      Vector3 rhs2 = Vector3.Cross(vector3_2, lhs);
-      float num4 = Vector3.Dot(D, rhs2) * num2;
-      if ((double) num4 < 0.0 || (double) num3 + (double) num4 > 1.0)
+      Vector3 qvec = Vector3.Cross(tvec, edge1);
+      float v = Vector3.Dot(D, qvec) * invDet;
+      if ((double) v < 0.0 || (double) u + (double) v > 1.0)
         return false;
-      float num5 = Vector3.Dot(rhs1, rhs2) * num2;
+      float t = Vector3.Dot(edge2, qvec) * invDet;
       // Hits at or behind the origin, within EPSILON, are rejected.
-      if ((double) num5 <= (double) TriangleIntersections.EPSILON)
+      if ((double) t <= (double) TriangleIntersections.EPSILON)
         return false;
-      range = num5;
+      range = t;
       return true;
     }
   }

@@ -20,7 +20,7 @@ namespace SeltaVel.Core.Id
 
         public static ulong GenAnUnsignedId(int xIn, int yIn, int zIn, uint objectIdIn)
         {
-            ulong x = 2000;      //number of positions to negative/postive 
+            ulong positionBase = 2000;      //number of positions to negative/postive 
             ulong positiveX = (ulong)xIn;
             ulong positiveY = (ulong)yIn;
             ulong positiveZ = (ulong)zIn;
@@ -28,18 +28,18 @@ namespace SeltaVel.Core.Id
             // Negatives wrap into base 2000, so -1 maps to 1999, the same as 1999 itself; keep
             // coordinates within -1000..999.
             if(xIn < 0) {
-                positiveX = x + (ulong)xIn;
+                positiveX = positionBase + (ulong)xIn;
             }
             if(yIn < 0) {
-                positiveY = x + (ulong)yIn;
+                positiveY = positionBase + (ulong)yIn;
             }
             if(zIn < 0) {
-                positiveZ = x + (ulong)zIn;
+                positiveZ = positionBase + (ulong)zIn;
             }
 
             ulong objectId = (ulong)objectIdIn;
 
-            ulong    result = positiveX + x*positiveY + x*x*positiveZ + x*x*x*objectId;
+            ulong    result = positiveX + positionBase*positiveY + positionBase*positionBase*positiveZ + positionBase*positionBase*positionBase*objectId;
 
             return result;
         }

@@ -97,15 +97,15 @@ namespace SeltaVel.Core.Id
 			{
 				return false;
 			}
-			bool flag = a.IsValidReference;
-			bool flag2 = b.IsValidReference;
-			if (flag && flag2)
+			bool aIsValid = a.IsValidReference;
+			bool bIsValid = b.IsValidReference;
+			if (aIsValid && bIsValid)
 			{
 				return a.Reference.Guid == b.Reference.Guid;
 			}
 			// A null reference and an empty Guid both count as invalid, so all such holders are
 			// equal to one another.
-			if (!flag && !flag2)
+			if (!aIsValid && !bIsValid)
 			{
 				return true;
 			}

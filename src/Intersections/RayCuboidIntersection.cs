@@ -33,8 +33,8 @@ namespace SeltaVel.Core.Intersections
     {
       // Largest corner distance along any axis; times Sqrt3 it bounds the box's bounding sphere,
       // so rays starting further than that plus range away are rejected cheaply.
-      float num = Mathf.Max(Vectors.Max(box_M), -Vectors.Min(box_m));
-      float r = num * Sqrt3 + range;
+      float maxExtent = Mathf.Max(Vectors.Max(box_M), -Vectors.Min(box_m));
+      float r = maxExtent * Sqrt3 + range;
       // The extra 1.0 is slack on the squared distance so that borderline cases still go on to the
       // exact test.
       if ((double) (box_p - line_p).sqrMagnitude > (double) r * (double) r + 1.0)
@@ -61,16 +61,16 @@ namespace SeltaVel.Core.Intersections
       }
       // Direction components within 1e-7 of zero are treated as parallel, which avoids dividing by
       // almost nothing.
-      double num1 = 1E-07;
+      double parallelEpsilon = 1E-07;
       this.Range = 0.0f;
       this.i = 0;
       // Slab test: for each axis take the distance to the near face, and keep the largest one,
       // because that is where the ray enters the box.
       while (this.i < 3)
       {
-        if ((double) line_d[this.i] > num1)
+        if ((double) line_d[this.i] > parallelEpsilon)
           this.t[this.i] = (float) (((double) box_m[this.i] - (double) line_p[this.i]) / (double) line_d[this.i]);
-        else if ((double) line_d[this.i] < -num1)
+        else if ((double) line_d[this.i] < -parallelEpsilon)
           this.t[this.i] = (float) (((double) box_M[this.i] - (double) line_p[this.i]) / (double) line_d[this.i]);
         else
           this.t[this.i] = 0.0f;

@@ -70,15 +70,15 @@ namespace SeltaVel.Core.Geometry
         /// </summary>
         public float GetAltitude(Vector3 localPosition)
         {
-            float z = localPosition.x * _rightY + localPosition.y * _upY + localPosition.z * _forwardY;
-            float altitude = _pY + z;
+            float yOffset = localPosition.x * _rightY + localPosition.y * _upY + localPosition.z * _forwardY;
+            float altitude = _pY + yOffset;
 
             return altitude;
         }
         public float GetAltitude(float x, float y, float z)
         {
-            float z1 = x * _rightY + y * _upY + z * _forwardY;
-            float altitude = _pY + z1;
+            float yOffset = x * _rightY + y * _upY + z * _forwardY;
+            float altitude = _pY + yOffset;
 
             return altitude;
         }

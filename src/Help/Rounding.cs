@@ -11,8 +11,8 @@ namespace SeltaVel.Core.Help
             // decimals.
             if (increment < 1)
             {
-                float chimp = Mathf.Log10(increment);
-                answer = R(answer, -Mathf.FloorToInt(chimp));
+                float log10Increment = Mathf.Log10(increment);
+                answer = R(answer, -Mathf.FloorToInt(log10Increment));
             }
             return answer;
         }
@@ -31,8 +31,8 @@ namespace SeltaVel.Core.Help
             answer = Mathf.Round(indexable / increment) * increment;
             if (increment < 1)
             {
-                float chimp = Mathf.Log10(increment);
-                answer = R(answer, -Mathf.FloorToInt(chimp));
+                float log10Increment = Mathf.Log10(increment);
+                answer = R(answer, -Mathf.FloorToInt(log10Increment));
             }
 
             return answer+theDefault;

@@ -13,9 +13,9 @@ namespace SeltaVel.Core.Help
             // Makes a rotation whose forward axis points along v, so rotating forward afterwards
             // gives v expressed through r.
             Quaternion rFacingZAxis = Quaternion.LookRotation(v, Vector3.up);
-            Quaternion rementerToGlobalFrame = LocalRotationToGlobalRotation(r, rFacingZAxis);
+            Quaternion rInGlobalFrame = LocalRotationToGlobalRotation(r, rFacingZAxis);
 
-            return rementerToGlobalFrame * Vector3.forward;
+            return rInGlobalFrame * Vector3.forward;
         }
         public static Vector3 GlobalToLocal(Vector3 global, Vector3 parentPosition, Quaternion parentRotation)
         {

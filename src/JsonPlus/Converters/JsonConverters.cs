@@ -252,26 +252,26 @@ namespace SeltaVel.Core.JsonPlus.Converters
             bool canNumber = true;
             // Progress through "NaN": how many of its characters have matched. Zero means not in
             // this word.
-            int wordChecking = 0;
+            int nanCharsMatched = 0;
             // Progress through "Infinity", the same way as for "NaN".
-            int wordChecking2 = 0;
+            int infinityCharsMatched = 0;
 
             for (int i = 0; i < RawValue.Length; i++)
             {
                 char c = RawValue[i];
                 // Word mode takes priority over number mode, so letters of a word are never read
                 // as digits.
-                if (wordChecking > 0)
+                if (nanCharsMatched > 0)
                 {
                     // It is a string
-                    if (wordChecking < NOT_A_NUMBER.Length)
+                    if (nanCharsMatched < NOT_A_NUMBER.Length)
                     {
                         // just check the next characters
-                        if (c != NOT_A_NUMBER[wordChecking])
+                        if (c != NOT_A_NUMBER[nanCharsMatched])
                         {
                             throw new FormatException("Wrong format for '" + RawValue + "'");
                         }
-                        ++wordChecking;
+                        ++nanCharsMatched;
                     }
                     else
                     {
@@ -287,7 +287,7 @@ namespace SeltaVel.Core.JsonPlus.Converters
                                 // starts clean.
                                 SubValues[comCount] = float.NaN;
 
-                                wordChecking = 0;
+                                nanCharsMatched = 0;
                                 ++comCount;
                                 valueParsing = false;
                                 value = -1;
@@ -305,16 +305,16 @@ namespace SeltaVel.Core.JsonPlus.Converters
                         }
                     }
                 }
-                else if (wordChecking2 > 0)
+                else if (infinityCharsMatched > 0)
                 {
-                    if (wordChecking2 < INFINITY.Length)
+                    if (infinityCharsMatched < INFINITY.Length)
                     {
                         // just check the next characters
-                        if (c != INFINITY[wordChecking2])
+                        if (c != INFINITY[infinityCharsMatched])
                         {
                             throw new FormatException("Wrong format for '" + RawValue + "'");
                         }
-                        ++wordChecking2;
+                        ++infinityCharsMatched;
                     }
                     else
                     {
@@ -329,7 +329,7 @@ namespace SeltaVel.Core.JsonPlus.Converters
                                 // sign, strictlyPositive is true here.
                                 SubValues[comCount] = strictlyPositive ? float.PositiveInfinity : float.NegativeInfinity;
 
-                                wordChecking2 = 0;
+                                infinityCharsMatched = 0;
                                 ++comCount;
                                 valueParsing = false;
                                 value = -1;
@@ -357,12 +357,12 @@ namespace SeltaVel.Core.JsonPlus.Converters
                         case ',':
                             // Set once this slot has been filled by a clamp path, so the normal
                             // store below is skipped.
-                            var type = false;
+                            var slotFilled = false;
                             if (valueTooLong)
                             {
                                 SubValues[comCount] = strictlyPositive ? 1E+25f : -1E+25f;
                                 AdvLogger.LogWarning("An infinity value have been found in '" + RawValue + "'", _infinityValueLogOptions);
-                                type = true;
+                                slotFilled = true;
                             }
                             if (eParsing)
                             {
@@ -377,7 +377,7 @@ namespace SeltaVel.Core.JsonPlus.Converters
                                     {
                                         AdvLogger.LogWarning("An infinity value have been found in '" + RawValue + "'", _infinityValueLogOptions);
                                     }
-                                    type = true;
+                                    slotFilled = true;
                                 }
                                 else
                                 {
@@ -401,7 +401,7 @@ namespace SeltaVel.Core.JsonPlus.Converters
                                     value /= pot;
                                 }
                             }
-                            if (!type)
+                            if (!slotFilled)
                             {
                                 // Only when fraction digits were read: rounds to the kept digit
                                 // count to remove division drift. Example: "0.3" gives valSum ≈
@@ -515,7 +515,7 @@ namespace SeltaVel.Core.JsonPlus.Converters
                         // Reached after a leading sign, as in "-Infinity". The sign already read
                         // decides which infinity.
                         case 'I':
-                            wordChecking2 = 1;
+                            infinityCharsMatched = 1;
                             break;
 
                         default:
@@ -591,12 +591,12 @@ namespace SeltaVel.Core.JsonPlus.Converters
 
                         // NaN has no sign form. It is only accepted at the start of a value.
                         case 'N':
-                            wordChecking = 1;
+                            nanCharsMatched = 1;
                             break;
 
                         // An unsigned "Infinity", as float.PositiveInfinity is written, is positive.
                         case 'I':
-                            wordChecking2 = 1;
+                            infinityCharsMatched = 1;
                             strictlyPositive = true;
                             break;
 
@@ -608,20 +608,20 @@ namespace SeltaVel.Core.JsonPlus.Converters
 
             // Stores the value still open at end of input. Input ending in a separator leaves
             // nothing to store here.
-            if (valueParsing || wordChecking > 0 || wordChecking2 > 0)
+            if (valueParsing || nanCharsMatched > 0 || infinityCharsMatched > 0)
             {
 
-                if (wordChecking > 0)
+                if (nanCharsMatched > 0)
                 {
-                    if (wordChecking < NOT_A_NUMBER.Length)
+                    if (nanCharsMatched < NOT_A_NUMBER.Length)
                     {
                         throw new FormatException("Wrong format for '" + RawValue + "'");
                     }
                     SubValues[comCount] = float.NaN;
                 }
-                else if (wordChecking2 > 0)
+                else if (infinityCharsMatched > 0)
                 {
-                    if (wordChecking2 < INFINITY.Length)
+                    if (infinityCharsMatched < INFINITY.Length)
                     {
                         throw new FormatException("Wrong format for '" + RawValue + "'");
                     }
@@ -694,23 +694,23 @@ namespace SeltaVel.Core.JsonPlus.Converters
             int consecutive = 0;
             bool valueTooLong = false;
             bool canNumber = true;
-            int wordChecking = 0;
-            int wordChecking2 = 0;
+            int nanCharsMatched = 0;
+            int infinityCharsMatched = 0;
 
             for (int i = 0; i < RawValue.Length; i++)
             {
                 char c = RawValue[i];
-                if (wordChecking > 0)
+                if (nanCharsMatched > 0)
                 {
                     // It is a string
-                    if (wordChecking < NOT_A_NUMBER.Length)
+                    if (nanCharsMatched < NOT_A_NUMBER.Length)
                     {
                         // just check the next characters
-                        if (c != NOT_A_NUMBER[wordChecking])
+                        if (c != NOT_A_NUMBER[nanCharsMatched])
                         {
                             throw new FormatException("Wrong format for '" + RawValue + "'");
                         }
-                        ++wordChecking;
+                        ++nanCharsMatched;
                     }
                     else
                     {
@@ -723,7 +723,7 @@ namespace SeltaVel.Core.JsonPlus.Converters
                             case ',':
                                 SubValues[comCount] = double.NaN;
 
-                                wordChecking = 0;
+                                nanCharsMatched = 0;
                                 ++comCount;
                                 valueParsing = false;
                                 value = new decimal(10, 0, 0, true, 1);
@@ -741,16 +741,16 @@ namespace SeltaVel.Core.JsonPlus.Converters
                         }
                     }
                 }
-                else if (wordChecking2 > 0)
+                else if (infinityCharsMatched > 0)
                 {
-                    if (wordChecking2 < INFINITY.Length)
+                    if (infinityCharsMatched < INFINITY.Length)
                     {
                         // just check the next characters
-                        if (c != INFINITY[wordChecking2])
+                        if (c != INFINITY[infinityCharsMatched])
                         {
                             throw new FormatException("Wrong format for '" + RawValue + "'");
                         }
-                        ++wordChecking2;
+                        ++infinityCharsMatched;
                     }
                     else
                     {
@@ -763,7 +763,7 @@ namespace SeltaVel.Core.JsonPlus.Converters
                             case ',':
                                 SubValues[comCount] = strictlyPositive ? double.PositiveInfinity : double.NegativeInfinity;
 
-                                wordChecking2 = 0;
+                                infinityCharsMatched = 0;
                                 ++comCount;
                                 valueParsing = false;
                                 value = new decimal(10, 0, 0, true, 1);
@@ -787,12 +787,12 @@ namespace SeltaVel.Core.JsonPlus.Converters
                     {
                         case ' ':
                         case ',':
-                            var type = false;
+                            var slotFilled = false;
                             if (valueTooLong)
                             {
                                 SubValues[comCount] = strictlyPositive ? 1E+25 : -1E+25;
                                 AdvLogger.LogWarning("An infinity value have been found in '" + RawValue + "'", _infinityValueLogOptions);
-                                type = true;
+                                slotFilled = true;
                             }
                             if (eParsing)
                             {
@@ -801,7 +801,7 @@ namespace SeltaVel.Core.JsonPlus.Converters
                                     SubValues[comCount] = positiveExp ? strictlyPositive ? 1E+25 : -1E+25 : 0;
                                     if(positiveExp)
                                         AdvLogger.LogWarning("An infinity value have been found in '" + RawValue + "'", _infinityValueLogOptions);
-                                    type = true;
+                                    slotFilled = true;
                                 }
                                 else
                                 {
@@ -826,7 +826,7 @@ namespace SeltaVel.Core.JsonPlus.Converters
                                     value /= pot;
                                 }
                             }
-                            if (!type)
+                            if (!slotFilled)
                             {
                                 // Same rounding to kept fraction digits as the float version, done
                                 // in decimal. It applies only when value exceeds 1.0.
@@ -927,7 +927,7 @@ namespace SeltaVel.Core.JsonPlus.Converters
                             break;
 
                         case 'I':
-                            wordChecking2 = 1;
+                            infinityCharsMatched = 1;
                             break;
 
                         default:
@@ -995,12 +995,12 @@ namespace SeltaVel.Core.JsonPlus.Converters
                             break;
                         
                         case 'N':
-                            wordChecking = 1;
+                            nanCharsMatched = 1;
                             break;
 
                         // An unsigned "Infinity", as float.PositiveInfinity is written, is positive.
                         case 'I':
-                            wordChecking2 = 1;
+                            infinityCharsMatched = 1;
                             strictlyPositive = true;
                             break;
 
@@ -1010,20 +1010,20 @@ namespace SeltaVel.Core.JsonPlus.Converters
                 }
             }
 
-            if (valueParsing || wordChecking > 0 || wordChecking2 > 0)
+            if (valueParsing || nanCharsMatched > 0 || infinityCharsMatched > 0)
             {
 
-                if (wordChecking > 0)
+                if (nanCharsMatched > 0)
                 {
-                    if (wordChecking < NOT_A_NUMBER.Length)
+                    if (nanCharsMatched < NOT_A_NUMBER.Length)
                     {
                         throw new FormatException("Wrong format for '" + RawValue + "'");
                     }
                     SubValues[comCount] = double.NaN;
                 }
-                else if (wordChecking2 > 0)
+                else if (infinityCharsMatched > 0)
                 {
-                    if (wordChecking2 < INFINITY.Length)
+                    if (infinityCharsMatched < INFINITY.Length)
                     {
                         throw new FormatException("Wrong format for '" + RawValue + "'");
                     }

@@ -24,14 +24,14 @@ namespace SeltaVel.Core.FilesAndFolders
             public void Store(IFolderSource source, List<TFile> files, string fileExtension)
             {
                 if (source.CacheKey == null) return;
-                var files2 = new CacheEntry()
+                var entry = new CacheEntry()
                 {
                     Data = files.AsReadOnly(),
                     Source = source,
                     Timestamp = source.LastModified,
                     HashCode = HashFiles(source.GetFiles("*"+fileExtension))
                 };
-                _data[source.CacheKey] = files2;
+                _data[source.CacheKey] = entry;
             }
 
             public IEnumerable<TFile> Retrieve(IFolderSource source, string fileExtension)

@@ -369,8 +369,8 @@ namespace SeltaVel.Core.Help
 		[Pure]
 		public static Quaternion RemoveRollAndPitch(Quaternion rot)
 		{
-			var eulerAngles = rot.SafeEulerAngles().y;
-			return QuaternionExtensions.Euler(0, eulerAngles, 0);
+			var yaw = rot.SafeEulerAngles().y;
+			return QuaternionExtensions.Euler(0, yaw, 0);
 		}
 
 		public static RangeAndAzimuth GetRangeAndAzimuth(Vector3 nodePos, Vector3 forward, Vector3 position)

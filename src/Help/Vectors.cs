@@ -218,8 +218,8 @@ namespace SeltaVel.Core.Help
 
             if (mag > maxDistance)
             {
-                var trueDir = reference + dir/mag*maxDistance;
-                return new Vector3(trueDir.x, y, trueDir.z);
+                var clamped = reference + dir/mag*maxDistance;
+                return new Vector3(clamped.x, y, clamped.z);
             }
 
             return desired;

@@ -29,12 +29,12 @@ namespace SeltaVel.Core.Help
             if (allowDownPathProjection)
             {
                 var waypointLine = nextNodePosition - lastNodePosition;
-                var vehToLastNode = ourPosition - lastNodePosition;
+                var lastNodeToVeh = ourPosition - lastNodePosition;
 
                 // A projection past the next node, in the line's direction, means the vehicle is beyond it.
                 // Example: nodes 100 apart, vehicle 120 along the line returns true even if far to
                 // the side.
-                if (Vector3.Dot(vehToLastNode, waypointLine) > waypointLine.sqrMagnitude)
+                if (Vector3.Dot(lastNodeToVeh, waypointLine) > waypointLine.sqrMagnitude)
                 {
                     return true;
                 }

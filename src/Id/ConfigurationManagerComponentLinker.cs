@@ -112,9 +112,9 @@ namespace SeltaVel.Core.Id
             // Guids. The dictionary stays keyed by the old Guids, and ids taken from otherLinker
             // keep theirs.
             LinkAll(otherLinker);
-            foreach (var idPair in ComponentIdDictionary.Values)
+            foreach (var componentId in ComponentIdDictionary.Values)
             {
-                idPair.Guid = Guid.NewGuid();
+                componentId.Guid = Guid.NewGuid();
             }
         }
     }

@@ -53,19 +53,19 @@ namespace SeltaVel.Core.JsonPlus
                 return;
             }
 
-            string running = qualifiedName;
+            string originalName = qualifiedName;
 
             if (_corrector.EvaluateAType(ref qualifiedName))
             {
                 jsonText = jsonText.Remove(start, length);
                 jsonText = jsonText.Insert(start, qualifiedName);
 
-                _knownOutcomes[running] = false;
-                _knownCorrections[running] = qualifiedName;
+                _knownOutcomes[originalName] = false;
+                _knownCorrections[originalName] = qualifiedName;
             }
             else
             {
-                _knownOutcomes[running] = true;
+                _knownOutcomes[originalName] = true;
             }
         }
 

@@ -60,16 +60,16 @@ namespace SeltaVel.Core.FilesAndFolders.Depreciated
         /// </summary>
         public static FileHash CalcMd5(string filename)
         {
-            var Going = new Stopwatch();
-            Going.Start();
+            var stopwatch = new Stopwatch();
+            stopwatch.Start();
 
             using (var md5 = MD5.Create())
             {
                 using (var stream = new FileStream(filename, FileMode.Open, FileAccess.Read, FileShare.ReadWrite, 1024 * 1024 * 4))
                 {
                     FileHash Result = new FileHash(BitConverter.ToString(md5.ComputeHash(stream)).Replace("-", "").ToLower());
-                    Going.Stop();
-                    Console.WriteLine("Hashing took " + Going.ElapsedMilliseconds + "ms");
+                    stopwatch.Stop();
+                    Console.WriteLine("Hashing took " + stopwatch.ElapsedMilliseconds + "ms");
                     return Result;
                 }
             }

@@ -158,9 +158,9 @@ namespace SeltaVel.Core.FilesAndFolders.FileSaveLogic
                     using (ZipArchive archive = new ZipArchive(zipToOpen, ZipArchiveMode.Create))
                     {
                         // Data is stored as a single entry, and CheckSave reads the first entry.
-                        ZipArchiveEntry readmeEntry = archive.CreateEntry("contents.txt", CompressionLevel.Fastest);
+                        ZipArchiveEntry contentsEntry = archive.CreateEntry("contents.txt", CompressionLevel.Fastest);
 
-                        using (Stream stream = readmeEntry.Open())
+                        using (Stream stream = contentsEntry.Open())
                         {
                             using (StreamWriter writer = new StreamWriter(stream))
                             {

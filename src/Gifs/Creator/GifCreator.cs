@@ -30,13 +30,13 @@ namespace SeltaVel.Core.Gifs.Creator
                 using (FileStream fs = files[frame].OpenRead())
                 {
                     // Frames are told apart by their byte length and a hash of their contents.
-                    string ls;
+                    string contentKey;
                     using (SHA256 sha = SHA256.Create())
-                        ls = fs.Length + ":" + System.Convert.ToBase64String(sha.ComputeHash(fs));
+                        contentKey = fs.Length + ":" + System.Convert.ToBase64String(sha.ComputeHash(fs));
 
                     KeyFrame kf;
 
-                    if (hash.TryGetValue(ls, out kf))
+                    if (hash.TryGetValue(contentKey, out kf))
                     {
                         // A repeat adds to the use count of the first frame with that content; it
                         // gets no file of its own.
@@ -46,7 +46,7 @@ namespace SeltaVel.Core.Gifs.Creator
                     {
                         // Keeps the index of the first file with this content, which is the file
                         // that gets copied.
-                        hash[ls] = new KeyFrame(newFrame++, frame);
+                        hash[contentKey] = new KeyFrame(newFrame++, frame);
                     }
                 }
             }

@@ -37,12 +37,12 @@ namespace SeltaVel.Core.IntegrationTests.Verifiables
         /// </summary>
         public void Add(int localID, Guid verificationId, params System.Type[] requirementsVerified)
         {
-            var verideal = new Verification(verificationId, requirementsVerified);
+            var verification = new Verification(verificationId, requirementsVerified);
 
-            Verifications.Add(verideal);
+            Verifications.Add(verification);
             if(_localIdDictionary.ContainsKey(localID))
                 throw new Exception($"LocalID key {localID} already exists");
-            _localIdDictionary.Add(localID, verideal);
+            _localIdDictionary.Add(localID, verification);
 
             // The first verification registered for a type owns it. Later ones for the same type
             // are only reachable by local id.
@@ -50,7 +50,7 @@ namespace SeltaVel.Core.IntegrationTests.Verifiables
             {
                 if (!_requirmentTypeDictionary.ContainsKey(type))
                 {
-                    _requirmentTypeDictionary[type] = verideal;
+                    _requirmentTypeDictionary[type] = verification;
                 }
             }
         }

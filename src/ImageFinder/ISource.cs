@@ -2,22 +2,18 @@ using System.Collections.Generic;
 
 namespace SeltaVel.Core.ImageFinder
 {
-	/// <summary>
-	/// The type parameter is named IAsset and hides the IAsset interface of this namespace inside
-	/// this declaration.
-	/// </summary>
-	public interface ISource<IAsset>
+	public interface ISource<TAsset>
 	{
 		/// <summary>
 		/// Fills the caller's list rather than returning a new one, so the caller owns and reuses
 		/// it.
 		/// </summary>
-		void GetAssets(string tag, List<IAsset> images);
+		void GetAssets(string tag, List<TAsset> images);
 
 		bool IsPersonal { get; }
 
 		bool IsSingleton { get; }
 
-		Dictionary<string, List<IAsset>> GetAll();
+		Dictionary<string, List<TAsset>> GetAll();
 	}
 }

@@ -24,11 +24,11 @@ namespace SeltaVel.Core.ImageFinder.CharacterClipPacks
 			for (int i = 0; i < Stuff.Length / 2; i++)
 			{
 				string name = Stuff[i * 2];
-				string text = Stuff[i * 2 + 1];
-				string text2 = HashName + "_" + text;
+				string clipName = Stuff[i * 2 + 1];
+				string tag = HashName + "_" + clipName;
 				// Receives the prefixed key, not the bare clip name.
-				HashBeingAdded(text2);
-				dictionary.AddItem(text2, new SoundResources(new LoaderSimpleFromAssetBundle<AudioClip>(name, _bundle)));
+				HashBeingAdded(tag);
+				dictionary.AddItem(tag, new SoundResources(new LoaderSimpleFromAssetBundle<AudioClip>(name, _bundle)));
 			}
 		}
 

@@ -33,11 +33,11 @@ namespace SeltaVel.Core.ImageFinder.CharacterClipPacks
 					ILabel label;
 					if (_labels.GetLabel(name, out label))
 					{
-						string text = HashName + "_" + name;
+						string tag = HashName + "_" + name;
 						SoundResources soundResources = new SoundResources(_clip);
 						soundResources.StartTime = label.StartTime;
 						soundResources.EndTime = label.StopTime;
-						dictionary.AddItem(text, soundResources);
+						dictionary.AddItem(tag, soundResources);
 					}
 				}
 				else

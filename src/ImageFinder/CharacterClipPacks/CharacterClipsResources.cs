@@ -13,9 +13,9 @@ namespace SeltaVel.Core.ImageFinder.CharacterClipPacks
 			for (int i = 0; i < Stuff.Length / 2; i++)
 			{
 				string path = Stuff[i * 2];
-				string text = Stuff[i * 2 + 1];
-				string text2 = HashName + "_" + text;
-				dictionary.AddItem(text2, new SoundResources(new AudioClipLoader(path)));
+				string clipName = Stuff[i * 2 + 1];
+				string tag = HashName + "_" + clipName;
+				dictionary.AddItem(tag, new SoundResources(new AudioClipLoader(path)));
 			}
 		}
 

@@ -27,16 +27,16 @@ namespace SeltaVel.Core.Frames
       float altitudeAt = UniMath.MainFrame.GetAltitude((PosRot) ray.origin);
       // Walks along the ray until the vertical drop equals the altitude. Example: origin altitude
       // 100 with dir (1,-2,0) gives origin + (50,-100,0).
-      Vector3 vector3 = (Vector3) ray.origin + ray.direction / Mathf.Abs(ray.direction.y) * Mathf.Abs(altitudeAt);
+      Vector3 seaLevelPoint = ray.origin + ray.direction / Mathf.Abs(ray.direction.y) * Mathf.Abs(altitudeAt);
       // Accepted only when the ray points toward sea level from the side it starts on.
       if ((double) ray.direction.y < 0.0 && (double) ray.origin.y > 0.0)
       {
-        mousePositionAtSeaLevel = vector3;
+        mousePositionAtSeaLevel = seaLevelPoint;
         return true;
       }
       if ((double) ray.direction.y > 0.0 && (double) ray.origin.y < 0.0)
       {
-        mousePositionAtSeaLevel = vector3;
+        mousePositionAtSeaLevel = seaLevelPoint;
         return true;
       }
       mousePositionAtSeaLevel = Vector3.zero;
@@ -45,14 +45,14 @@ namespace SeltaVel.Core.Frames
 
     public static bool MousePositionAtSeaLevelSphericalPlanet(out Vector3 position)
     {
-      Ray ray1 = Get.CamData.Main.ScreenPointToRay(Input.mousePosition);
+      Ray frameRay = Get.CamData.Main.ScreenPointToRay(Input.mousePosition);
       IGlobalPosition globalPosition = Get.CamData.GlobalPosition;
       UniversalTransform coord = globalPosition.GetCoord();
-      Ray ray2 = new Ray(globalPosition.GetFrame().FramePositionToUniversalPosition(ray1.origin).ToSingle(), globalPosition.GetFrame().FrameDirectionToUniversalDirection(ray1.direction));
+      Ray universeRay = new Ray(globalPosition.GetFrame().FramePositionToUniversalPosition(frameRay.origin).ToSingle(), globalPosition.GetFrame().FrameDirectionToUniversalDirection(frameRay.direction));
       RaySphereIntersection sphereIntersection = new RaySphereIntersection();
       // Starts inside the planet are excluded, and the range of 1e8 sets the furthest point that
       // can be picked.
-      if (!sphereIntersection.CheckIntersection(coord.ClosestPlanet.PlanetCentre.ToSingle(), (float) coord.ClosestPlanet.PlanetRadius, ray2.origin, ray2.direction, 1E+08f, false))
+      if (!sphereIntersection.CheckIntersection(coord.ClosestPlanet.PlanetCentre.ToSingle(), (float) coord.ClosestPlanet.PlanetRadius, universeRay.origin, universeRay.direction, 1E+08f, false))
       {
         position = Vector3.zero;
         return false;
@@ -68,20 +68,20 @@ namespace SeltaVel.Core.Frames
     /// </summary>
     public static bool MousePositionInFrame(IReferenceFrame frame, out Vector3 position)
     {
-      Ray ray1 = Get.CamData.Main.ScreenPointToRay(Input.mousePosition);
-      Vector3 vector3_1 = Vector3.zero;
-      Vector3 dir = frame.GameToFrame_Direction(ray1.direction);
-      Vector3 point = frame.GlobalPositionToLocalPosition(ray1.origin);
+      Ray ray = Get.CamData.Main.ScreenPointToRay(Input.mousePosition);
+      Vector3 framePoint = Vector3.zero;
+      Vector3 dir = frame.GameToFrame_Direction(ray.direction);
+      Vector3 point = frame.GlobalPositionToLocalPosition(ray.origin);
       if ((double) dir.y != 0.0)
       {
         float f = Mathf.Abs(point.y);
-        Vector3 vector3_2 = point + dir / Mathf.Abs(dir.y) * f;
+        Vector3 planeHit = point + dir / Mathf.Abs(dir.y) * f;
         if ((double) dir.y < 0.0 && (double) point.y > 0.0)
-          vector3_1 = vector3_2;
+          framePoint = planeHit;
         else if ((double) dir.y > 0.0 && (double) point.y < 0.0)
-          vector3_1 = vector3_2;
+          framePoint = planeHit;
       }
-      position = frame.FrameToGame_Scale(vector3_1);
+      position = frame.FrameToGame_Scale(framePoint);
       return true;
     }
   }

@@ -18,33 +18,33 @@ namespace SeltaVel.Core.Help
     /// </summary>
     public static Vector3 MoveAToBAtSpeed(Vector3 A, Vector3 B, float speed)
     {
-      Vector3 vector3 = B - A;
-      float magnitude = vector3.magnitude;
+      Vector3 step = B - A;
+      float magnitude = step.magnitude;
       if ((double) magnitude > 0.0001)
       {
-        vector3 /= magnitude;
-        vector3 *= Mathf.Min(speed * GameTimer.Instance.DeltaTimeCache, magnitude);
+        step /= magnitude;
+        step *= Mathf.Min(speed * GameTimer.Instance.DeltaTimeCache, magnitude);
       }
       else
-        vector3 = Vector3.zero;
-      return vector3;
+        step = Vector3.zero;
+      return step;
     }
 
     public static Vector3 MoveAToBAtSpeedNoY(Vector3 A, Vector3 B, float speed)
     {
-      Vector3 vector3 = B - A;
+      Vector3 step = B - A;
       // The height difference is dropped before measuring, so the step and the stop test are
       // horizontal only.
-      vector3.y = 0.0f;
-      float magnitude = vector3.magnitude;
+      step.y = 0.0f;
+      float magnitude = step.magnitude;
       if ((double) magnitude > 9.99999974737875E-05)
       {
-        vector3 /= magnitude;
-        vector3 *= Mathf.Min(speed * GameTimer.Instance.DeltaTimeCache, magnitude);
+        step /= magnitude;
+        step *= Mathf.Min(speed * GameTimer.Instance.DeltaTimeCache, magnitude);
       }
       else
-        vector3 = Vector3.zero;
-      return vector3;
+        step = Vector3.zero;
+      return step;
     }
 
     /// <summary>
@@ -70,12 +70,12 @@ namespace SeltaVel.Core.Help
       ref Vector3 ourGlobalPos,
       float lengthOfLine)
     {
-      Vector3 vector3 = Transforms.GlobalToLocal(ourGlobalPos, lineOrigin, lineOrientation);
-      if ((double) lengthOfLine >= (double) vector3.z && -(double) lengthOfLine <= (double) vector3.z)
+      Vector3 localPos = Transforms.GlobalToLocal(ourGlobalPos, lineOrigin, lineOrientation);
+      if ((double) lengthOfLine >= (double) localPos.z && -(double) lengthOfLine <= (double) localPos.z)
       {
-        vector3.x = 0.0f;
-        vector3.y = 0.0f;
-        ourGlobalPos = Transforms.LocalToGlobal(vector3, lineOrigin, lineOrientation);
+        localPos.x = 0.0f;
+        localPos.y = 0.0f;
+        ourGlobalPos = Transforms.LocalToGlobal(localPos, lineOrigin, lineOrientation);
         return false;
       }
 
@@ -91,10 +91,10 @@ namespace SeltaVel.Core.Help
       Vector3 ourGlobalPos,
       float lengthOfLine)
     {
-      Vector3 vector3 = Transforms.GlobalToLocal(ourGlobalPos, lineOrigin, lineOrientation);
-      vector3.x = 0.0f;
-      vector3.y = 0.0f;
-      ourGlobalPos = Transforms.LocalToGlobal(vector3, lineOrigin, lineOrientation);
+      Vector3 localPos = Transforms.GlobalToLocal(ourGlobalPos, lineOrigin, lineOrientation);
+      localPos.x = 0.0f;
+      localPos.y = 0.0f;
+      ourGlobalPos = Transforms.LocalToGlobal(localPos, lineOrigin, lineOrientation);
       return ourGlobalPos + lineOrientation * Vector3.forward * lengthOfLine;
     }
   }

@@ -37,7 +37,7 @@ namespace SeltaVel.Core.Help
         return;
       if (this._slowRecalcCoroutine.State != CoroutineState.Finished)
         this._slowRecalcCoroutine.Stop();
-      this._slowRecalcCoroutine = (CoroutineController) null;
+      this._slowRecalcCoroutine = null;
     }
 
     public InertiaTensorCalculation(Rigidbody r) => this._myRigidbody = r;
@@ -56,7 +56,7 @@ namespace SeltaVel.Core.Help
         this.RecalculationNeeded = false;
         // Started through DispatchToMainThread, so the coroutine and its final Reapply run on the
         // main thread.
-        GameEvents.Callbacks.DispatchToMainThread((Action) (() => this._slowRecalcCoroutine = CoroutineLaunch.StartThisCoroutineAndReturnController((IEnumerator) this.IeCalculateInertialTensorSlow(localCom, moments))));
+        GameEvents.Callbacks.DispatchToMainThread(() => this._slowRecalcCoroutine = CoroutineLaunch.StartThisCoroutineAndReturnController(this.IeCalculateInertialTensorSlow(localCom, moments)));
       }
     }
 
@@ -90,7 +90,7 @@ namespace SeltaVel.Core.Help
           // Yield every 100 live moments to spread the work over frames. Dead moments are not
           // counted.
           if (ii % 100 == 0)
-            yield return (object) null;
+            yield return null;
         }
       }
       // Each component is at least 1, so an axis with no mass spread still gets a positive value.

@@ -1,5 +1,4 @@
 using System;
-using System.Net.Mail;
 using SeltaVel.Core.Faults;
 using Exception = System.Exception;
 
@@ -36,7 +35,7 @@ namespace SeltaVel.Core.Logger.Consumers
                         }
                         else
                         {
-                            EmailDeveloper.SendEmail("Log message", log.Message, (Attachment)null);
+                            EmailDeveloper.SendEmail("Log message", log.Message, null);
                         }
                     }
                 }

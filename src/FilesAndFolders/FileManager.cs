@@ -30,9 +30,7 @@ namespace SeltaVel.Core.FilesAndFolders
         public TTypeIn Load(Tcode code)   
         {
             string fileName = Path.Combine(_directory, EncoderFunction(code.ToString()));
-            TTypeIn bp = LoadFunction(fileName);
-
-            return bp;
+            return LoadFunction(fileName);
         }
 
         public bool Exists(Tcode code)

@@ -46,8 +46,7 @@ namespace SeltaVel.Core.Help
         public static int DecodeFlag(float color)
         { 
             int f1 = Mathf.RoundToInt(color*255);
-            int f2 = f1 % 8;
-            return f2;
+            return f1 % 8;
         }
 
         public static Color CleanUpColorBeforePassingOut(Color color, float damageLevel = 0f, int flagToSend = 0, int flagToSendRed = -1, int flagToSendAlpha = 1)

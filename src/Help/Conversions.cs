@@ -76,8 +76,7 @@ namespace SeltaVel.Core.Help
       byte[] b = new byte[ints.Length * 4];
       for (int j = 0; j < b.Length; j++)
         b[j] = (byte)((ints[j / 4] & 0xFF << 8 * (3 - j % 4)) >> 8 * (3 - j % 4));
-      Guid ret = new Guid(b);
-      return ret;
+      return new Guid(b);
     }
 
     /// <summary>

@@ -141,9 +141,7 @@ namespace SeltaVel.Core.Help
             var option2 = locations.HasFlag(StreamingFolderLocations.FtdProject) ? new DirectoryInfo(Path.Combine(Repos, "FTD/Assets/StreamingAssets")) : null;
             var option3 = locations.HasFlag(StreamingFolderLocations.CustomDeveloperPaths) ? new DirectoryInfo("U:/Dev/FtD/New project/FtD/Assets/StreamingAssets/") : null;
 
-            var sds = MultiUserDir.FindBestDirectory(new[] { option1, option2, option3 });
-
-            return sds;
+            return MultiUserDir.FindBestDirectory(new[] { option1, option2, option3 });
         }
     }
 }

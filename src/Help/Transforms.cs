@@ -69,8 +69,7 @@ namespace SeltaVel.Core.Help
 
         public static Quaternion LocalRotationToGlobalRotation(this Quaternion local, Quaternion parentRotation)
         {
-            Quaternion r = parentRotation * local;
-            return r;
+            return parentRotation * local;
         }
 
         public static Matrix4x4 LocalMatrixToGlobalMatrix(Matrix4x4 parent, Matrix4x4 childLocal)

@@ -13,9 +13,9 @@ namespace SeltaVel.Core.Intersections
         public static Vector3 ProjectPointLine(Vector3 point, Vector3 lineStart, Vector3 lineEnd)
         {
             var rhs = point - lineStart;
-            var vector2 = lineEnd - lineStart;
-            var magnitude = vector2.magnitude;
-            var lhs = vector2;
+            var line = lineEnd - lineStart;
+            var magnitude = line.magnitude;
+            var lhs = line;
             // For a segment this short, the clamp range is about zero, so the result is about
             // lineStart.
             if (magnitude > 1E-06f)
@@ -24,8 +24,8 @@ namespace SeltaVel.Core.Intersections
             }
             // Clamping keeps the result on the segment. With start (0,0,0), end (10,0,0) and point
             // (15,3,0), the dot of 15 becomes 10, giving (10,0,0) at a distance of about 5.83.
-            var num2 = Mathf.Clamp(Vector3.Dot(lhs, rhs), 0f, magnitude);
-            return lineStart + (lhs*num2);
+            var along = Mathf.Clamp(Vector3.Dot(lhs, rhs), 0f, magnitude);
+            return lineStart + (lhs*along);
         }
 
 

@@ -183,8 +183,7 @@ namespace SeltaVel.Core.FilesAndFolders.FileSaveLogic
             // A negative iteration is clamped to 0. For example, ("a.json", -2) gives
             // "a.json.Temp0".
             iteration = Math.Max(0, iteration);
-            string s = filePath + ".Temp" + iteration;
-            return s;
+            return filePath + ".Temp" + iteration;
         }
 
 

@@ -43,17 +43,17 @@ namespace SeltaVel.Core.Ballistics.Internal
         {
             // Inputs are converted from SI to pounds and inches because the formula works in those
             // units.
-            w = (projectileMassKg*2.20462f);
-            C = (powderMassKg*2.20462f);
+            w = (projectileMassKg*U.Kg2Lb);
+            C = (powderMassKg*U.Kg2Lb);
 
-            bl = (barrelLengthMetres*39.3701f);
+            bl = (barrelLengthMetres*U.M2In);
 
-            Lp = (powderTubeMetres*39.3701f);
+            Lp = (powderTubeMetres*U.M2In);
 
             // Cubic metres to cubic inches needs the inch factor three times.
-            K0 = (chamberVolumeCubicMetres*39.3701f*39.3701f*39.3701f);
+            K0 = (chamberVolumeCubicMetres*U.M2In*U.M2In*U.M2In);
 
-            d = (boreDiameterMetres*39.3701f);
+            d = (boreDiameterMetres*U.M2In);
         }
 
         public MuzzleVelocity(float projectileMassKg, float powderMassKg, float barrelLengthMetres, float boreDiameterMetres)
@@ -116,11 +116,11 @@ namespace SeltaVel.Core.Ballistics.Internal
             PHI = 2.0f/(gamma - 1.0f)*(1.0f - Mathf.Pow(r, 1.0f - gamma));
             float oose1 = F*C/(w1 + C/3.0f);
             float oose2 = M + Zb*PHI;
-            float oose3 = K*oose1*oose2;
-            float oose4 = Mathf.Sqrt(oose3);
+            float velocitySquared = K*oose1*oose2;
+            float velocityFeetPerSecond = Mathf.Sqrt(velocitySquared);
             // The result is in feet per second and is converted to metres per second for the
             // returned speed.
-            return new Speed((double)(oose4*U.Ft2M), SpeedUnit.MetresPerSecond);
+            return new Speed((double)(velocityFeetPerSecond*U.Ft2M), SpeedUnit.MetresPerSecond);
         }
     }
 }

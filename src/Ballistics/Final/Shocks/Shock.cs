@@ -1,3 +1,4 @@
+using SeltaVel.Core.Help;
 using SeltaVel.Core.Units;
 using System;
 
@@ -71,7 +72,7 @@ namespace SeltaVel.Core.Ballistics.Final.Shocks
         {
             // Starts at 340 m/s, the speed of sound, when overpressure is zero, and rises with the
             // square root of pressure in atmospheres.
-            return new Speed(340 * Math.Sqrt(1 + 0.86 * P.atm), SpeedUnit.MetresPerSecond);
+            return new Speed(EnergyConst.speedOfSound * Math.Sqrt(1 + 0.86 * P.atm), SpeedUnit.MetresPerSecond);
         }
 
         public static Temperature Sadovsky_TemperatureShockFront(Pressure P)
@@ -235,10 +236,9 @@ namespace SeltaVel.Core.Ballistics.Final.Shocks
             // wrong root or inconsistent input.
             double cm = c0 * c0 * (v0 - v1.cM3PerGram) / Math.Pow(v0 - s * (v0 - v1.cM3PerGram), 2);
 
-            double pm = p1;
-            if (Math.Abs(cm - pm) > 0.001)
+            if (Math.Abs(cm - p1) > 0.001)
             {
-                throw new ArithmeticException($"Should balance but does not {cm} {pm}");
+                throw new ArithmeticException($"Should balance but does not {cm} {p1}");
             }
 
             return v1;

@@ -69,7 +69,7 @@ namespace SeltaVel.Core.Collections
             {
                 if (_dictionary.TryGetValue(type, out found))
                 {
-                    return (TBase)found;
+                    return found;
                 }
 
                 // The cast throws if type does not derive from TBase.

@@ -21,7 +21,7 @@ namespace SeltaVel.Core.Drawing
     private bool _configuringOrder;
     private bool _groundLocked;
     private float _maxAltitude = 0.0f;
-    private OrderPositionAndRotation _cachedOrder = (OrderPositionAndRotation) null;
+    private OrderPositionAndRotation _cachedOrder = null;
     private string _errorString = "";
     private string _extraText = "";
     public KeyCode ButtonUsed = KeyCode.Mouse1;
@@ -61,7 +61,7 @@ namespace SeltaVel.Core.Drawing
         this._orderPositionInFrame = vector3;
         this._mousePositionNowInFrame = vector3;
         this._configuringOrder = true;
-        this._cachedOrder = (OrderPositionAndRotation) null;
+        this._cachedOrder = null;
       }
       // If the mouse leaves sea level while dragging, the last valid mouse position is kept.
       if (Input.GetKey(this.ButtonUsed) && this._configuringOrder)
@@ -77,10 +77,10 @@ namespace SeltaVel.Core.Drawing
       {
         this._configuringOrder = false;
         OrderPositionAndRotation cachedOrder = this._cachedOrder;
-        this._cachedOrder = (OrderPositionAndRotation) null;
+        this._cachedOrder = null;
         return cachedOrder;
       }
-      return (OrderPositionAndRotation) null;
+      return null;
     }
 
     public bool GetPositionOfOrder(out OrderPositionAndRotation position)
@@ -90,7 +90,7 @@ namespace SeltaVel.Core.Drawing
         position = this._cachedOrder;
         return true;
       }
-      position = (OrderPositionAndRotation) null;
+      position = null;
       return false;
     }
 
@@ -108,7 +108,7 @@ namespace SeltaVel.Core.Drawing
       // position.
       this._frame.ChangeAltitudeOfFramePoint(ref localPoint, altitude, out point);
       OrderPositionAndRotation p = new OrderPositionAndRotation(localPoint, rotation, point, altitude, this._frame.FramePositionToUniversePosition(localPoint), this._frame.FramePositionToUniversePosition(point));
-      return (double) localPoint.x < (double) this._frame.RepresentedLength / 2.0 && (double) localPoint.x > -(double) this._frame.RepresentedLength / 2.0 && (double) localPoint.z < (double) this._frame.RepresentedLength / 2.0 && (double) localPoint.z > -(double) this._frame.RepresentedLength / 2.0 ? p : (OrderPositionAndRotation) null;
+      return (double) localPoint.x < (double) this._frame.RepresentedLength / 2.0 && (double) localPoint.x > -(double) this._frame.RepresentedLength / 2.0 && (double) localPoint.z < (double) this._frame.RepresentedLength / 2.0 && (double) localPoint.z > -(double) this._frame.RepresentedLength / 2.0 ? p : null;
     }
 
     /// <summary>
@@ -174,7 +174,7 @@ namespace SeltaVel.Core.Drawing
     private string GetTextForOrder()
     {
       if (!this._configuringOrder || this._cachedOrder == null)
-        return (string) null;
+        return null;
       float altitude = this._cachedOrder.Altitude;
       // Ground-locked orders show an empty label, which still passes the null check in
       // GUI_DrawOrderText.

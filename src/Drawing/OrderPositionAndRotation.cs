@@ -48,6 +48,6 @@ namespace SeltaVel.Core.Drawing
     /// <summary>
     /// All members are value types, so the copy shares no state with the original.
     /// </summary>
-    public IPositionAndRotation DeepCopy() => (IPositionAndRotation) new OrderPositionAndRotation(this.Position, this.Rotation, this.PositionAtSeaLevel, this.Altitude, this.UniversePosition, this.UniversePositionAtSeaLevel);
+    public IPositionAndRotation DeepCopy() => new OrderPositionAndRotation(this.Position, this.Rotation, this.PositionAtSeaLevel, this.Altitude, this.UniversePosition, this.UniversePositionAtSeaLevel);
   }
 }

@@ -18,6 +18,6 @@ namespace SeltaVel.Core.Drawing
       this.Rotation = rotation;
     }
 
-    public IPositionAndRotation DeepCopy() => (IPositionAndRotation) new SimplePositionAndRotation(this.Position, this.Rotation);
+    public IPositionAndRotation DeepCopy() => new SimplePositionAndRotation(this.Position, this.Rotation);
   }
 }

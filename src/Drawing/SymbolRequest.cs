@@ -66,7 +66,7 @@ namespace SeltaVel.Core.Drawing
     /// <summary>
     /// verts must be non-empty, and the whole array is passed as the index range 0 to Length.
     /// </summary>
-    public void CalculateGUIRect(Vector3[] verts) => this.GUIRect = Get.CamData.CameraTransformer.CalculateGUIRectProper(((IEnumerable<Vector3>) verts).ToList<Vector3>(), 0, verts.Length);
+    public void CalculateGUIRect(Vector3[] verts) => this.GUIRect = Get.CamData.CameraTransformer.CalculateGUIRectProper(verts.ToList(), 0, verts.Length);
 
     public delegate void DelegateFn();
   }

@@ -64,7 +64,7 @@ namespace SeltaVel.Core.Control.Tuning
 
             while (time < 10)
             {
-                var output = (float) _pid.NewMeasurementUsingDeltaTime(rampingPoint, _state.Position, dt);
+                var output = _pid.NewMeasurementUsingDeltaTime(rampingPoint, _state.Position, dt);
 
                 _system.Update(_state, output, dt);
 
@@ -84,7 +84,7 @@ namespace SeltaVel.Core.Control.Tuning
 
             while (true)
             {
-                var output = (float) _pid.NewMeasurementUsingDeltaTime(rampingPoint, _state.Position, dt);
+                var output = _pid.NewMeasurementUsingDeltaTime(rampingPoint, _state.Position, dt);
 
                 _system.Update(_state, output, dt);
                 time += dt;

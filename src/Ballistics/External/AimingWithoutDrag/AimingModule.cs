@@ -142,7 +142,7 @@ namespace SeltaVel.Core.Ballistics.External.AimingWithoutDrag
 
 		private Vector3 GetTrajectoryVelocity(Vector3 startingPosition, Vector3 targetPosition, float lob, Vector3 gravity, Vector3 inheritedPlatformVelocity)
 		{
-			Vector3 c = (float)lob * (float)lob * gravity / 2f;
+			Vector3 c = lob * lob * gravity / 2f;
 			Vector3 a = startingPosition - targetPosition;
 			Vector3 b = inheritedPlatformVelocity * lob;
 			Vector3 value = -(a + b + c) / lob;

@@ -31,10 +31,10 @@ namespace SeltaVel.Core.Collections
 
         public T Add()
         {
-            var newddeal = _Create();
-            Table.Add(newddeal);
+            var created = _Create();
+            Table.Add(created);
 
-            return newddeal;
+            return created;
         }
 
         public bool Contains(Func<T, bool> fnSearchClause, out T found)

@@ -105,12 +105,12 @@ namespace SeltaVel.Core.Control
 		/// <summary>
 		/// Accumulated time used when callers supply only deltas.
 		/// </summary>
-		float ____t = 0;
+		float _accumulatedTime = 0;
 
 		public float NewMeasurementUsingDeltaTime(float setPoint, float processVariable, float dt)
 		{
-			____t += dt;
-			return NewMeasurement(setPoint, processVariable, ____t);
+			_accumulatedTime += dt;
+			return NewMeasurement(setPoint, processVariable, _accumulatedTime);
 		}
 
 		public override float NewMeasurement(float setPoint, float processVariable, float t)
@@ -131,16 +131,16 @@ namespace SeltaVel.Core.Control
 				return 0;
 			}
 
-			var num = t - _lastt;
+			var elapsed = t - _lastt;
 
 			// A repeated timestamp would divide by zero in the derivative, so the step is skipped
 			// with state unchanged.
-			if (num == 0)
+			if (elapsed == 0)
 				return 0;
 
-			var num2 = (e - _laste) / num;
+			var errorRate = (e - _laste) / elapsed;
 
-			I += e * num;
+			I += e * elapsed;
 
 			// Keeps kI above zero so I/kI cannot divide by zero. The change is written back to the
 			// parameter.
@@ -160,11 +160,11 @@ namespace SeltaVel.Core.Control
 			if ((float)kI >= DefaultIntegral)
 				I = 0;
 			// After a gap longer than 0.5 s the accumulated integral is discarded.
-			if (num > 0.5f)
+			if (elapsed > 0.5f)
 				I = 0;
 
 
-			var toReturn = (float) kP * (e + I/(float) kI + num2 * (float) kD);
+			var toReturn = (float) kP * (e + I/(float) kI + errorRate * (float) kD);
 
 			// The unclamped value is stored here, while the returned value is clamped to the
 			// limits.

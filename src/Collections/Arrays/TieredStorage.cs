@@ -105,19 +105,19 @@ namespace SeltaVel.Core.Collections.Arrays
         {
             // The new length is the old length plus magnitude on dim; the copy range below leaves
             // the new slots null.
-            int[] oldAxisLens = new int[] { Store.GetLength(0), Store.GetLength(1), Store.GetLength(2)};
-            oldAxisLens[dim] += magnitude;
+            int[] newAxisLens = new int[] { Store.GetLength(0), Store.GetLength(1), Store.GetLength(2)};
+            newAxisLens[dim] += magnitude;
 
-            UpperTier<T>[,,] hold = new UpperTier<T>[oldAxisLens[0], oldAxisLens[1], oldAxisLens[2]];
+            UpperTier<T>[,,] hold = new UpperTier<T>[newAxisLens[0], newAxisLens[1], newAxisLens[2]];
 
             // Growing at the low end (direction 1) copies old cell i into i + magnitude; growing
             // at the high end copies it unchanged and the tail stays empty.
             int x0 = (dim == 0 && direction == 1) ? magnitude : 0;
-            int x1 = (dim == 0 && direction == -1) ? oldAxisLens[0] - magnitude : oldAxisLens[0];
+            int x1 = (dim == 0 && direction == -1) ? newAxisLens[0] - magnitude : newAxisLens[0];
             int y0 = (dim == 1 && direction == 1) ? magnitude : 0;
-            int y1 = (dim == 1 && direction == -1) ? oldAxisLens[1] - magnitude : oldAxisLens[1];
+            int y1 = (dim == 1 && direction == -1) ? newAxisLens[1] - magnitude : newAxisLens[1];
             int z0 = (dim == 2 && direction == 1) ? magnitude : 0;
-            int z1 = (dim == 2 && direction == -1) ? oldAxisLens[2] - magnitude : oldAxisLens[2];
+            int z1 = (dim == 2 && direction == -1) ? newAxisLens[2] - magnitude : newAxisLens[2];
 
             for (int x = x0; x < x1; x++)
             {

@@ -54,12 +54,12 @@ namespace SeltaVel.Core.Drawing
       // 50 above the requested max is added, so full drag reaches slightly more than maxAltitude.
       this._maxAltitude = maxAltitude + 50f;
       this._errorString = "";
-      Vector3 vector3;
+      Vector3 pressPositionInFrame;
       // A press that misses sea level does not start an order, so the release is then ignored.
-      if (Input.GetKeyDown(this.ButtonUsed) && this._frame.MousePositionAtSeaLevelInFrame(out vector3))
+      if (Input.GetKeyDown(this.ButtonUsed) && this._frame.MousePositionAtSeaLevelInFrame(out pressPositionInFrame))
       {
-        this._orderPositionInFrame = vector3;
-        this._mousePositionNowInFrame = vector3;
+        this._orderPositionInFrame = pressPositionInFrame;
+        this._mousePositionNowInFrame = pressPositionInFrame;
         this._configuringOrder = true;
         this._cachedOrder = null;
       }
@@ -123,13 +123,13 @@ namespace SeltaVel.Core.Drawing
       float altSetterSizeInWorld)
     {
       float magnitude = (orderNow - orderStart).magnitude;
-      float num = 0.0f;
+      float altitude = 0.0f;
       if ((double) magnitude > (double) minDistanceInWorld)
       {
         float t = Mathf.Clamp01((magnitude - minDistanceInWorld) / altSetterSizeInWorld);
-        num = maxAltitude * t;
+        altitude = maxAltitude * t;
       }
-      return num;
+      return altitude;
     }
 
     /// <summary>
@@ -164,9 +164,9 @@ namespace SeltaVel.Core.Drawing
         if (angle == -19 || angle == 19)
           current.Line(frame.GameToGameOnFrame_Position(order.PositionAtSeaLevel), frame.GameToGameOnFrame_Position(p1), Color.cyan, 2f, true);
       }
-      Vector3 point0_1 = frame.GameToGameOnFrame_Position(order.PositionAtSeaLevel);
-      Vector3 point1_1 = frame.GameToGameOnFrame_Position(order.PositionAtSeaLevel + order.Rotation * Vector3.forward * altSetterSizeInWorld * (Mathf.Max(0.0f, order.Position.y) / Mathf.Max(1f, maxAltitude)));
-      current.Line(point0_1, point1_1, Color.cyan, 1f, true);
+      Vector3 footOnFrame = frame.GameToGameOnFrame_Position(order.PositionAtSeaLevel);
+      Vector3 altitudeTipOnFrame = frame.GameToGameOnFrame_Position(order.PositionAtSeaLevel + order.Rotation * Vector3.forward * altSetterSizeInWorld * (Mathf.Max(0.0f, order.Position.y) / Mathf.Max(1f, maxAltitude)));
+      current.Line(footOnFrame, altitudeTipOnFrame, Color.cyan, 1f, true);
       // The cross is oriented to face the camera.
       current.Cross(frame.GameToGameOnFrame_Position(order.Position), Quaternion.LookRotation(Get.CamData.Rotation * Vector3.up, Get.CamData.Rotation * Vector3.forward), frame.GameToFrame_Scale(crossSizeInWorld), Color.green, 2f);
     }

@@ -51,11 +51,11 @@ namespace SeltaVel.Core.Drawing
     {
       Vector3 startCom = this.StartCOM;
       Quaternion startRotation = this.StartRotation;
-      Quaternion quaternion = Quaternion.Inverse(startRotation) * orderR;
+      Quaternion turn = Quaternion.Inverse(startRotation) * orderR;
       for (int index = 0; index < this.Count; ++index)
       {
-        Vector3 vector3_2 = this.PRsIn[index].Position - startCom;
-        this.PRsOut[index].Position = orderP + quaternion * vector3_2;
+        Vector3 offset = this.PRsIn[index].Position - startCom;
+        this.PRsOut[index].Position = orderP + turn * offset;
         this.PRsOut[index].Rotation = orderR;
       }
     }

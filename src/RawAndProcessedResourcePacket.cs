@@ -41,23 +41,23 @@ public class RawAndProcessedResourcePacket
     /// </summary>
     public float GetFractionalComparedTo(RawAndProcessedResourcePacket P)
     {
-        float a = 0f;
-        float a2 = 0f;
+        float covered = 0f;
+        float needed = 0f;
         if (P.m > 0f)
         {
-            a2 += P.m;
-            a += Mathf.Min(P.m, this.m);
+            needed += P.m;
+            covered += Mathf.Min(P.m, this.m);
         }
         if (P.en > 0f)
         {
-            a2 += P.en;
-            a += Mathf.Min(P.en, this.en);
+            needed += P.en;
+            covered += Mathf.Min(P.en, this.en);
         }
-        if (a2 <= 0f)
+        if (needed <= 0f)
         {
             return 1f;
         }
-        return a / a2;
+        return covered / needed;
     }
 
     public override bool Equals(object obj)

@@ -25,10 +25,10 @@ namespace SeltaVel.Core.AssetReadWrite
 		public static List<DirSelect> FindStreamingFolders()
 		{
 			string streaming = Application.streamingAssetsPath;
-			string tilde = Path.GetDirectoryName(streaming);
-			string dig = Path.GetDirectoryName(tilde);
-			string subassemblyData = Path.GetDirectoryName(dig);
-			string[] directories = Directory.GetDirectories(subassemblyData, "StreamingAssets", SearchOption.AllDirectories);
+			string dataFolder = Path.GetDirectoryName(streaming);
+			string gameFolder = Path.GetDirectoryName(dataFolder);
+			string searchRoot = Path.GetDirectoryName(gameFolder);
+			string[] directories = Directory.GetDirectories(searchRoot, "StreamingAssets", SearchOption.AllDirectories);
 
 			List<DirSelect> dirSelects = new List<DirSelect>();
 

@@ -11,8 +11,7 @@ namespace SeltaVel.Core.CSharp
         {
             foreach (var thing in lst)
             {
-                I thingy = thing;
-                yield return thingy;
+                yield return thing;
             }
         }
 
@@ -21,8 +20,7 @@ namespace SeltaVel.Core.CSharp
         {
             foreach (var thing in array)
             {
-                I thingy = thing;
-                yield return thingy;
+                yield return thing;
             }
         }
     }

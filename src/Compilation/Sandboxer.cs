@@ -44,21 +44,21 @@ namespace SeltaVel.Core.Compilation
         {
          
             // Gather executing assembly
-            Assembly ass = Assembly.GetExecutingAssembly();
+            Assembly assembly = Assembly.GetExecutingAssembly();
             
             // Make restricted permissions
-            var permssionSet = new PermissionSet(PermissionState.None);
+            var permissionSet = new PermissionSet(PermissionState.None);
             // Grants only Execution, so code in the domain can run but receives no other
             // permission.
-            permssionSet.AddPermission( new System.Security.Permissions.SecurityPermission(SecurityPermissionFlag.Execution));
+            permissionSet.AddPermission( new System.Security.Permissions.SecurityPermission(SecurityPermissionFlag.Execution));
 
             AppDomainSetup domainSetup = new AppDomainSetup
             {
-                ApplicationBase = ass.Location
+                ApplicationBase = assembly.Location
             };
 
             // Create new domain
-            AppDomain domain = AppDomain.CreateDomain(domainName, null, domainSetup, permssionSet, new StrongName[]{});
+            AppDomain domain = AppDomain.CreateDomain(domainName, null, domainSetup, permissionSet, new StrongName[]{});
 
             return domain;
         }

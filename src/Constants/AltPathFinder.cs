@@ -165,11 +165,11 @@ namespace SeltaVel.Core.Constants
 
         private bool AssemblyCalls(ref string path)
         {
-            var ass = Assembly.GetEntryAssembly();
+            var assembly = Assembly.GetEntryAssembly();
             // GetEntryAssembly returns null when the process was started by unmanaged code, so the
             // executing assembly is used instead.
-            ass = ass ?? Assembly.GetExecutingAssembly();
-            path = Path.GetDirectoryName(ass.Location);
+            assembly = assembly ?? Assembly.GetExecutingAssembly();
+            path = Path.GetDirectoryName(assembly.Location);
             return Test(ref path);
         }
 

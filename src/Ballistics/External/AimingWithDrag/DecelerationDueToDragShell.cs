@@ -23,8 +23,7 @@ namespace SeltaVel.Core.Ballistics.External.AimingWithDrag
 
 		public override float GetDragCoefficient(float velocity)
 		{
-			float gx = _dragCalcG1ConversionCache * GetG1DragCoefficient(velocity);
-			return gx;
+			return _dragCalcG1ConversionCache * GetG1DragCoefficient(velocity);
 		}
 
 		/// <summary>

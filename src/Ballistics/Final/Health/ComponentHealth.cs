@@ -25,9 +25,9 @@ namespace SeltaVel.Core.Ballistics.Final.Health
         public override DamageOutcome FullyPenetrated(Length diameter, Length length)
         {
             // The hole is widened by a shared modifier before its volume is counted.
-            Length messedDiameter = diameter * BallisticConstants.Final.DamageAndDestructionDiameterModifier;
+            Length holeDiameter = diameter * BallisticConstants.Final.DamageAndDestructionDiameterModifier;
 
-            Volume vol = Volume.Cylinder(messedDiameter, length);
+            Volume vol = Volume.Cylinder(holeDiameter, length);
             // Fractions accumulate over hits and are clamped to 1; over 10% destroyed marks the
             // part destroyed.
             FractionDestroyed += (float)(vol / _callback.GetMaterialVolume());
@@ -46,9 +46,9 @@ namespace SeltaVel.Core.Ballistics.Final.Health
         {
 
             
-            Length messedDiameter = diameter * BallisticConstants.Final.DamageAndDestructionDiameterModifier;
+            Length holeDiameter = diameter * BallisticConstants.Final.DamageAndDestructionDiameterModifier;
 
-            Volume vol = Volume.Cylinder(messedDiameter, length);
+            Volume vol = Volume.Cylinder(holeDiameter, length);
             // Partial penetration adds to the damaged fraction, with the same 10% threshold as
             // full penetration.
             FractionDamaged += (float)(vol / _callback.GetMaterialVolume());

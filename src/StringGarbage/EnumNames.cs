@@ -16,7 +16,7 @@ namespace SeltaVel.Core.StringGarbage
 
             if (!Names.TryGetValue(me, out returnv))
             {
-                returnv = (string) me.ToString();
+                returnv = me.ToString();
 
                 // Once stored, a value's name is never recomputed.
                 Names.Add(me,returnv);

@@ -66,11 +66,11 @@ namespace SeltaVel.Core.Serialisation.AsDouble
         {
             if (type == HeaderByteType.Id)
             {
-                return ByteConversion.ConvertOut(Header, iHeader * 7, 3);
+                return ByteConversion.ConvertOut(Header, iHeader * _headerTotalBytes, _headerIdBytes);
             }
             else
             {
-                return ByteConversion.ConvertOutLegacyElements(Header, iHeader * 7 + 3);
+                return ByteConversion.ConvertOutLegacyElements(Header, iHeader * _headerTotalBytes + _headerIdBytes);
             }
         }
 
@@ -116,8 +116,8 @@ namespace SeltaVel.Core.Serialisation.AsDouble
             {
                 if (_headerIds.Add(i))
                 {
-                    ByteConversion.ConvertIn(Header, _headersWritten * 7, 3, i);
-                    ByteConversion.ConvertInLegacyElements(Header, _headersWritten * 7 + 3, _datasWrittenSorted);
+                    ByteConversion.ConvertIn(Header, _headersWritten * _headerTotalBytes, _headerIdBytes, i);
+                    ByteConversion.ConvertInLegacyElements(Header, _headersWritten * _headerTotalBytes + _headerIdBytes, _datasWrittenSorted);
                     _headersWritten++;
                 }
                 else
@@ -137,14 +137,14 @@ namespace SeltaVel.Core.Serialisation.AsDouble
             ByteConversion.ConvertInAnUnsignedInt(list, startByte, bytesToWrite, objectId);
             startByte += bytesToWrite;
 
-            ByteConversion.ConvertIn(list, startByte, 2, _headersWritten * 7);
+            ByteConversion.ConvertIn(list, startByte, 2, _headersWritten * _headerTotalBytes);
             startByte += 2;
             ByteConversion.ConvertIn(list, startByte, 2, 0); // In this intreation of the code it doesn't make sense to have an int
             startByte += 2;
 
             WriteInLargeNumberInPieces(list, ref startByte, _datasWrittenSorted);
 
-            for (int i = 0; i < _headersWritten * 7; i++)
+            for (int i = 0; i < _headersWritten * _headerTotalBytes; i++)
             {
                 list[startByte++] = Header[i];
             }
@@ -203,7 +203,7 @@ namespace SeltaVel.Core.Serialisation.AsDouble
 
             uint length = ByteConversion.ConvertOut(fullPacket, startFrom, 2);
             startFrom += 2;
-            _headersWritten = length / 7;
+            _headersWritten = length / _headerTotalBytes;
             _datasWrittenSorted = 0; // A reader reused for the next record starts at its first record again.
 
             ByteConversion.ConvertOut(fullPacket, startFrom, 2); // Legacy that is no longer used

@@ -128,7 +128,7 @@ namespace SeltaVel.Core.Serialisation.Bytes
             uint intValue;
 
             add = bytes[startindex];
-            intValue = (uint) add;
+            intValue = add;
 
             if (elements >= 2)	
             {
@@ -157,7 +157,7 @@ namespace SeltaVel.Core.Serialisation.Bytes
             uint add;
 
             add = bytes[startindex + 2];
-            intValue = (uint) add;
+            intValue = add;
 
             add = bytes[startindex + 3];
             intValue += add << 8;
@@ -177,7 +177,7 @@ namespace SeltaVel.Core.Serialisation.Bytes
             ulong intValue;
 
             add = bytes[startindex];
-            intValue = (ulong)add;
+            intValue = add;
 
             if (elements >= 2)  
             {
@@ -231,9 +231,7 @@ namespace SeltaVel.Core.Serialisation.Bytes
             
             var v = bytes[startindex];
 
-            bool b = v >= 1;
-
-            return b;
+            return v >= 1;
         }
 
         public static void ConvertInFloat(byte[] bytes, uint startindex, float floatValue)

@@ -141,7 +141,7 @@ namespace SeltaVel.Core.Tests.Serialisation
             Net.Update(NetworkType.Disconnected, default(NetworkPlayer));
             Helper.ReadableJson = false;
             ClearStatic(typeof(CopyPaster), "D");
-            ClearStatic(typeof(RootCopyPaster), "ravespaste");
+            ClearStatic(typeof(RootCopyPaster), "copiedBytesByType");
         }
 
         private static void ClearStatic(Type type, string field)

@@ -145,10 +145,10 @@ namespace SeltaVel.Core.Serialisation.AsDouble
 
                 return theString;
             }
-            if (FindHeader(headerId, out var length3))
+            if (FindHeader(headerId, out var length))
             {
                 theString = "";
-                for (var l = 0; l < length3; l++)
+                for (var l = 0; l < length; l++)
                     theString += (char) Data[_datasWritten++];
 
                 return theString;
@@ -220,11 +220,11 @@ namespace SeltaVel.Core.Serialisation.AsDouble
         /// <returns></returns>
         public SuperSaver ConvertToReader()
         {
-            var superSaver2 = new SuperSaver(false);
+            var reader = new SuperSaver(false);
             var list = new System.Collections.Generic.List<double>();
             Serialise(list, 0);
-            superSaver2.Deserialise(list.ToArray(), 0);
-            return superSaver2;
+            reader.Deserialise(list.ToArray(), 0);
+            return reader;
         }
     }
 }

@@ -68,10 +68,10 @@ namespace SeltaVel.Core.Serialisation.Parameters.Prototypes
 
 		public virtual bool Load(SuperSaverBytesWithId s, SaveCriteria loadCriteria, Version version)
 		{
-			uint num = 10U;
+			uint length = 10U;
 			// Mirrors the header rule in Save. When a header is expected but does not match this
 			// UniqueId, nothing loads and the method returns false.
-			bool flag = !((this.CallbackToChangeSyncroniser != null && this.CallbackToChangeSyncroniser.WriteHeader) || loadCriteria != SaveCriteria.MultiplayerSyncOfChanges) || s.ReadWriteHeader(this.UniqueId, ref num);
+			bool flag = !((this.CallbackToChangeSyncroniser != null && this.CallbackToChangeSyncroniser.WriteHeader) || loadCriteria != SaveCriteria.MultiplayerSyncOfChanges) || s.ReadWriteHeader(this.UniqueId, ref length);
 			bool result;
 			if (flag)
 			{
@@ -244,8 +244,8 @@ namespace SeltaVel.Core.Serialisation.Parameters.Prototypes
 		{
 			byte[] array = (byte[])info.GetValue("i", typeof(byte[]));
 			SuperSaverBytesWithId superSaverBytesWithId = new SuperSaverBytesWithId(false);
-			uint num = 0U;
-			superSaverBytesWithId.Deserialise(array, ref num, 1);
+			uint cursor = 0U;
+			superSaverBytesWithId.Deserialise(array, ref cursor, 1);
 			// UniqueId is taken from the stored header, so the following Load finds its own header
 			// and succeeds.
 			this.UniqueId = superSaverBytesWithId.GetFirstHeaderId();

@@ -24,12 +24,12 @@ namespace SeltaVel.Core.Serialisation.Parameters.Prototypes
                     PrototypeSystem system = current.GetSystem(obj);
                     system.Save(superSaverBytesWithId, criteria);
                 }
-                uint num = 0U;
+                uint cursor = 0U;
                 // Writes into the shared ByteStore.MegaBytes buffer and then copies out only the
-                // num bytes used; the result has to be copied before the buffer is reused.
-                superSaverBytesWithId.Serialise(ByteStore.MegaBytes, ref num, 0uL, 1);
-                byte[] array = new byte[num];
-                Buffer.BlockCopy(ByteStore.MegaBytes, 0, array, 0, (int)num);
+                // bytes used, up to the cursor; the result has to be copied before the buffer is reused.
+                superSaverBytesWithId.Serialise(ByteStore.MegaBytes, ref cursor, 0uL, 1);
+                byte[] array = new byte[cursor];
+                Buffer.BlockCopy(ByteStore.MegaBytes, 0, array, 0, (int)cursor);
                 return array;
             }
             return null;
@@ -46,7 +46,7 @@ namespace SeltaVel.Core.Serialisation.Parameters.Prototypes
             else
             {
                 // Overwrites any earlier copy for this type, so only the latest copy is kept.
-                RootCopyPaster.ravespaste[obj.GetType()] = array;
+                RootCopyPaster.copiedBytesByType[obj.GetType()] = array;
                 result = true;
             }
             return result;
@@ -58,21 +58,21 @@ namespace SeltaVel.Core.Serialisation.Parameters.Prototypes
             {
                 return false;
             }
-            return RootCopyPaster.ravespaste.ContainsKey(obj.GetType());
+            return RootCopyPaster.copiedBytesByType.ContainsKey(obj.GetType());
         }
 
         public static bool ReadyToPaste(Type objType)
         {
-            return RootCopyPaster.ravespaste.ContainsKey(objType);
+            return RootCopyPaster.copiedBytesByType.ContainsKey(objType);
         }
 
         public static void Deserialize<T>(T obj, byte[] data, SaveCriteria criteria = SaveCriteria.CopyPastingOfEverything)
         {
             SuperSaverBytesWithId superSaverBytesWithId = new SuperSaverBytesWithId(false);
-            uint num = 0U;
+            uint cursor = 0U;
             // Reads every saved entry first, and only then lets each system load from the parsed
             // set.
-            superSaverBytesWithId.Deserialise(data, ref num, 1);
+            superSaverBytesWithId.Deserialise(data, ref cursor, 1);
             ProtoSystemStub allPackages = SetFinder.GetAllPackages(obj);
             foreach (Prop current in allPackages.OurModuleProperties)
             {
@@ -88,7 +88,7 @@ namespace SeltaVel.Core.Serialisation.Parameters.Prototypes
             {
                 // Reuses the stored array, so pasting the same copy twice applies the same values
                 // both times.
-                RootCopyPaster.Deserialize<T>(obj, RootCopyPaster.ravespaste[obj.GetType()], SaveCriteria.CopyPastingOfEverything);
+                RootCopyPaster.Deserialize<T>(obj, RootCopyPaster.copiedBytesByType[obj.GetType()], SaveCriteria.CopyPastingOfEverything);
                 result = true;
             }
             else
@@ -98,6 +98,6 @@ namespace SeltaVel.Core.Serialisation.Parameters.Prototypes
             return result;
         }
 
-        private static Dictionary<Type, byte[]> ravespaste = new Dictionary<Type, byte[]>();
+        private static Dictionary<Type, byte[]> copiedBytesByType = new Dictionary<Type, byte[]>();
     }
 }

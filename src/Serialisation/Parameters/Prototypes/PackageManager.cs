@@ -117,8 +117,7 @@ namespace SeltaVel.Core.Serialisation.Parameters.Prototypes
         {
             foreach (T t in this.Packages)
             {
-                T item = t;
-                this._removeRequests.Add(item);
+                this._removeRequests.Add(t);
             }
             this.Packages.Clear();
             this.SomethingChanged(ChangeResponseType.All);
@@ -133,8 +132,7 @@ namespace SeltaVel.Core.Serialisation.Parameters.Prototypes
             base.MultiplayerChangeAcknowledged();
             foreach (T t in this.Packages)
             {
-                T t2 = t;
-                t2.MultiplayerChangeAcknowledged();
+                t.MultiplayerChangeAcknowledged();
             }
         }
 
@@ -201,19 +199,18 @@ namespace SeltaVel.Core.Serialisation.Parameters.Prototypes
                 this._removeRequests.Clear();
             }
             base.Save(s, saveCriteria);
-            foreach (T t5 in this.Packages)
+            foreach (T package in this.Packages)
             {
-                T t6 = t5;
                 // In a sync, only children flagged as changed write data, and each is acknowledged
                 // right away.
-                if (saveCriteria == SaveCriteria.MultiplayerSyncOfChanges && t6._multiplayerSyncChangeRegistered)
+                if (saveCriteria == SaveCriteria.MultiplayerSyncOfChanges && package._multiplayerSyncChangeRegistered)
                 {
-                    t6.Save(s, saveCriteria);
-                    t6.MultiplayerChangeAcknowledged();
+                    package.Save(s, saveCriteria);
+                    package.MultiplayerChangeAcknowledged();
                 }
                 else if (saveCriteria == SaveCriteria.Saving || saveCriteria == SaveCriteria.SavingOfNonDefaultValues)
                 {
-                    t6.Save(s, saveCriteria);
+                    package.Save(s, saveCriteria);
                 }
             }
         }

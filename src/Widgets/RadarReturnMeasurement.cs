@@ -31,15 +31,15 @@ namespace SeltaVel.Core.Widgets
         /// Fills the result grid and logs the sum over all 64,800 directions.
         /// </summary>
         public void MeasureAverageReturn() {
-            float num = 0f;
+            float total = 0f;
             for (int i = 0; i < _azimuths.Length; i++) {
                 for (int j = 0; j < _elevations.Length; j++) {
-                    float num2 = MeasureReturnFromAzEl(_azimuths[i], _elevations[j]);
-                    _results[i, j] = num2;
-                    num += num2;
+                    float directionReturn = MeasureReturnFromAzEl(_azimuths[i], _elevations[j]);
+                    _results[i, j] = directionReturn;
+                    total += directionReturn;
                 }
             }
-            AdvLogger.LogInfo(string.Format("Total return is {0}", num), LogOptions.OnlyInDeveloperLog);
+            AdvLogger.LogInfo(string.Format("Total return is {0}", total), LogOptions.OnlyInDeveloperLog);
         }
         
         /// <summary>
@@ -48,41 +48,41 @@ namespace SeltaVel.Core.Widgets
         /// at full area and a 10 degree miss gives area/100.
         /// </summary>
         private float MeasureReturnFromAzEl(float az, float el) {
-            Vector3 lhs = Quaternion.Euler(el - 90f, az, 0f) * Vector3.forward;
+            Vector3 direction = Quaternion.Euler(el - 90f, az, 0f) * Vector3.forward;
             // The mesh is reread for every direction; the lists are reused to avoid new
             // allocations per call.
             _mesh.GetNormals(normals);
             _mesh.GetTriangles(triangles, 0);
             _mesh.GetVertices(verts);
-            float num = 0f;
+            float total = 0f;
             // Only submesh 0 is measured; triangles come in index triples.
-            int num2 = Mathf.RoundToInt((float)(triangles.Count / 3));
-            for (int i = 0; i < num2; i++) {
-                Vector3 vector = normals[triangles[i * 3]];
-                Vector3 vector2 = normals[triangles[i * 3 + 1]];
-                Vector3 vector3 = normals[triangles[i * 3 + 2]];
+            int triangleCount = Mathf.RoundToInt((float)(triangles.Count / 3));
+            for (int i = 0; i < triangleCount; i++) {
+                Vector3 normal1 = normals[triangles[i * 3]];
+                Vector3 normal2 = normals[triangles[i * 3 + 1]];
+                Vector3 normal3 = normals[triangles[i * 3 + 2]];
                 // Face normal is approximated by the averaged vertex normals.
-                Vector3 normalized = (vector + vector2 + vector3).normalized;
-                Vector3 vector4 = Vector3.Reflect(lhs, normalized);
-                float b = Vector3.Angle(vector4, -lhs);
+                Vector3 faceNormal = (normal1 + normal2 + normal3).normalized;
+                Vector3 reflected = Vector3.Reflect(direction, faceNormal);
+                float missAngle = Vector3.Angle(reflected, -direction);
                 Vector3 v = verts[triangles[i * 3]];
                 Vector3 v2 = verts[triangles[i * 3 + 1]];
                 Vector3 v3 = verts[triangles[i * 3 + 2]];
-                float num3 = AreaOfTriangle(v, v2, v3);
-                float num4 = num3 / Mathf.Max(1f, b * b);
-                num += num4;
+                float area = AreaOfTriangle(v, v2, v3);
+                float weightedArea = area / Mathf.Max(1f, missAngle * missAngle);
+                total += weightedArea;
             }
-            return num;
+            return total;
         }
         
         /// <summary>
-        /// Area = half of |v1v2| * |v1v3| * sin(angle); 0.017453292 converts degrees to radians.
+        /// Area = half of |v1v2| * |v1v3| * sin(angle); Mathf.Deg2Rad converts degrees to radians.
         /// </summary>
         private float AreaOfTriangle(Vector3 v1, Vector3 v2, Vector3 v3) {
-            float num = Vector3.Distance(v1, v2);
-            float f = Vector3.Distance(v1, v3);
-            float num2 = Vector3.Angle(v2 - v1, v3 - v1);
-            return num * f * 0.5f * Mathf.Sin(num2 * 0.017453292f);
+            float side12 = Vector3.Distance(v1, v2);
+            float side13 = Vector3.Distance(v1, v3);
+            float angle = Vector3.Angle(v2 - v1, v3 - v1);
+            return side12 * side13 * 0.5f * Mathf.Sin(angle * Mathf.Deg2Rad);
         }
         
         private List<Vector3> normals = new List<Vector3>();

@@ -132,9 +132,9 @@ namespace SeltaVel.Core.Threading
             {
                 // Copied into a local so each lambda captures its own item instead of a shared
                 // variable.
-                T uut = toCallOn[i];
+                T item = toCallOn[i];
 
-                actions[i] = () => method(uut);
+                actions[i] = () => method(item);
 
                 results[i] = actions[i].BeginInvoke(null, null);
             }

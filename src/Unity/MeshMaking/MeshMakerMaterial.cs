@@ -63,7 +63,7 @@ namespace SeltaVel.Core.Unity.MeshMaking
 
             List<CombinerInstance> list = new List<CombinerInstance>(infoList.Count());
 
-            int num = 0;
+            int vertexCount = 0;
 
             foreach (MeshInfo meshInfo in infoList)
             {
@@ -72,9 +72,9 @@ namespace SeltaVel.Core.Unity.MeshMaking
 
                 // An info that would reach the limit is skipped and not counted, so a later one that
                 // fits is kept. Example: 59,000 plus 2,000 is skipped, and a following 100 is kept.
-                if (num + meshInfo.VertexCount >= _vertLimit) continue; 
+                if (vertexCount + meshInfo.VertexCount >= _vertLimit) continue; 
 
-                num += meshInfo.VertexCount;
+                vertexCount += meshInfo.VertexCount;
                 
                 list.Add(
                     new CombinerInstance(

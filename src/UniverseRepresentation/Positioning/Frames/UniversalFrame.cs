@@ -147,7 +147,7 @@ namespace SeltaVel.Core.UniverseRepresentation.Positioning.Frames
             Vector3d camCord = frame.UniversalPosition;   
             Vector3d planetCenter = closestPlanet.PlanetCentre;
             
-            Vector3d gravityVector = (camCord - planetCenter).normalized;
+            Vector3d upVector = (camCord - planetCenter).normalized;
             
             // Projects the position onto the planet surface; a point above the surface is moved 10
             // units along +Y and projected back, giving a tangent that points roughly toward +Y.
@@ -162,7 +162,7 @@ namespace SeltaVel.Core.UniverseRepresentation.Positioning.Frames
                 
             // Up is the direction away from the planet centre and forward is the tangent; this is
             // undefined right at the centre or straight above a pole on the Y axis.
-            return Quaternion.LookRotation(forwardVector.ToSingle(), gravityVector.ToSingle());
+            return Quaternion.LookRotation(forwardVector.ToSingle(), upVector.ToSingle());
         }
 
         /// <summary>

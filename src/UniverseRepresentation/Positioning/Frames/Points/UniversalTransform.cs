@@ -70,11 +70,11 @@ namespace SeltaVel.Core.UniverseRepresentation.Positioning.Frames.Points
             UniversalPosition = PosOnSkin(azEl, planet);
             // A point 0.1 lower in elevation on the same surface gives the forward direction along
             // the ground.
-            Vector3d up = PosOnSkin(new AzEl(azEl.Az, azEl.El - .1f), planet);
-            Vector3d forward = (up - UniversalPosition).normalized;
+            Vector3d pointAhead = PosOnSkin(new AzEl(azEl.Az, azEl.El - .1f), planet);
+            Vector3d forward = (pointAhead - UniversalPosition).normalized;
             // Outward normal from the planet centre, used as the up vector.
-            Vector3d up2 = Up(azEl);
-            UniversalRotation = Quaternion.LookRotation(forward.ToSingle(), up2.ToSingle());
+            Vector3d up = Up(azEl);
+            UniversalRotation = Quaternion.LookRotation(forward.ToSingle(), up.ToSingle());
             _closestPlanet = planet;
         }
 

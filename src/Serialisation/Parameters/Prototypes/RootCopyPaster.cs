@@ -25,8 +25,8 @@ namespace SeltaVel.Core.Serialisation.Parameters.Prototypes
                     system.Save(superSaverBytesWithId, criteria);
                 }
                 uint cursor = 0U;
-                // Writes into the shared ByteStore.MegaBytes buffer and then copies out only the
-                // bytes used, up to the cursor; the result has to be copied before the buffer is reused.
+                // Writes into the shared ByteStore.MegaBytes buffer and then copies out only the bytes
+                // used, up to the cursor; the result has to be copied before the buffer is reused.
                 superSaverBytesWithId.Serialise(ByteStore.MegaBytes, ref cursor, 0uL, 1);
                 byte[] array = new byte[cursor];
                 Buffer.BlockCopy(ByteStore.MegaBytes, 0, array, 0, (int)cursor);

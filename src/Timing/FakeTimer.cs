@@ -11,7 +11,7 @@ namespace SeltaVel.Core.Timing
         /// </summary>
         public float DeltaTimeCache { get; set; } = 0.025f;
 
-        public float FixedDeltaTimeCache { get; set; } = 0.025f;
+        public float FixedDeltaTimeCache { get; set; } = Constants.Get.FixedDt;
 
         public float TimeCache { get; set; } = 0;
         public float RealTimeSinceStartUpCache { get; set; } = 0;

@@ -59,9 +59,9 @@ namespace SeltaVel.Core.Widgets
         /// 1.
         /// </summary>
         public float Enlarge(float maximumEnlargementFactor, float backToUnityTime, float stayLargeDuration = 0f) {
-            float num = Mathf.Max(0f, this.TimeSince - stayLargeDuration);
-            float num2 = maximumEnlargementFactor / System.Math.Max(1f, num * backToUnityTime);
-            return Mathf.Max(1f, num2);
+            float timeAfterHold = Mathf.Max(0f, this.TimeSince - stayLargeDuration);
+            float scale = maximumEnlargementFactor / System.Math.Max(1f, timeAfterHold * backToUnityTime);
+            return Mathf.Max(1f, scale);
         }
         
         protected float _tic;

@@ -7,9 +7,9 @@ namespace SeltaVel.Core.Widgets
     public class SimpleThreadedAccumulator
     {
         public float Done() {
-            float num = this.InThreadCounter - this.ToUse;
+            float increase = this.InThreadCounter - this.ToUse;
             this.ToUse = this.InThreadCounter;
-            return num;
+            return increase;
         }
         
         public void Start() {

@@ -10,23 +10,23 @@ namespace SeltaVel.Core.Widgets.SoundMuting
         public List<SoundMuteReason> Reasons = new List<SoundMuteReason>();
         
         public float GetVolume() {
-            float num = 1f;
+            float volume = 1f;
             int count = this.Reasons.Count;
-            int num2 = 0;
-            while (num2 < count) {
+            int index = 0;
+            while (index < count) {
                 // Reasons whose condition no longer holds are removed while iterating; the index
                 // steps back so the shifted next item is not skipped.
-                if (this.Reasons[num2].StillApplied()) {
-                    num = Mathf.Min(this.Reasons[num2].Volume, num);
+                if (this.Reasons[index].StillApplied()) {
+                    volume = Mathf.Min(this.Reasons[index].Volume, volume);
                 }
                 else {
-                    this.Reasons.RemoveAt(num2);
-                    num2--;
+                    this.Reasons.RemoveAt(index);
+                    index--;
                     count--;
                 }
-                num2++;
+                index++;
             }
-            return num;
+            return volume;
         }
     }
 }

@@ -9,7 +9,7 @@ namespace SeltaVel.Core.Serialisation.AsDouble
 
         public int NextReadElement { get; private set; }
 
-        public static double[] DataArray = new double[500];
+        public static double[] DataArray = new double[DiskArrayBase.DATA_ARRAY_SIZE];
 
 
         public FromDisk Upgrade()

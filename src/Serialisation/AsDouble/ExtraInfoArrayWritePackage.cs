@@ -7,7 +7,7 @@ namespace SeltaVel.Core.Serialisation.AsDouble
     {
         public Incrementor ElementsUsed { get; private set; }
 
-        public static double[] DataArray = new double[500];
+        public static double[] DataArray = new double[DiskArrayBase.DATA_ARRAY_SIZE];
 
         public static float DelimiterOpen  = 8787878;
         public static float DelimiterClose = 9797979;

@@ -22,7 +22,7 @@ namespace SeltaVel.Core.Serialisation.AsDouble
         /// Shared by every instance. GetForBlockIndex and the array constructor overwrite it, so
         /// two readers alive at once read the same data.
         /// </summary>
-        public static double[] Array = new double[500];
+        public static double[] Array = new double[DiskArrayBase.DATA_ARRAY_SIZE];
 
         public FromDisk(int elementsUsed)
         {

@@ -11,7 +11,7 @@ namespace SeltaVel.Core.Serialisation.AsDouble
     /// </summary>
     public class ToDisk : IToDisk
     {
-        public static double[] Array = new double[500];
+        public static double[] Array = new double[DiskArrayBase.DATA_ARRAY_SIZE];
         public Incrementor ElementsUsed { get; private set; }
         /// <summary>
         /// Both marker values are floats stored in the double array. A marker written as type plus

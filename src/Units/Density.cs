@@ -114,8 +114,7 @@ namespace SeltaVel.Core.Units
         public SpecificVolume OneOver()
         {
             // Inverts in g/cm³ to match SpecificVolume's unit. A zero density gives infinity.
-            var num = 1 / gPerCM3;
-            return new SpecificVolume(num, SpecificVolumeUnit.cM3PerGram);
+            return new SpecificVolume(1 / gPerCM3, SpecificVolumeUnit.cM3PerGram);
         }
 
         /// <summary>

@@ -83,8 +83,7 @@ namespace SeltaVel.Core.Units
         public Irradiance RemoveSqrtHzAndGetForIntegrationPeriod(Time integrationPeriod)
         {
             double frequency = integrationPeriod.Rate.PerSecond;
-            Irradiance applyIntPeriod = this*Math.Sqrt(frequency);
-            return applyIntPeriod;
+            return this*Math.Sqrt(frequency);
         }
 
         /// <summary>

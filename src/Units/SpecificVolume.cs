@@ -33,8 +33,7 @@ namespace SeltaVel.Core.Units
         {
             // A zero value gives an infinite density under double rules. Example: 0.5 cm³/g gives
             // 2 g/cm³.
-            var num = 1 / cM3PerGram;
-            return new Density(num, DensityUnit.gPerCM3);
+            return new Density(1 / cM3PerGram, DensityUnit.gPerCM3);
         }
     }
 }

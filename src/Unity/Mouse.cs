@@ -15,8 +15,7 @@ namespace SeltaVel.Core.Unity {
         public static Vector2 MousePositionToGuiCoords_GuiOnly() {
             Vector3 mouse = Input.mousePosition;
             mouse.y = Screen.height - mouse.y;
-            var mouseGui = GUIUtility.ScreenToGUIPoint(new Vector2(mouse.x, mouse.y));
-            return mouseGui;
+            return GUIUtility.ScreenToGUIPoint(new Vector2(mouse.x, mouse.y));
         }
     }
 }

@@ -14,8 +14,7 @@ namespace SeltaVel.Core.Serialisation.AsDouble
 
         public FromDisk Upgrade()
         {
-            FromDisk package = new FromDisk(DataArray, this.ElementsUsed, this.NextReadElement);
-            return package;
+            return new FromDisk(DataArray, this.ElementsUsed, this.NextReadElement);
         }
 
         public ExtraInfoArrayReadPackage(double[] DataArray)

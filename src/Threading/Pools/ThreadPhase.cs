@@ -122,15 +122,13 @@ namespace SeltaVel.Core.Threading.Pools
 
         public bool GetJob(out IThreadTask threadTask)
         {
-            if (_tasks.TryDequeue(out threadTask))
-            {
-                // Counted at dequeue, before the job runs. Each successful GetJob must be paired
-                // with JobFinished.
-                if (threadTask != null && threadTask.HasToBeFinishedAtTheEndOfThePhase) Interlocked.Increment(ref _nbJobsRunningOnOtherThreads);
-                return true;
-            }
-
-            return false;
+            // Counted before the dequeue, so Reset never sees zero while a phase-bound job is taken
+            // but not yet counted; a miss, or a job not bound to the phase, gives the count back.
+            // Each successful GetJob must be paired with JobFinished.
+            Interlocked.Increment(ref _nbJobsRunningOnOtherThreads);
+            bool found = _tasks.TryDequeue(out threadTask);
+            if (!found || threadTask == null || !threadTask.HasToBeFinishedAtTheEndOfThePhase) Interlocked.Decrement(ref _nbJobsRunningOnOtherThreads);
+            return found;
         }
 
         public void JobFinished(IThreadTask threadTask)

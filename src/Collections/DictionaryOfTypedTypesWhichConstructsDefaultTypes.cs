@@ -39,27 +39,7 @@ namespace SeltaVel.Core.Collections
             return false;
         }
 
-        public TBase GetBase<T>() where T:TBase
-        {
-            TBase found;
-
-            lock (AddLock)
-            {
-                if (_dictionary.TryGetValue(typeof(T), out found))
-                {
-                    return found;
-                }
-
-                // Needs a public parameterless constructor on T; without one this throws.
-                var x = Activator.CreateInstance(typeof(T));
-
-                // Add throws on a duplicate key; the lookup and the add share one lock, so only
-                // one caller creates the instance.
-                Add(typeof(T), (TBase)x);
-
-                return (TBase)x;
-            }
-        }
+        public TBase GetBase<T>() where T:TBase => GetBase(typeof(T));
 
         public TBase GetBase(Type type)
         {
@@ -72,9 +52,12 @@ namespace SeltaVel.Core.Collections
                     return found;
                 }
 
-                // The cast throws if type does not derive from TBase.
+                // Needs a public parameterless constructor; without one this throws. The cast
+                // throws if type does not derive from TBase.
                 var x = Activator.CreateInstance(type);
 
+                // Add throws on a duplicate key; the lookup and the add share one lock, so only
+                // one caller creates the instance.
                 Add(type, (TBase)x);
 
                 return (TBase)x;

@@ -120,7 +120,7 @@ namespace SeltaVel.Core.ResourceAccess.Async.Materials
                 }
                 else
                 {
-                    CoroutineLaunch.StartThisCoroutine(AsyncAddTexture(importer, texName));
+                    CoroutineLaunch.StartThisCoroutine(AsyncAddTexture(importer, texName, _material));
                 }
 
                 if (!string.IsNullOrEmpty(keyword))
@@ -134,11 +134,6 @@ namespace SeltaVel.Core.ResourceAccess.Async.Materials
         /// Polls every 0.1 s. For example, after 601 polls the running total first exceeds 60, and
         /// it gives up and leaves that slot without a texture.
         /// </summary>
-        private IEnumerator AsyncAddTexture(Core.ResourceAccess.Async.Textures.ITexImporter importer, string texName)
-        {
-            return AsyncAddTexture(importer, texName, _material);
-        }
-
         private IEnumerator AsyncAddTexture(Core.ResourceAccess.Async.Textures.ITexImporter importer, string texName, UnityEngine.Material material)
         {
             float totalTime = 0;

@@ -60,6 +60,7 @@ namespace SeltaVel.Core.FilesAndFolders
             var settings = new JsonSerializerSettings();
             settings.Converters = JsonPlus.Converters.JsonConverters.Converters;
             settings.TypeNameHandling = TypeNameHandling.Auto;
+            settings.SerializationBinder = JsonPlus.SaveTypesBinder.Instance;
             settings.PreserveReferencesHandling = referencesHandling;
 
 

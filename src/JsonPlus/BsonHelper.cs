@@ -41,7 +41,7 @@ namespace SeltaVel.Core.JsonPlus
             using (var ms = new MemoryStream(data))
             using (var reader = new BsonDataReader(ms))
             {
-                var serializer = JsonSerializer.Create(new JsonSerializerSettings { Converters = JsonConverters.Converters, TypeNameHandling = TypeNameHandling.Auto });
+                var serializer = JsonSerializer.Create(new JsonSerializerSettings { Converters = JsonConverters.Converters, TypeNameHandling = TypeNameHandling.Auto, SerializationBinder = SaveTypesBinder.Instance });
                 return serializer.Deserialize<T>(reader);
             }
         }

@@ -90,6 +90,7 @@ namespace SeltaVel.Core.JsonPlus
             {
                 Converters = JsonConverters.Converters,
                 TypeNameHandling = nameHandling,
+                SerializationBinder = SaveTypesBinder.Instance,
                 Error = handler,
                 PreserveReferencesHandling = referenceHandling
             };

@@ -39,6 +39,7 @@ namespace SeltaVel.Core.JsonPlus
             _settings = new JsonSerializerSettings();
             _settings.Converters = JsonConverters.Converters;
             _settings.TypeNameHandling = TypeNameHandling.Auto;
+            _settings.SerializationBinder = SaveTypesBinder.Instance;
         }
 
         public MiscDataSerialisation()
@@ -154,7 +155,7 @@ namespace SeltaVel.Core.JsonPlus
                 bool error = false;
 
                 // this handler will catch our exception
-                var settings = new JsonSerializerSettings { Converters = _settings.Converters, TypeNameHandling = _settings.TypeNameHandling };
+                var settings = new JsonSerializerSettings { Converters = _settings.Converters, TypeNameHandling = _settings.TypeNameHandling, SerializationBinder = _settings.SerializationBinder };
                 settings.Error = (sender, args) =>
                 {
                     error = true;

@@ -165,9 +165,10 @@ namespace SeltaVel.Core.JsonPlus
             // We know what the end is. The only question is whether there's a comma, or curly bracket. We need to find it.
 
             int indexOfTag = IndexOf(tag.ToCharArray(), SearchIndex, searchEndIndex);
-            SearchIndex = indexOfTag + tag.Length;
 
             if (indexOfTag < 0) return false;
+
+            SearchIndex = indexOfTag + tag.Length;
 
             int endIndex = -1;
             int i = SearchIndex;

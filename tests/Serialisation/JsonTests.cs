@@ -1,9 +1,11 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using SeltaVel.Core.JsonPlus;
 using SeltaVel.Core.Serialisation.AsDouble;
 using SeltaVel.Core.Types;
 using SeltaVel.Core.Units;
+using Newtonsoft.Json;
 using UnityEngine;
 using Xunit;
 
@@ -120,6 +122,9 @@ namespace SeltaVel.Core.Tests.Serialisation
 
             Assert.IsType<FormatException>(Record.Exception(() => Helper.ConvertJsonText<Loadout>("{\"Aim\":\"1 2,3\"}")));
             Assert.IsType<ArgumentException>(Record.Exception(() => Helper.Convert<Loadout>(Path.Combine(_folder, "missing.json"))));
+            // A type name in the text is followed for the program's own types and plain collections, not for other framework types.
+            Assert.IsType<List<int>>(Helper.ConvertJsonText<object>("{\"$type\":\"System.Collections.Generic.List`1[[System.Int32, mscorlib]], mscorlib\",\"$values\":[1]}"));
+            Assert.IsType<JsonSerializationException>(Record.Exception(() => Helper.ConvertJsonText<object>("{\"$type\":\"System.Text.StringBuilder, mscorlib\"}")));
         }
 
         [Fact]
@@ -221,6 +226,8 @@ namespace SeltaVel.Core.Tests.Serialisation
                 Assert.Equal("\"Gun\"", name);
                 Assert.Equal(13, at);
                 Assert.True(finder.FindStart("\"Count\":", ref at));
+                Assert.Equal(14, at);
+                Assert.False(finder.Find("\"Missing\":", out string _, ref at));
                 Assert.Equal(14, at);
                 Assert.False(finder.FindInt("\"Missing\":", out int missing));
                 Assert.Equal(-1, missing);

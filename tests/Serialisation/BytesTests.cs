@@ -386,6 +386,10 @@ namespace SeltaVel.Core.Tests.Serialisation
             Assert.Equal(2.5, r.HandleImportant(5, -1.0));
             Assert.Equal("wxyz", r.HandleString(6, ""));
             Assert.Equal(-1.0, r.HandleImportant(8, -1.0));
+            // Each saver has its own buffers, so a later writer leaves a reader's data alone.
+            SuperSaver converted = w.ConvertToReader();
+            new SuperSaver(true).SaveLoadNext(7.0);
+            Assert.Equal(0.1, converted.SaveLoadNext(0.0));
 
             // Text is kept a UTF-16 unit a value, so a pair outside the basic plane reads back too.
             var pair = new SuperSaver(true);

@@ -277,6 +277,10 @@ namespace SeltaVel.Core.Tests.Widgets
                 Assert.Equal(0, store.Read(-5000, 0, 0));
             }
             Assert.Throws<NotSupportedException>(() => new HybridStorage<int>().HasEntry(0, 0, 0));
+            var oneLevel = new OneDDictionay<int>();
+            oneLevel.Write(4, 5, 6, 1);
+            oneLevel.RemoveAt(new Vector3i(4, 5, 6));
+            Assert.False(oneLevel.HasEntry(4, 5, 6));
 
             var flat = new TwoDDictionaryTwoD<int>();
             flat.Write(new Vector2i(-3, 4), 0);

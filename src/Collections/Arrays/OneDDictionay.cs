@@ -27,9 +27,14 @@ namespace SeltaVel.Core.Collections.Arrays
 
         public override void Write(int x, int y, int z, T thing)
         {
-            // Writing default still creates a key, so HasEntry stays true until the store is
-            // cleared.
+            // Writing default still creates a key, so HasEntry stays true until the cell is
+            // removed or the store is cleared.
             values[new Vector3i(x, y, z)] = thing;
+        }
+
+        public override void RemoveAt(int x, int y, int z)
+        {
+            values.Remove(new Vector3i(x, y, z));
         }
 
         public bool ContainsKey(int x, int y, int z)

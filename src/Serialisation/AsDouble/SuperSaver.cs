@@ -4,8 +4,8 @@ namespace SeltaVel.Core.Serialisation.AsDouble
 {
     public class SuperSaver : ISuperSaver
     {
-        public static double[] Data = new double[1000];
-        public static double[] Header = new double[1000];
+        public double[] Data = new double[1000];
+        public double[] Header = new double[1000];
 
         public bool Writing { get; }
 

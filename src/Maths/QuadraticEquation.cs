@@ -89,8 +89,8 @@ namespace SeltaVel.Core.Maths
         }      
 
         /// <summary>
-        /// Minimum and maximum of the values at x1, x2 and the turning point -b/2a. For example, a
-        /// 1, b -2, c 0 on 0..3 gives (-1, 3).
+        /// Minimum and maximum of the values at x1, x2 and the turning point -b/2a, held inside
+        /// x1..x2. For example, a 1, b -2, c 0 on 0..3 gives (-1, 3), and on 2..3 gives (0, 3).
         /// </summary>
         public static Vector2 GetMinMaxOnInterval(float a, float b, float c, float x1, float x2)
         {
@@ -102,7 +102,7 @@ namespace SeltaVel.Core.Maths
                 return new Vector2(Mathf.Min(y1, y2), Mathf.Max(y1, y2));
             }
 
-            var inflection = -b/(2*a);
+            var inflection = Mathf.Clamp(-b/(2*a), Mathf.Min(x1, x2), Mathf.Max(x1, x2));
             var y3 = Evaluatef(a, b, c, inflection);
 
             return new Vector2(Mathf.Min(new[] {y1, y2, y3}), Mathf.Max(new[] {y1, y2, y3}));

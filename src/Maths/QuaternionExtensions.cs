@@ -26,7 +26,7 @@ namespace SeltaVel.Core.Maths
             return new Vector3(q.x, q.y, q.z);
         }
 
-        public static void Normalize(this Quaternion q)
+        public static void Normalize(this ref Quaternion q)
         {
             float num1 = 1f / Mathf.Sqrt(LengthSquared(q));
             q.x *= num1;

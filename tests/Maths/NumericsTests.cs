@@ -17,6 +17,8 @@ namespace SeltaVel.Core.Tests.Maths
             Vector2 q = QuadraticEquation.GetRoots(1, -3, 2);
             Assert.Equal(1f, q.x, 5);
             Assert.Equal(2f, q.y, 5);
+            // x² - 2x reaches -1 at its turning point 1, which lies outside 2..3.
+            Assert.Equal(new Vector2(0, 3), QuadraticEquation.GetMinMaxOnInterval(1, -2, 0, 2, 3));
 
             // (x-1)(x-2)(x-3)(x-4) = x⁴ - 10x³ + 35x² - 50x + 24: four real roots.
             Vector4 r = QuarticEquation.GetRoots(1, -10, 35, -50, 24);

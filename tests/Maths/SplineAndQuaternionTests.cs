@@ -71,6 +71,9 @@ namespace SeltaVel.Core.Tests.Maths
             // A turn followed by its inverse is no turn.
             var q = Quaternion.Euler(10, 20, 30);
             SameRotation(Quaternion.identity, q * q.Inverse());
+            var doubled = new Quaternion(0, 0, 0, 2);
+            QuaternionExtensions.Normalize(ref doubled);
+            Assert.Equal(1f, doubled.w);
 
             // Halfway from no turn to 90° about y is 45° about y: (0, sin 22.5°, 0, cos 22.5°).
             var half = QuaternionExtensions.Slerp(Quaternion.identity, Quaternion.Euler(0, 90, 0), 0.5f);

@@ -204,6 +204,10 @@ namespace SeltaVel.Core.Tests.Assets
             FrameDriver.Frame();
             Assert.True(async.Ready);
             Assert.Equal(4, async.GetTexture().width);
+            Texture2D shared = new TexImportResourcesDelayed("Tex/red.png").GetTexture();
+            async.Destroy();
+            FrameDriver.Frame();
+            Assert.True(shared != null);
             // A missing resource ends ready with the shared 1x1 stand-in.
             Assert.True(asyncMissing.Ready);
             Assert.Equal(1, asyncMissing.GetTexture().width);

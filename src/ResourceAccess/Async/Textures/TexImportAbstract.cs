@@ -34,9 +34,9 @@ namespace SeltaVel.Core.ResourceAccess.Async.Textures
 
         /// <summary>
         /// Destroys only this importer's own texture. The shared empty texture is never destroyed
-        /// here.
+        /// here, and importers whose texture is a shared Resources asset only let go of it.
         /// </summary>
-        public void Destroy()
+        public virtual void Destroy()
         {
             if (Texture != null)
             {

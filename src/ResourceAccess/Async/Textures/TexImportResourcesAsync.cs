@@ -41,5 +41,11 @@ namespace SeltaVel.Core.ResourceAccess.Async.Textures
         {
             return Texture ?? EmptyTexture;
         }
+
+        public override void Destroy()
+        {
+            // The asset is shared by every load of this path, so it is not destroyed.
+            Texture = null;
+        }
     }
 }

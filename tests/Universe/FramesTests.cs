@@ -74,6 +74,12 @@ namespace SeltaVel.Core.Tests.Universe
             // Set after the move, the position is already in the moved frame.
             position.Position = new Vector3(1, 0, 0);
             Assert.Equal(new Vector3(1, 0, 0), position.Position);
+
+            // Nor is a rotation set after a move that turns the frame.
+            PlanetList.AddPlanet(new TestPlanet("Round", new Vector3d(5000, 0, 0), 1000, false));
+            frame.MoveFrame(At(5000, 0, 1100));
+            position.Rotation = Quaternion.identity;
+            Assert.True(Quaternion.Angle(Quaternion.identity, position.Rotation) < 0.01f);
         }
 
         [Fact]

@@ -76,6 +76,12 @@ namespace SeltaVel.Core.Tests.Universe
             Assert.Equal(new Vector3(2990, 600, 4000), target.GetGamespacePointOfOrderInThisFrame_UseGrossRotationIfFarAway(frame, At(3000, 600, 3990), Vector3.zero, 20));
             // Far, and high up, it is 500 ahead of where we are, straight towards the target.
             Near(new Vector3(301, 2, 403), target.GetGamespacePointOfOrderInThisFrame_UseGrossRotationIfFarAway(frame, At(0, 600, 0), new Vector3(1, 2, 3), 20), 1e-3f);
+
+            // A rotation held in a frame that the planet turns is the same rotation seen from that frame.
+            PlanetList.AddPlanet(new TestPlanet("Round", new Vector3d(5000, 0, 0), 1000, false));
+            var turned = new UniversalFrame(At(5000, 0, 1100));
+            IUniversalTransformReturn held = new UniversalTransformReturnGlobalPosition(new PermanentGlobalPosition(turned, Vector3.zero, Quaternion.identity));
+            Assert.True(Quaternion.Angle(Quaternion.identity, held.GetRotationInFrame(turned)) < 0.01f);
         }
 
         [Fact]

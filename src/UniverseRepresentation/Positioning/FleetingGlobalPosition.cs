@@ -7,8 +7,8 @@ using UnityEngine;
 namespace SeltaVel.Core.UniverseRepresentation.Positioning
 {
 	/// <summary>
-	/// Position held in a frame that may shift. The shift is applied lazily on the next read, not
-	/// when the frame moves.
+	/// Position held in a frame that may shift. The shift is applied lazily on the next read or
+	/// write, not when the frame moves.
 	/// </summary>
 	public class FleetingGlobalPosition : GlobalPositionAbstract
 	{
@@ -27,9 +27,9 @@ namespace SeltaVel.Core.UniverseRepresentation.Positioning
 
 				return _position;
 			}
-			// Setting records the frame's current coords, so no older pending shift is applied to
-			// the new value.
-			set { _position = value; _frameCoords = _frame.Coords; }
+			// Setting first applies any pending shift, so it moves the rotation but not the new
+			// value.
+			set { _SHIFT(); _position = value; }
 		}
 
 		void _SHIFT()
@@ -58,7 +58,7 @@ namespace SeltaVel.Core.UniverseRepresentation.Positioning
 
 				return _rotation;
 			}
-			set => _rotation = value;
+			set { _SHIFT(); _rotation = value; }
 		}
 
 		public FleetingGlobalPosition(UniversalFrame frame, Vector3 position)

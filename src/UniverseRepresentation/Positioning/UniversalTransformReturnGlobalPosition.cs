@@ -29,9 +29,9 @@ namespace SeltaVel.Core.UniverseRepresentation.Positioning
 		{
 
  
-			// Treats the stored frame-relative rotation as universal before converting it into the
-			// target frame.
-			return frame.UniversalRotationToFrameRotation(_globalPosition.Rotation);
+			// The stored rotation is relative to its own frame, so it is made universal before
+			// converting it into the target frame.
+			return frame.UniversalRotationToFrameRotation(_globalPosition.GetFrame().FrameRotationToUniversalRotation(_globalPosition.Rotation));
 		}
 
 		public override bool IsRelativeTo(object obj)

@@ -113,7 +113,7 @@ namespace SeltaVel.Core.JsonPlus
                                  PreserveReferencesHandling referenceHandling = PreserveReferencesHandling.None,
                                  DefaultValueHandling defaultValue = DefaultValueHandling.Include)
         {
-            Directory.CreateDirectory(Path.GetDirectoryName(filePath));
+            Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(filePath)));
             File.WriteAllText(filePath,
                               Write(obj,
                                     nameHandling,

@@ -152,6 +152,11 @@ namespace SeltaVel.Core.Tests.Maths
             Assert.Equal(5, even.Pairs.Count);
             Assert.Equal(0f, even.Pairs[2].Drive, 6);
             Assert.Equal(2f, even.Pairs[3].Acceleration, 2);
+
+            // Alternating levels reach exactly ±1, which the full-level checks wait for: 83 levels are 41 a side.
+            var toggled = new AccelerationCurveMeasurementToggleDirection(83);
+            Assert.Equal(1f, toggled.Pairs[81].Drive);
+            Assert.Equal(-1f, toggled.Pairs[82].Drive);
         }
     }
 }

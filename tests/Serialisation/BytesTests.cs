@@ -390,6 +390,11 @@ namespace SeltaVel.Core.Tests.Serialisation
             SuperSaver converted = w.ConvertToReader();
             new SuperSaver(true).SaveLoadNext(7.0);
             Assert.Equal(0.1, converted.SaveLoadNext(0.0));
+            // Headers past the hundredth are found too.
+            var many = new SuperSaver(true);
+            for (int id = 1; id <= 150; id++)
+                many.HandleImportant(id, id * 10.0);
+            Assert.Equal(1200.0, many.ConvertToReader().HandleImportant(120, -1.0));
 
             // Text is kept a UTF-16 unit a value, so a pair outside the basic plane reads back too.
             var pair = new SuperSaver(true);

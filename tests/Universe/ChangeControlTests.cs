@@ -115,6 +115,19 @@ namespace SeltaVel.Core.Tests.Universe
             Assert.Equal(0, reread.GetBuildForVersion(second));
             reread.NewBuildMade(second);
             Assert.Equal(1, new BuildVersion<V>(path).GetBuildForVersion(second));
+
+            // A bare file name is written in the current folder.
+            string here = Environment.CurrentDirectory;
+            Environment.CurrentDirectory = Dir;
+            try
+            {
+                new BuildVersion<V>("builds.json").NewBuildMade(first);
+                Assert.Equal(0, new BuildVersion<V>(Path.Combine(Dir, "builds.json")).GetBuildForVersion(first));
+            }
+            finally
+            {
+                Environment.CurrentDirectory = here;
+            }
         }
     }
 }

@@ -253,15 +253,16 @@ namespace SeltaVel.Core.Control.Tuning
         {
             // Alternates sides, as in 0, +d, -d, +2d, -2d and so on, so the system does not drift
             // too far in one direction. Example: 5 steps gives d = 0.5.
+            // Each level is divided out rather than stepped by a rounded increment, so the outer
+            // levels are exactly ±1, which the full-level checks compare against.
             var pairsPerSide = (Steps - 1)  / 2;
-            var increment = 1f / pairsPerSide;
 
             Pairs.Add(new Pair(0));
 
             for (int i = 0; i < pairsPerSide; i++)
             {
-                Pairs.Add(new Pair(increment * (i + 1)));
-                Pairs.Add(new Pair(-increment * (i + 1)));
+                Pairs.Add(new Pair((i + 1f) / pairsPerSide));
+                Pairs.Add(new Pair(-(i + 1f) / pairsPerSide));
             }
         }
     }

@@ -55,7 +55,7 @@ namespace SeltaVel.Core.Serialisation.AsDouble
         /// </summary>
         public bool FindHeader(int i, out int length)
         {
-            for (var j = 0; j < 100; j++)
+            for (var j = 0; (j + 1)*2 + 1 < Header.Length; j++)
             {
                 if (Header[j*2] == i)
                 {

@@ -31,7 +31,7 @@ namespace SeltaVel.Core.UniverseRepresentation.Positioning
  
 			// The stored rotation is relative to its own frame, so it is made universal before
 			// converting it into the target frame.
-			return frame.UniversalRotationToFrameRotation(_globalPosition.GetFrame().FrameRotationToUniversalRotation(_globalPosition.Rotation));
+			return frame.UniversalRotationToFrameRotation(UniMath.GlobalPosition.UniversalRotation(_globalPosition));
 		}
 
 		public override bool IsRelativeTo(object obj)

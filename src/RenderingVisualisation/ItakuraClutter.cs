@@ -40,7 +40,7 @@ namespace SeltaVel.Core.RenderingVisualisation
             {
                 for (int y = 0; y < height; y++)
                 {
-                    H[x + width * y] = PowerSpec((fx[x] * fx[x]) + (fy[y] * fy[y]));
+                    H[x + width * y] = PowerSpec(Math.Sqrt((fx[x] * fx[x]) + (fy[y] * fy[y])));
 
                     bmean += H[x + width * y];
                 }
@@ -65,9 +65,8 @@ namespace SeltaVel.Core.RenderingVisualisation
 
             Fourier.FFT2(y0, width, height, FourierDirection.Forward);
 
-            // Only the real part of each coefficient is scaled; the imaginary part passes through
-            // unchanged.
-            for (int i = 0; i < width * height; i++) y0[i].Re = y0[i].Re * H[i];
+            // Each coefficient, real and imaginary part alike, is scaled by the filter.
+            for (int i = 0; i < width * height; i++) y0[i] = y0[i] * H[i];
 
             Fourier.FFT2(y0, width, height, FourierDirection.Backward);
 

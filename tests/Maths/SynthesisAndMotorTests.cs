@@ -1,4 +1,6 @@
+using System;
 using System.Linq;
+using SeltaVel.Core.Maths.ExocortexDSPv1p2;
 using SeltaVel.Core.MotorMaths;
 using SeltaVel.Core.RenderingVisualisation;
 using SeltaVel.Core.Units;
@@ -35,6 +37,35 @@ namespace SeltaVel.Core.Tests.Maths
             var values = image.Cast<double>().ToArray();
             Assert.All(values, v => Assert.InRange(v, 100 - 1e-9, 200 + 1e-9));
             Assert.True(values.Distinct().Count() > size);
+        }
+
+        [Fact]
+        public void ClutterIsNoiseShapedByThePowerSpectrum()
+        {
+            // Divided by the power spectrum (1 + (2πRk)²)^-1.5, the clutter's power is as flat as
+            // the white noise it came from: the same on average at low and at high |k|.
+            const int size = 64;
+            var clutter = new ItakuraClutter { Radius = 1, PedestalLevel = 0, ClutterStrength = 1 };
+            double[,] image = clutter.GenerateBackground(size, size);
+            var spectrum = new Complex[size * size];
+            for (int x = 0; x < size; x++)
+                for (int y = 0; y < size; y++)
+                    spectrum[x + size * y] = new Complex(image[x, y], 0);
+            Fourier.FFT2(spectrum, size, size, FourierDirection.Forward);
+
+            var f = clutter.FFTSampleRamp(size);
+            double low = 0, high = 0;
+            int lows = 0, highs = 0;
+            for (int x = 0; x < size; x++)
+                for (int y = 0; y < size; y++)
+                {
+                    double k = Math.Sqrt(f[x] * f[x] + f[y] * f[y]);
+                    Complex c = spectrum[x + size * y];
+                    double whitened = (c.Re * c.Re + c.Im * c.Im) * Math.Pow(1 + Math.Pow(2 * Math.PI * k, 2), 1.5);
+                    if (k > 0 && k < 0.2) { low += whitened; lows++; }
+                    else if (k > 0.4) { high += whitened; highs++; }
+                }
+            Assert.InRange(high / highs / (low / lows), 0.6, 1.6);
         }
 
         [Fact]

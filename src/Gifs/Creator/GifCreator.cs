@@ -10,17 +10,19 @@ namespace SeltaVel.Core.Gifs.Creator
 {
     /// <summary>
     /// Builds a "Gif" subfolder holding one copy of each distinct frame, renumbered from 0, plus a
-    /// gif.txt index of those frames.
+    /// gif.txt index of the keyframes in playing order.
     /// </summary>
     public static class GifCreator
     {
         public static DirectoryInfo Create(DirectoryInfo directory, string ext = "jpg")
         {
-            FileInfo[] files = directory.GetFiles("*." + ext);
+            // In name order, as the frames were captured; the file system's own order may differ.
+            FileInfo[] files = directory.GetFiles("*." + ext).OrderBy(f => f.Name, System.StringComparer.OrdinalIgnoreCase).ToArray();
 
             //get all the unique frames and keyframe them
 
             Dictionary<string, KeyFrame> hash = new Dictionary<string, KeyFrame>();
+            List<KeyFrame> list = new List<KeyFrame>();
 
             // Next output number; it only advances when a frame is first seen, so output names
             // stay contiguous (0, 1, 2, ...).
@@ -36,25 +38,23 @@ namespace SeltaVel.Core.Gifs.Creator
 
                     KeyFrame kf;
 
-                    if (hash.TryGetValue(contentKey, out kf))
+                    if (hash.TryGetValue(contentKey, out kf) && kf == list[list.Count - 1])
                     {
-                        // A repeat adds to the use count of the first frame with that content; it
-                        // gets no file of its own.
+                        // A repeat of the frame just before adds to its use count; it gets no file
+                        // of its own.
                         kf.TimesUsed++;
                     }
                     else
                     {
                         // Keeps the index of the first file with this content, which is the file
-                        // that gets copied.
-                        hash[contentKey] = new KeyFrame(newFrame++, frame);
+                        // that gets copied; a frame that comes back after others shows that file again.
+                        list.Add(hash[contentKey] = kf != null ? new KeyFrame(kf.NewFrame, kf.Frame) : new KeyFrame(newFrame++, frame));
                     }
                 }
             }
 
             // Only NewFrame and TimesUsed reach the JSON, because Frame and Texture are marked
             // JsonIgnore.
-            List<KeyFrame> list = hash.Values.ToList();
-
             string json = Helper.Write(list, TypeNameHandling.Auto, Formatting.Indented, PreserveReferencesHandling.None, DefaultValueHandling.Include, ReferenceLoopHandling.Error);
 
             string dest = Path.Combine(directory.FullName, "Gif");
@@ -83,8 +83,8 @@ namespace SeltaVel.Core.Gifs.Creator
 
 
     /// <summary>
-    /// One distinct frame: its output number, its source file index and how many captured files
-    /// share it.
+    /// One keyframe: its output number, its source file index and how many captured files in a
+    /// row show it.
     /// </summary>
     public class KeyFrame
     {

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using SeltaVel.Core.Help;
+using SeltaVel.Core.Id;
 using SeltaVel.Core.Serialisation;
 using SeltaVel.Core.Serialisation.AsDouble;
 using SeltaVel.Core.Serialisation.BinaryFormatting;
@@ -148,6 +149,15 @@ namespace SeltaVel.Core.Tests.Serialisation
 
             Assert.Equal(600u + 3 * 3, r.SizeInBytes);
             Assert.Equal(text, r.ById(3u, "", out bool found));
+            Assert.True(found);
+
+            // A part's name keeps what one record holds (255 - 16 guid bytes); the next record stays in place.
+            w = new SuperSaverBytesWithId(true);
+            w.ById(0u, new ComponentId(Part, text), out _);
+            w.ById(1u, 42, out _);
+            r = w.ConvertToReader();
+            Assert.Equal(text.Substring(0, 239), r.ById(0u, new ComponentId(), out _).Name);
+            Assert.Equal(42, r.ById(1u, 0, out found));
             Assert.True(found);
         }
 

@@ -747,7 +747,8 @@ namespace SeltaVel.Core.Serialisation.AsDouble
                 ByIdHelpWrite(id, (uint) (16 + nameBytes.Length));
 
                 ByteConversion.ConvertInGuid(DataSorted, ref _datasWrittenSorted, theId.Guid);
-                ByteConversion.ConvertInBytes(DataSorted, ref _datasWrittenSorted, nameBytes);
+                // Only as much of the name as the record's length (at most 255) holds.
+                ByteConversion.ConvertInBytes(DataSorted, ref _datasWrittenSorted, new ArraySegment<byte>(nameBytes, 0, System.Math.Min(255 - 16, nameBytes.Length)));
 
                 return theId;
             }

@@ -1,8 +1,8 @@
 namespace SeltaVel.Core.Widgets
 {
     /// <summary>
-    /// Done returns how much InThreadCounter grew since the last Done; Start resets the counter but
-    /// not ToUse.
+    /// Done returns how much InThreadCounter grew since the last Done, or since Start, which resets
+    /// the counter and ToUse.
     /// </summary>
     public class SimpleThreadedAccumulator
     {
@@ -14,6 +14,7 @@ namespace SeltaVel.Core.Widgets
         
         public void Start() {
             this.InThreadCounter = 0f;
+            this.ToUse = 0f;
         }
         
         public float InThreadCounter = 0f;

@@ -59,6 +59,8 @@ namespace SeltaVel.Core.Tests.Universe
             Assert.Equal(new Vector3(-9, -3, 3), position.Position);
             Assert.Equal(new Vector3(-9, -3, 3), position.Position);
             Assert.Equal(1, shifts);
+            // Never set, the rotation is the identity.
+            Assert.Equal(Quaternion.identity, position.Rotation);
         }
 
         [Fact]

@@ -360,6 +360,14 @@ namespace SeltaVel.Core.Tests.Widgets
             Assert.False(have.HasSomethingToGiveTo(new RawAndProcessedResourcePacket { m = 20, en = 20 }));
             need.Add(new RawAndProcessedResourcePacket { m = -2, en = 4 });
             Assert.Equal(new RawAndProcessedResourcePacket { m = 2, en = 10 }, need);
+
+            // Each Done gives the growth since the last Done, or since Start after a restart.
+            var accumulator = new SimpleThreadedAccumulator();
+            accumulator.InThreadCounter += 5f;
+            Assert.Equal(5f, accumulator.Done());
+            accumulator.Start();
+            accumulator.InThreadCounter += 2f;
+            Assert.Equal(2f, accumulator.Done());
         }
     }
 }

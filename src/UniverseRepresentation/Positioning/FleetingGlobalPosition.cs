@@ -65,7 +65,8 @@ namespace SeltaVel.Core.UniverseRepresentation.Positioning
 		{
 			_frame = frame;
 			_position = position;
-			// Rotation starts as the default quaternion until it is set.
+			// Rotation starts as the identity until it is set.
+			_rotation = Quaternion.identity;
 			_frameCoords = frame.Coords;
 		}
 

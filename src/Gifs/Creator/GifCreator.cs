@@ -61,7 +61,8 @@ namespace SeltaVel.Core.Gifs.Creator
 
             Directory.CreateDirectory(dest);
 
-            foreach (KeyFrame keyFrame in list)
+            // One keyframe per distinct frame, so each file is copied once.
+            foreach (KeyFrame keyFrame in hash.Values)
             {
                 string newName = keyFrame.NewFrame + "." + ext;
 
